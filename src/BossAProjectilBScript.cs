@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Targets the player's position at spawn and lives for 2 s. Only the player destroys it, so it
+/// passes through fences.
+/// </summary>
+public class BossAProjectilBScript : MonoBehaviour
+{
+    public float speed = 5f;
+    private Transform player;
+    private Vector2 Objetive;
+    public AudioSource audioSource;
+    public AudioClip ProjectilSound;
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+        Objetive = new Vector2(player.position.x, player.position.y);
+
+        Destroy(gameObject, 2f);
+
+        audioSource.clip = ProjectilSound;
+        audioSource.Play();
+    }
+
+    void FixedUpdate()
+    {
+        transform.position = Vector2.MoveTowards(transform.position, Objetive, speed * Time.deltaTime);
+    }
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        if (col.CompareTag("Player"))
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Flies toward the object tagged "TargetE" as it stood at spawn, splashes a zone after 1 second
+/// and is gone at 1.1 seconds.
+/// </summary>
+public class BossExtraProjectilCEScript : MonoBehaviour
+{
+    public BoxCollider2D colaider;
+    public Animator animator;
+
+    public float speed = 6f;
+    public Rigidbody2D rb2D;
+    private Vector2 Objetive;
+    private Transform Target;
+
+    public GameObject ZonePrefab;
+    public Transform ZoneSpawn;
+    void Start()
+    {
+        Target=GameObject.FindGameObjectWithTag("TargetE").transform;
+        // The target position is copied once, so a target that moves later is not followed.
+        Objetive=new Vector2(Target.position.x, Target.position.y);
+        Destroy(gameObject, 1.1f);
+        // The 1 second splash runs before the 1.1 second destroy, so the zone still spawns without
+        // a hit.
+        Invoke("SplashBullet", 1f);
+    }
+    void FixedUpdate()
+    {
+       transform.position=Vector2.MoveTowards(transform.position, Objetive,speed * Time.deltaTime);
+    }
+    private void OnTriggerEnter2D(Collider2D coll) {
+        if(coll.CompareTag("Player"))
+        {
+            // Destroy is deferred to the end of the frame, so SplashBullet below still runs.
+            Destroy(gameObject);
+            SplashBullet();
+        }
+    }
+    void SplashBullet()
+    {
+        Instantiate(ZonePrefab, ZoneSpawn.position, ZoneSpawn.rotation);
+    }
+}

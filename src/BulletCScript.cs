@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Player bullet moving at 15 units per second in the facing direction, with a 1 second life.
+/// </summary>
+public class BulletCScript : MonoBehaviour
+{
+    public BoxCollider2D colaider;
+    public Rigidbody2D rb2D;
+    public float bulletSpeed;
+    public float bulletUp;
+    private static bool faceLeft, faceRight, faceUp, faceDown;
+    public AudioSource audioSource;
+    public AudioClip bulletC;
+
+    void Start()
+    {
+        audioSource.clip=bulletC;
+        audioSource.Play();
+        Destroy(gameObject, 1f);
+        // The direction is read once at spawn, so turning later does not steer the bullet.
+        LockSideSpawn();
+    }
+
+    void FixedUpdate()
+    {
+        // Velocity is set again each step, so the path stays straight.
+        rb2D.velocity = new Vector2(bulletSpeed, bulletUp);
+    }
+    private void OnTriggerEnter2D(Collider2D bulletCol) 
+    {
+        if(bulletCol.CompareTag("Enemy"))
+        {
+            // The 0.1 second delay lets the hit register before removal.
+            Destroy(gameObject, 0.1f);
+        }
+    }
+    void LockSideSpawn()
+    {
+        // The first true flag wins. If none is set, both speeds keep their Inspector values.
+        if(PlayerAScript.faceLeft)
+        {
+            bulletSpeed = -15;
+            bulletUp = 0;
+        }
+        else if(PlayerAScript.faceRight)
+        {
+            bulletSpeed = 15;
+            bulletUp = 0;
+        }
+        else if(PlayerAScript.faceUp)
+        {
+            bulletSpeed = 0;
+            bulletUp = 15;
+        }
+        else if(PlayerAScript.faceDown)
+        {
+            bulletSpeed = 0;
+            bulletUp = -15;
+        }
+    }
+}

@@ -1,0 +1,450 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Enemy that chases the player inside rangePersecution, fires a two-shot burst when inside
+/// rangeAttack, and takes damage per weapon tag. Its state flags are static, so every instance of
+/// this class shares them; a hit or attack on one enemy changes the others.
+/// </summary>
+public class E011AKV2Script : MonoBehaviour
+{
+    public float MaxHP = 7f;
+    public float enemySpeed = 3f;
+    public float rangeVision = 6f;
+    public float rangeClose = 1f;
+    public float rangeShoot = 1f;
+    public float rangeAttack = 3f;
+    public float rangePersecution = 5f;
+    private float inicialSpeed = 2f;
+    private Transform player;
+    public SpriteRenderer spriteRenderer;
+    public Animator animator;
+    public Rigidbody2D rb2D;
+    public Collider2D colaider;
+    public float actualHP;
+
+    int i = 0;
+    public float DropRecovery;
+    public float[] RandomDrop;
+
+    public float playerPos;
+    public static bool faceLeft;
+    public static bool OnRange;
+    public static bool Attack;
+    public static bool enemyDefeated;
+    public static bool EnemyOnKnockBack;
+    public static bool EnemyKnockBack;
+    public static bool CanMove;
+    public Transform EnDefPartic;
+    public Transform PointImpact;
+    public Transform SpawnOrbe;
+    public Transform ProjectilSpawn;
+
+    public Transform SpawnDropRecovery;
+    public GameObject EnemyDefeatParticlesPrefab;
+    public GameObject HitParticlesPrefab;
+    public GameObject OrbePrefab;
+    public GameObject ProjectilPrefab;
+    public GameObject DropRecoveryPrefab;
+    public AudioSource audioSource;
+    public AudioClip soundDamage;
+    Transform colPos;
+    public float PLD;
+    public float PLDamage;
+    public Image EnemyHPBarr;
+    public Text EnemyMaxHPtext;
+    private float actualState;
+    private float speed = 100f;
+    public Transform CanvasPos;
+    public GameObject CanvasE;
+    private void Start()
+    {
+        // Layers 9 and 10 stop colliding with each other for the whole physics scene, not just
+        // this object, and the setting stays after this enemy is gone.
+        Physics2D.IgnoreLayerCollision(9, 10, true);
+        // Must run before actualHP is set, because it may overwrite MaxHP from the player's level
+        // and actualHP copies MaxHP.
+        EnemyMaxHP();
+        actualHP = MaxHP;
+        rb2D = GetComponent<Rigidbody2D>();
+        transform.position = new Vector2(transform.position.x, transform.position.y);
+        enemyDefeated = false;
+        EnemyOnKnockBack = false;
+        EnemyKnockBack = false;
+        CanMove = true;
+        Attack = false;
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+        actualState = EnemyHPBarr.fillAmount;
+        EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+        // Only the last assignment to fillAmount holds; at spawn the bar shows actualHP / MaxHP,
+        // which is 1.
+        EnemyHPBarr.fillAmount = 1;
+        EnemyHPBarr.fillAmount = actualHP / MaxHP;
+        RefreshHP((actualHP / MaxHP));
+    }
+
+    private void FixedUpdate()
+    {
+        animator.SetBool("Move", true);
+        EnemyMaxHPtext.text = MaxHP.ToString();
+        EnemyHPController();
+        CanvasE.transform.position = new Vector2(CanvasPos.position.x,CanvasPos.position.y +1);
+        // Distance from the player drives every range check below; it is measured against the
+        // rigidbody position.
+        playerPos = Vector2.Distance(player.position, rb2D.position);
+        if (EnemyOnKnockBack)
+        {
+            enemySpeed = 0;
+        }
+        else if (!EnemyOnKnockBack)
+        {
+            enemySpeed = 3f;
+        }
+        // Chasing stops while knocked back, during the attack cooldown, or while
+        // PlayerScript.ToEvent is not 0. Each step moves at most enemySpeed * deltaTime, e.g. 3 *
+        // 0.02 = 0.06 units.
+        if (playerPos <= rangePersecution && !EnemyOnKnockBack && !Attack && PlayerScript.ToEvent == 0)
+        {
+            Vector2 targetPosition = new Vector2(player.position.x, player.position.y);
+            Vector2 newPosition = Vector2.MoveTowards(rb2D.position, targetPosition, enemySpeed * Time.deltaTime);
+
+            rb2D.MovePosition(newPosition);
+        }
+        // enemySpeed is set here after the move above, so this value is used in the next step,
+        // where the knockback check runs first and replaces it.
+        if (playerPos <= rangeClose)
+        {
+            enemySpeed = 0f;
+        }
+        else
+        {
+            enemySpeed = 3f;
+        }
+        // The middle branch leaves OnRange unchanged when the player is exactly at rangeAttack or
+        // while ToEvent is not 0 inside range. The last branch is reached only when playerPos
+        // equals rangeAttack, so it never runs while rangeClose is below rangeAttack.
+        if (playerPos < rangeAttack && PlayerScript.ToEvent == 0)
+        {
+            OnRange = true;
+        }
+        else if (playerPos > rangeAttack)
+        {
+            OnRange = false;
+        }
+        else if (playerPos < rangeClose)
+        {
+            OnRange = false;
+        }
+        // When the x positions are equal, neither branch runs and the previous facing stays. The
+        // health canvas is flipped together with the body so its text is not mirrored.
+        if (player.position.x < transform.position.x)
+        {
+            transform.localScale = new Vector3(1f, 1f, 1f);
+            faceLeft = true;
+            CanvasE.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
+        }
+        else if (player.position.x > transform.position.x)
+        {
+            transform.localScale = new Vector3(-1f, 1f, 1f);
+            faceLeft = false;
+            CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1f);
+        }
+
+        Attacking();
+        // A new RandomizeDrop coroutine starts every physics step; many run at once and all write
+        // the same counter i.
+        StartCoroutine(RandomizeDrop());
+        Random.Range(0, RandomDrop.Length);
+    }
+    /// <summary>
+    /// Fires one shot now and a second 0.5 s later. Attack stays true for 3 s in total through
+    /// CanAttack, which blocks new bursts and chasing.
+    /// </summary>
+    private void Attacking()
+    {
+        if (OnRange && !Attack && PlayerScript.ToEvent == 0)
+        {
+            Attack = true;
+            CanMove = false;
+            Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+            Invoke("SpawnProjectil", 0.5f);
+            StartCoroutine(CanAttack());
+        }
+    }
+    private void SpawnProjectil()
+    {
+        Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+    }
+    private IEnumerator CanAttack()
+    {
+        yield return new WaitForSeconds(0.5f);
+        CanMove = true;
+        yield return new WaitForSeconds(2.5f);
+        Attack = false;
+    }
+    /// <summary>
+    /// Cycles i through 0, 1, 2 over about 4 s. EnemyDefeat reads i to decide whether to drop the
+    /// orb.
+    /// </summary>
+    private IEnumerator RandomizeDrop()
+    {
+        if (i == 0)
+        {
+            yield return new WaitForSeconds(1.0f);
+            i = 1;
+            if (i == 1)
+            {
+                yield return new WaitForSeconds(1.0f);
+                i = 2;
+                if (i == 2)
+                {
+                    yield return new WaitForSeconds(2.0f);
+                    i = 0;
+                }
+            }
+        }
+    }
+        /// <summary>
+        /// Gatling bullets are gated by EnemyKnockBack (0.3 s), all other tags by EnemyOnKnockBack
+        /// (0.1 s). Gatling hit particles spawn at the bullet's position, the others at
+        /// PointImpact.
+        /// </summary>
+        private void OnTriggerEnter2D (Collider2D col)
+    {
+        if(col.tag == "BulletGatlingun" && !EnemyKnockBack)
+        {
+            colPos = col.transform;
+            Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
+            // HP must drop before CheckHP, which decides defeat from the new value.
+            DownHP();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "Bullet" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHP();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "BulletB" && !EnemyOnKnockBack )
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPb();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "BulletC" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPc();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "BulletD" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPd();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "BulletE" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPe();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "Grenade" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPG();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        if (col.tag == "Splash" && !EnemyOnKnockBack)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPS();
+            CheckHP();
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+    }
+    /// <summary>
+    /// Damage from the player's level, e.g. level 5 gives PLDamage 10.5.
+    /// </summary>
+    public void DownHP()
+    {
+        actualHP = actualHP - PLDamage;
+        RefreshHP((actualHP / MaxHP));
+    }
+    /// <summary>
+    /// Fixed damage that does not scale with player level.
+    /// </summary>
+    public void DownHPG()
+    {
+        actualHP = actualHP - 25f;
+        RefreshHP((actualHP / MaxHP));
+    }
+    public void DownHPS()
+    {
+        actualHP = actualHP - 22f;
+        RefreshHP((actualHP / MaxHP));
+    }
+    public void DownHPb()
+    {
+        actualHP = actualHP - (PLDamage + 12);
+        RefreshHP((actualHP / MaxHP));
+    }
+    public void DownHPc()
+    {
+        actualHP = actualHP - (PLDamage + 9);
+        RefreshHP((actualHP / MaxHP));
+    }
+    public void DownHPd()
+    {
+        actualHP = actualHP - (PLDamage + 7f);
+        RefreshHP((actualHP / MaxHP));
+    }  
+    public void DownHPe()
+    {
+        actualHP = actualHP - (PLDamage + 5f);
+        RefreshHP((actualHP / MaxHP));
+    }
+    /// <summary>
+    /// Defeat is delayed 0.1 s through Invoke. Hits arriving in that window call CheckHP again and
+    /// queue more EnemyDefeat calls.
+    /// </summary>
+    public void CheckHP()
+    {
+        enemyDefeated = false;
+        if (actualHP <= 0)
+        {
+            Invoke("EnemyDefeat", 0.1f);
+        }
+        else
+        {
+            audioSource.clip = soundDamage;
+            audioSource.Play();
+        }
+    }
+    public void RefreshHP(float healthPercentage)
+    {
+        actualState = healthPercentage;
+    }
+    /// <summary>
+    /// Eases the bar toward actualState by up to speed * deltaTime per step; at speed 100 it
+    /// reaches the target in one step. actualHP is clamped to 0..MaxHP only after damage, so the
+    /// bar target may already be below 0.
+    /// </summary>
+    private void EnemyHPController()
+    {
+        if (EnemyHPBarr.fillAmount != actualState)
+        {
+            EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+        }
+        if (actualHP >= MaxHP)
+        {
+            actualHP = MaxHP;
+        }
+        if (actualHP < 0)
+        {
+            actualHP = 0;
+        }
+    }
+    /// <summary>
+    /// Destroy only takes effect at the end of the frame, so the spawns and rewards below still
+    /// run. Grants 15 experience and 12 points per defeat.
+    /// </summary>
+    public void EnemyDefeat()
+    {
+        Destroy(gameObject);
+        Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
+        // The orb drops only if the shared counter i is 2 at the moment of defeat.
+        if (i == 2)
+        {
+            Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
+        }
+        if (DropRecovery == 1) 
+        {
+            Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
+        }
+        PlayerScript.LevelExp = PlayerScript.LevelExp + 15f;
+        PlayerScript.LevelPoints = PlayerScript.LevelPoints + 12f;
+    }
+    /// <summary>
+    /// PLDamage = level * 2 + 0.5, e.g. level 10 gives 20.5. MaxHP changes only at levels 5, 10,
+    /// 15, 20 and 25; at any other level it keeps the inspector value. Level 10 gives (20.5 + 0.5)
+    /// * 3 + 10 = 73.
+    /// </summary>
+    private void EnemyMaxHP()
+    {
+        PLD = PlayerScript.PlayerLevel;
+        PLDamage = PLD * 2 + 1 - 0.5f;
+        if (PlayerScript.PlayerLevel == 5f)
+        {
+            MaxHP = (PLDamage + 0.5f) * 3 + 12f;
+        }
+        if (PlayerScript.PlayerLevel == 10f)
+        {
+            MaxHP = (PLDamage + 0.5f) * 3 + 10f;
+        }
+        if (PlayerScript.PlayerLevel == 15f)
+        {
+            MaxHP = (PLDamage + 0.5f) * 3 + 9f;
+        }
+        if (PlayerScript.PlayerLevel == 20f)
+        {
+            MaxHP = (PLDamage + 0.5f) * 3 + 7f;
+        }
+        if (PlayerScript.PlayerLevel == 25f)
+        {
+            MaxHP = (PLDamage + 0.5f) * 3 + 6f;
+        }
+    }
+    /// <summary>
+    /// EnemyOnKnockBack blocks movement and most hits for 0.1 s. EnemyKnockBack blocks Gatling hits
+    /// for 0.3 s in total.
+    /// </summary>
+    private IEnumerator OutOfKnockBack()
+    {
+        EnemyOnKnockBack = true;
+        EnemyKnockBack = true;
+        yield return new WaitForSeconds(0.1f);
+        EnemyOnKnockBack = false;
+        yield return new WaitForSeconds(0.2f);
+        EnemyKnockBack = false;
+    }
+    /// <summary>
+    /// Hit flash: a tinted color for 0.1 s, then partly transparent for 0.1 s, then back to normal.
+    /// </summary>
+    private IEnumerator ChangeColorEnemy()
+    {
+        spriteRenderer.color = new Color(1f, 1f, 0.6666667f, 1f);
+        yield return new WaitForSeconds(0.1f);
+        spriteRenderer.color = new Color(1f, 1f, 1f, 0.7058824f);
+        yield return new WaitForSeconds(0.1f);
+        spriteRenderer.color = new Color(1f, 1f, 1f, 1f);
+    }
+    /// <summary>
+    /// Draws the vision, close and attack ranges in the editor. rangePersecution, which gates
+    /// chasing, is not drawn.
+    /// </summary>
+    private void OnDrawGizmos()
+    {
+        Gizmos.color = Color.green;
+        Gizmos.DrawWireSphere(transform.position, rangeVision);
+        Gizmos.DrawWireSphere(transform.position, rangeClose);
+        Gizmos.DrawWireSphere(transform.position, rangeAttack);
+    }
+}

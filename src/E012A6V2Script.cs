@@ -1,0 +1,502 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class E012A6V2Script : MonoBehaviour
+{
+    //--------------- OTROS -------------
+    public float MaxHP = 7f;
+
+    [SerializeField] private Transform player;
+    public SpriteRenderer spriteRenderer;
+    public Animator animator;
+    private int i;
+    public Rigidbody2D rb2D;
+    public Collider2D colaider;
+
+    //----------- AI --------------
+
+    public float enemySpeed = 3.5f;
+    public float rangeVision = 6f;
+    public float rangeClose = 1f;
+    public float rangeShoot = 1f;
+    public float rangeAttack = 2.5f;
+    public float rangePersecution = 5f;
+    private float inicialSpeed = 2f;
+
+    public float DropRecovery;
+    public float[] RandomDrop;
+
+    private float speed = 100f;
+    public float actualHP;
+    public float playerPos;
+
+    //--------------Logica ------------------
+    public static bool faceLeft;
+    public static bool OnRange;
+    public static bool Attack;
+    public static bool enemyDefeated;
+    public static bool EnemyOnKnockBack;
+    public static bool EnemyKnockBack;
+    public static bool CanMove;
+
+    //-------------- Spawn ----------------
+    public Transform EnDefPartic;
+    public Transform PointImpact;
+    public Transform SpawnOrbe;
+    public Transform ProjectilSpawn;
+    public Transform SpawnDropRecovery;
+
+    //---------------- Prefab ---------------
+    public GameObject EnemyDefeatParticlesPrefab;
+    public GameObject HitParticlesPrefab;
+    public GameObject OrbePrefab;
+    public GameObject ProjectilPrefab;
+    public GameObject DropRecoveryPrefab;
+
+    //-------------- Sound ----------------
+    public AudioSource audioSource;
+
+    public AudioClip soundDamage;
+
+    //------------ Character and Level ------------
+    private Transform colPos;
+    public float PLD;
+    public float PLDamage;
+
+    //-------------- UI ----------------
+    public Image EnemyHPBarr;
+    public Text EnemyMaxHPtext;
+    private float actualState;
+    public Transform CanvasPos;
+    public GameObject CanvasE;
+
+    //-------------------------------------------- SCRIPT ------------------------------------
+    //-----------------------------------------------------------------------------------------
+    void Start()
+    {
+        // This call changes the global 2D physics matrix, so contacts between layers 9 and 10 stop
+        // for every object in the scene, not only this enemy.
+        Physics2D.IgnoreLayerCollision(9, 10, true);
+
+        // EnemyMaxHP must run before actualHP is set so the enemy starts at the level-scaled
+        // maximum rather than the inspector value.
+        EnemyMaxHP();
+        actualHP = MaxHP;
+
+        rb2D = GetComponent<Rigidbody2D>();
+        transform.position = new Vector2 (transform.position.x, transform.position.y);
+
+        // These flags are static, so they are shared by every instance of this class, and each new
+        // enemy resets them for all of them.
+        enemyDefeated = false;
+        EnemyOnKnockBack = false;
+        EnemyKnockBack = false;
+        CanMove = true;
+        Attack = false;
+
+        // This throws if no object is tagged "Player" when the enemy starts.
+        player = GameObject.FindGameObjectWithTag ("Player").transform;
+        actualState = EnemyHPBarr.fillAmount;
+        EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+        EnemyHPBarr.fillAmount = 1.0f;
+        // The bar starts full, since actualHP equals MaxHP at this point.
+        EnemyHPBarr.fillAmount = actualHP / MaxHP;
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    //-----------------------------------------------------------------------------------------
+    void FixedUpdate()
+    {
+        //----------------------------- AI -------------------------------------
+        animator.SetBool ("Move", true);
+
+        EnemyMaxHPtext.text = MaxHP.ToString ();
+        EnemyHPController ();
+
+        // The floating bar follows CanvasPos, one unit above it, each physics step.
+        CanvasE.transform.position = new Vector2 (CanvasPos.position.x, CanvasPos.position.y + 1f);
+
+        playerPos = Vector2.Distance (player.position, rb2D.position);
+
+        // The chase below uses the speed set here: 0 during the 0.1 s knockback, otherwise 3 units
+        // per second.
+        if (EnemyOnKnockBack == true) {
+            enemySpeed = 0f;
+        }
+        else if(EnemyOnKnockBack == false) {
+            enemySpeed = 3f;
+        }
+
+        // The enemy chases only within rangePersecution, while not in knockback or mid-attack, and
+        // only when PlayerScript.ToEvent is 0.
+        if (playerPos <= rangePersecution && EnemyOnKnockBack == false && Attack == false && PlayerScript.ToEvent == 0) {
+            Vector2 targetPos = new Vector2 (player.position.x, player.position.y);
+            Vector2 nextPos = Vector2.MoveTowards (rb2D.position, targetPos, enemySpeed * Time.deltaTime);
+            rb2D.MovePosition (nextPos);
+        }
+
+        if(playerPos <= rangeClose)
+        {
+            enemySpeed = 0f;
+        }else{
+            enemySpeed = 2.5f;
+        }
+
+
+        // The first test catches every distance under rangeAttack, so the rangeClose branch is
+        // never reached. When ToEvent is not 0 inside rangeAttack, or the distance equals
+        // rangeAttack exactly, OnRange keeps its previous value.
+        if (playerPos < rangeAttack && PlayerScript.ToEvent == 0) {
+            OnRange = true;
+        }else if(playerPos > rangeAttack){
+            OnRange = false;
+        }else if(playerPos < rangeClose){
+            OnRange = false;
+        }
+
+
+        //-------Modificar la transform del Enemigo y su Rotacion de Vida
+        if (player.position.x < transform.position.x) {
+            transform.localScale = new Vector3 (1f, 1f, 1f);
+            faceLeft = true;
+            CanvasE.transform.localScale = new Vector3 (0.2f, 0.2f, 1f);
+        }else if(player.position.x > transform.position.x){
+            transform.localScale = new Vector3 (-1f, 1f, 1f);
+            faceLeft = false;
+            CanvasE.transform.localScale = new Vector3 (-0.2f, 0.2f, 1f);
+        }
+
+        //--------------------------------------------------------------------------------
+        //---------------------------- ATTACK ------------------------------------
+        Attacking ();
+
+        // This starts a new drop-timer coroutine every physics step. Only the i value counts at
+        // the moment of defeat.
+        StartCoroutine (RandomizeDrop());
+
+        int cRandom = Random.Range (0, RandomDrop.Length);
+    }
+
+    //-------------- RANDOMIZE DROP ------------
+    IEnumerator RandomizeDrop()
+    {
+        if (i == 0) {
+            yield return new WaitForSeconds (1f);
+            i = 1;
+            if (i == 1) {
+                yield return new WaitForSeconds (1f);
+                i = 2;
+                if (i == 2) 
+                {
+                    yield return new WaitForSeconds (2f);
+                    i = 0;
+                }
+            }
+        }
+    }
+
+    //---------------------ATTACK ---------------------
+    void Attacking()
+    {
+        if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0) {
+            Attack = true;
+            CanMove = false;
+            Instantiate (ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+            Invoke ("SpawnProjectil", 0.5f);
+            StartCoroutine (CanAttack ());
+        }
+    }
+
+    void SpawnProjectil()
+    {
+        Instantiate (ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+    }
+
+    /// <summary>
+    /// CanMove returns after 0.5 s and Attack after 3 s in total, which sets the time between
+    /// volleys.
+    /// </summary>
+    IEnumerator CanAttack()
+    {
+        yield return new WaitForSeconds (0.5f);
+
+        CanMove = true;
+
+        yield return new WaitForSeconds (2.5f);
+
+        Attack = false;
+    }
+
+    //--------- ON COLLIDER WITH OTHER OBJECT -------------
+    void OnTriggerEnter2D(Collider2D col)
+    {
+        // Gatling hits are gated by EnemyKnockBack, which lasts 0.3 s. The other weapons check
+        // EnemyOnKnockBack, which lasts 0.1 s, so they can hit more often.
+        if (col.tag == "BulletGatlingun" && EnemyKnockBack == false) {
+
+            // Gatling particles spawn where the bullet is rather than at PointImpact.
+            colPos = col.transform;
+
+            Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
+
+            DownHP ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack ());
+            StartCoroutine (ChangeColorEnemy ());
+        }
+
+        // Each weapon tag needs its own damage method. An unlisted tag does no damage.
+        if (col.tag == "Bullet" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHP ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "BulletB" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPb ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "BulletC" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPc ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "BulletD" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPd ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "BulletE" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPe ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "Grenade" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPG ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+        if (col.tag == "Splash" && EnemyOnKnockBack == false) {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+            DownHPS ();
+            CheckHP ();
+
+            StartCoroutine (OutOfKnockBack());
+            StartCoroutine (ChangeColorEnemy ());
+
+        }
+
+    }        
+
+    //------------ DAÑOS QUE RECIBE EL ENEMY ----------
+    public void DownHP()
+    {
+        // Base damage is PLDamage, which equals 2 × level + 0.5. At level 5 that is 10.5.
+        actualHP = actualHP - PLDamage;
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    /// <summary>
+    /// Grenade and splash deal flat damage that does not scale with the player's level.
+    /// </summary>
+    public void DownHPG()
+    {
+        actualHP = actualHP - 25f;
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    public void DownHPS()
+    {
+        actualHP = actualHP - 22f;
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    /// <summary>
+    /// Lettered bullets add a flat bonus to the base damage. For example, B at level 5 deals 10.5 +
+    /// 12 = 22.5.
+    /// </summary>
+    public void DownHPb()
+    {
+        actualHP = actualHP - (PLDamage + 12f);
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    public void DownHPc()
+    {
+        actualHP = actualHP - (PLDamage + 9f);
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    public void DownHPd()
+    {
+        actualHP = actualHP - (PLDamage + 7f);
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    public void DownHPe()
+    {
+        actualHP = actualHP - (PLDamage + 5f);
+        RefreshHP (actualHP / MaxHP);
+    }
+
+    //-------------- CheckHP -------------
+    public void CheckHP()
+    {
+        // Defeat runs 0.1 s later through Invoke. Hits in that window can schedule it again.
+        enemyDefeated = false;
+        if (actualHP <= 0) {
+            Invoke ("EnemyDefeat", 0.1f);
+        }else{
+            audioSource.clip = soundDamage;
+            audioSource.Play ();
+        }
+
+    }
+
+    //----------------- HP ---------------
+    public void RefreshHP(float healthPercentage)
+    {
+        actualState = healthPercentage;
+    }
+
+    private void EnemyHPController()
+    {
+        // The step is 100 × deltaTime, which is 2 at a 0.02 s fixed step. The fill runs from 0 to
+        // 1, so the bar reaches its target in one step.
+        if (EnemyHPBarr.fillAmount != actualState) {
+            EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+        }
+
+        // Clamping happens here after the fill target was already computed, so a negative actualHP
+        // gives a bar target below 0.
+        if (actualHP >= MaxHP) {
+            actualHP = MaxHP;
+        }
+
+        if (actualHP < 0f) {
+            actualHP = 0f;
+        }
+    }
+
+    //------------- ENEMY DEFEAT --------------------
+    public void EnemyDefeat()
+    {
+        // Destroy takes effect at the end of the frame, so the spawns and rewards below still run.
+        Destroy (gameObject);
+        Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
+        // An orb drops only when the drop timer holds i == 2 at the moment of defeat.
+        if (i == 2) {
+            Instantiate (OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
+        }
+
+        // A recovery item drops only when DropRecovery is exactly 1.
+        if (DropRecovery == 1) {
+            Instantiate (DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
+        }
+        PlayerScript.LevelExp = PlayerScript.LevelExp + 25f;
+        PlayerScript.LevelPoints = PlayerScript.LevelPoints + 30f;
+    }
+
+    //----------------- MAX HP ENEMY -------------
+    void EnemyMaxHP()
+    {
+        PLD = PlayerScript.PlayerLevel;
+        // PLDamage = 2L + 0.5, so level 10 gives 20.5.
+        PLDamage = PLD + PLD + 1 - 0.5f;
+
+        // MaxHP = (PLDamage + 0.5) × 3 + bonus. Level 5 gives 11 × 3 + 12 = 45, and level 10 gives
+        // 21 × 3 + 10 = 73. Any other level keeps the inspector MaxHP.
+        if (PlayerScript.PlayerLevel == 5f) {
+            MaxHP = ((PLDamage + 0.5f) * 3f) + 12f;
+        }
+
+        if(PlayerScript.PlayerLevel == 10f){
+            MaxHP = ((PLDamage + 0.5f) * 3f) + 10f;
+        }
+
+        if (PlayerScript.PlayerLevel == 15f) {
+            MaxHP = ((PLDamage + 0.5f) * 3f) + 9f;
+        }
+
+        if (PlayerScript.PlayerLevel == 20f) {
+            MaxHP = ((PLDamage + 0.5f) * 3f) + 7f;
+        }
+
+        if (PlayerScript.PlayerLevel == 25f) {
+            MaxHP = ((PLDamage + 0.5f) * 3f) + 6f;
+        }
+    }
+
+    //------------------ KNOCKBACK ----------------------
+
+    IEnumerator OutOfKnockBack()
+    {
+        // EnemyOnKnockBack stops the chase for 0.1 s. EnemyKnockBack stays set for 0.3 s in total.
+        EnemyOnKnockBack = true;
+        EnemyKnockBack = true;
+        yield return new WaitForSeconds (0.1f);
+        EnemyOnKnockBack = false;
+        yield return new WaitForSeconds (0.2f);
+        EnemyKnockBack = false;
+    }
+
+    //-------------- CHANGE COLOR ENEMY --------------------
+
+    IEnumerator ChangeColorEnemy()
+    {
+        // The sprite flashes yellow for 0.1 s, turns semi-transparent for 0.1 s, then returns to
+        // full white.
+        Color ColorYellow = new Color (1f, 1f, 0.6666667f, 1f);
+        spriteRenderer.color = ColorYellow;
+        yield return new WaitForSeconds (0.1f);
+        Color ColorTransparency = new Color (1f, 1f, 1f, 0.7058824f);
+        spriteRenderer.color = ColorTransparency;
+        yield return new WaitForSeconds (0.1f);
+        Color ColorNormal = new Color (1f, 1f, 1f, 1f);
+        spriteRenderer.color = ColorNormal;
+    }
+
+    //--------- WHO ENEMY VISION ------
+    void OnDrawGizmos()
+    {
+        Gizmos.color = Color.green;
+        // These rings show the vision, close and attack radii in the editor only.
+        // rangePersecution, which the chase uses, is not drawn.
+        Gizmos.DrawWireSphere (transform.position, rangeVision);
+        Gizmos.DrawWireSphere (transform.position, rangeClose);
+        Gizmos.DrawWireSphere (transform.position, rangeAttack);
+    }
+}

@@ -1,0 +1,340 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Enemy that chases the player inside rangePersecution, fires two projectiles half a second apart
+/// when within rangeAttack, and faces the player by flipping its x scale. Its max HP and the damage
+/// each bullet deals are both derived from PlayerScript.PlayerLevel in Start.
+/// </summary>
+public class E01ADV2Script : MonoBehaviour
+{
+    private Transform player;
+    public SpriteRenderer spriteRenderer;
+    public Animator animator;
+    public Rigidbody2D rb2D;
+    public Collider2D colaider;
+    public float MaxHP = 7f;
+    private float inicialSpeed = 2f;
+    public float enemySpeed = 2.5f;
+    public float rangeVision = 5.0f;
+    public float rangeClose = 1.0f;
+    public float rangeShoot = 1f;
+    public float rangeAttack = 1.5f;
+    public float rangePersecution = 3.5f;
+    public float actualHP;
+
+    int i;
+    public float DropRecovery;
+    public float[] RandomDrop;
+    public float playerPos;
+
+    /// <summary>
+    /// These flags are static, so every instance of this class shares them; a hit or an attack on
+    /// one enemy of this type changes them for all of its copies in the scene.
+    /// </summary>
+    public static bool faceLeft;
+    public static bool OnRange;
+    public static bool Attack;
+    public static bool enemyDefeated;
+
+    public static bool EnemyOnKnockBack;
+    public static bool EnemyKnockBack;
+    public static bool CanMove;
+
+    public Transform EnDefPartic;
+    public Transform PointImpact;
+    public Transform SpawnOrbe;
+    public Transform ProjectilSpawn;
+    public Transform SpawnDropRecovery;
+    public GameObject EnemyDefeatParticlesPrefab;
+    public GameObject HitParticlesPrefab;
+    public GameObject OrbePrefab;
+    public GameObject ProjectilPrefab;
+    public GameObject DropRecoveryPrefab;
+    public AudioSource audioSource;
+    public AudioClip soundDamage;
+
+    private Transform colPos;
+
+    public float PLD;
+    public float PLDamage;
+    public Image EnemyHPBarr;
+    public Text EnemyMaxHPtext;
+    private float actualState;
+    private float speed = 100.0f;
+
+    public Transform CanvasPos;
+    public GameObject CanvasE;
+
+    void Start()
+    {
+        // Turns off collisions between layers 9 and 10 across the whole physics world, not only
+        // for this enemy.
+        Physics2D.IgnoreLayerCollision(9, 10, true);
+        EnemyMaxHP();
+        actualHP = MaxHP;
+        rb2D = GetComponent<Rigidbody2D>();
+        transform.position = new Vector2(transform.position.x,transform.position.y);
+        enemyDefeated = false;
+        EnemyOnKnockBack = false;
+        EnemyKnockBack = false;
+        CanMove = true;
+        Attack = false;
+        
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+
+        // Only the last two assignments decide the opening bar state: the fill is set to actualHP
+        // / MaxHP, which is 1 on spawn, and actualState gets the same value, so the bar does not
+        // animate at start.
+        actualState = EnemyHPBarr.fillAmount;
+        EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, (Time.deltaTime) * speed);
+        EnemyHPBarr.fillAmount = 1f;
+        EnemyHPBarr.fillAmount = (float)actualHP / (float)MaxHP;
+        RefreshHP((float)actualHP / (float)MaxHP);
+    }
+
+    void FixedUpdate()
+    {
+        animator.SetBool("Move", true);
+
+        EnemyMaxHPtext.text = MaxHP.ToString();
+        EnemyHPController();
+        CanvasE.transform.position = new Vector2(CanvasPos.position.x, CanvasPos.position.y + 1f);
+
+        // Measured from the rigidbody position, so the distance matches the point that
+        // MovePosition moves.
+        playerPos = Vector2.Distance(player.transform.position, rb2D.position);
+
+        //DISTANCIA
+        if (EnemyOnKnockBack == true) {
+            enemySpeed = 0;
+        } else if(!EnemyOnKnockBack) {
+            enemySpeed = 2.5f;
+        }
+        // The chase uses the speed chosen by the knockback check above; the rangeClose check below
+        // only sets enemySpeed after the move, so it affects the next step's value until the
+        // knockback check resets it.
+        if (playerPos <= rangePersecution && !EnemyOnKnockBack && !Attack && PlayerScript.ToEvent == 0) {
+            Vector2 target = new Vector2(player.transform.position.x, player.transform.position.y);
+            Vector2 newPos = Vector2.MoveTowards(rb2D.position, target, enemySpeed * Time.deltaTime);
+            rb2D.MovePosition(newPos); 
+        }
+        //-------------------------------------------------
+        if (playerPos <= rangeClose) {
+            enemySpeed = 0f;
+        } else {
+            enemySpeed = 2.5f;
+        }
+
+        //SHOOTING
+        if (playerPos < rangeAttack && PlayerScript.ToEvent == 0) {
+            OnRange = true;
+        } else if (playerPos > rangeAttack) {
+            OnRange = false;
+        } else if (playerPos < rangeClose) {
+            OnRange = false;
+        }
+        //------------------------------------------------------
+
+        //VOLTEO
+        if (player.transform.position.x < transform.position.x) {
+            transform.localScale = new Vector3(1f, 1f, 1f);
+            faceLeft = true;
+            CanvasE.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
+        } else if (player.transform.position.x > transform.position.x) {
+            transform.localScale = new Vector3(-1f, 1f, 1f);
+            faceLeft = false;
+            CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1f);
+        }
+        //----------------------------------------------
+
+        Attacking();
+        // A new coroutine is started every physics step. Its timing steps move the shared i field
+        // through the values 0, 1, 2, 0, and EnemyDefeat drops an orb only when i is 2.
+        StartCoroutine(RandomizeDrop());
+        Random.Range(0, RandomDrop.Length);
+          
+    }
+
+    /// <summary>
+    /// Fires one projectile at once and a second after 0.5 s. Attack stays true for 3 s in total,
+    /// which both blocks new volleys and stops the chase.
+    /// </summary>
+    void Attacking() {
+        
+        if (OnRange && !Attack && PlayerScript.ToEvent == 0) {
+            Attack = true;
+            CanMove = false;
+            Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+            Invoke("SpawnProjectil", 0.5f);
+            StartCoroutine (CanAttack());
+        }
+    }
+
+    void SpawnProjectil() {
+        Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+    }
+
+    IEnumerator CanAttack() {
+        yield return new WaitForSeconds(0.5f); 
+        CanMove = true;
+        yield return new WaitForSeconds(2.5f); 
+        Attack = false;
+    }
+
+    IEnumerator RandomizeDrop() {
+
+        if(i == 0) {
+        yield return new WaitForSeconds(1f); 
+        i = 1;
+        if (i == 1) {
+            yield return new WaitForSeconds(1f);
+            i = 2;
+            if (i == 2) {
+                yield return new WaitForSeconds(2f);
+                i = 0;
+            }
+        }
+
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D col) {
+    // EnemyKnockBack stays true for 0.3 s after a hit, so bullets arriving in that window deal no
+    // damage.
+    if (col.tag == "BulletGatlingun" && !EnemyKnockBack==true) {  
+            colPos = col.transform;
+            Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation); 
+            //COMPROVACION VIDA
+                DownHP();
+                CheckHP();
+                StartCoroutine(OutOfKnockBack());
+                StartCoroutine(ChangeColorEnemy());
+            //=================
+        } 
+    }  
+
+    public void DownHP() {
+        actualHP -= PLDamage;
+        RefreshHP((float)actualHP / (float)MaxHP);
+    }
+
+    /// <summary>
+    /// Defeat is delayed 0.1 s through Invoke. A hit during that delay is blocked by the knockback
+    /// window, so it cannot invoke a second defeat.
+    /// </summary>
+    public void CheckHP() {
+        enemyDefeated = false;
+        if (actualHP <= 0) {
+            Invoke("EnemyDefeat", 0.1f);
+        } else {
+        audioSource.clip = soundDamage;
+        audioSource.Play();
+        }
+    }
+    public void RefreshHP(float healthPercentage)
+    {
+       actualState = healthPercentage;
+        
+    }
+    void EnemyHPController() 
+    {
+        // MoveTowards with deltaTime * 100 can cover up to 2 fill units at a 0.02 s step, so the
+        // bar reaches its target in about one physics step.
+        if (EnemyHPBarr.fillAmount != actualState) {
+       
+       EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, (Time.deltaTime) * speed);
+
+        }
+
+        // Clamps actualHP into the range 0 to MaxHP after the bar target has already been taken
+        // from the unclamped value; a negative ratio still ends in an empty bar because the Image
+        // clamps its fill to 0..1.
+        if (actualHP >= MaxHP) {
+            actualHP = MaxHP;
+        }
+        if (actualHP < 0) {
+            actualHP = 0;
+        }
+    }
+    public void EnemyDefeat() {
+        // Destroy takes effect at the end of the frame, so the spawns and score updates below
+        // still run.
+        Destroy(gameObject);
+        Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation); 
+        if (i == 2) {
+            Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);  
+        }
+        if (DropRecovery == 1) {
+            Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);  
+        }
+        PlayerScript.LevelExp += 15;
+        PlayerScript.LevelPoints += 12;
+    }
+
+    /// <summary>
+    /// PLDamage = 2 * level + 0.5, and MaxHP = (PLDamage + 0.5) * k + 1. For example, level 3 gives
+    /// PLDamage 6.5 and MaxHP 7 * 15 + 1 = 106, which is 17 hits. Level 25 gives PLDamage 50.5 and
+    /// MaxHP 51 * 2 + 1 = 103, which is 3 hits.
+    /// </summary>
+    private void EnemyMaxHP() {
+        PLD = PlayerScript.PlayerLevel;
+        PLDamage = (PLD * 2f + 1);
+        PLDamage -= 0.5f;
+
+        if (PlayerScript.PlayerLevel < 5) {
+            MaxHP = (PLDamage + 0.5f) * 15f + 1;
+        }
+        if (PlayerScript.PlayerLevel >= 5 && PlayerScript.PlayerLevel< 10 ) {
+            MaxHP = (PLDamage + 0.5f) * 10f + 1;
+        }
+        if (PlayerScript.PlayerLevel >= 10 && PlayerScript.PlayerLevel < 15 ) {
+            MaxHP = (PLDamage + 0.5f) * 9f + 1;
+        }
+        if (PlayerScript.PlayerLevel >= 15 && PlayerScript.PlayerLevel < 20 ) {
+            MaxHP = (PLDamage + 0.5f) * 7f + 1;
+        }
+        if (PlayerScript.PlayerLevel >= 20 && PlayerScript.PlayerLevel < 25 ) {
+            MaxHP = (PLDamage + 0.5f) * 5f + 1;
+        }
+        if (PlayerScript.PlayerLevel >= 25 ) {
+            MaxHP = (PLDamage + 0.5f) * 2f + 1;
+        }    
+    }
+
+    /// <summary>
+    /// Movement stops for 0.1 s, and hits are ignored for 0.3 s in total.
+    /// </summary>
+    IEnumerator OutOfKnockBack() {
+        EnemyOnKnockBack = true;
+        EnemyKnockBack = true;
+        yield return new WaitForSeconds(0.1f); 
+        EnemyOnKnockBack = false;
+        yield return new WaitForSeconds(0.2f); 
+        EnemyKnockBack = false;
+    }
+
+    /// <summary>
+    /// Tints the sprite yellow for 0.1 s, then makes it partly transparent for 0.1 s, then restores
+    /// full white.
+    /// </summary>
+    IEnumerator ChangeColorEnemy() {
+        Color colorAmarillo = new Color(1, 1, (170f / 255f), 1);
+        spriteRenderer.color = colorAmarillo;
+        yield return new WaitForSeconds(0.1f);
+        Color colorAmarillo2 = new Color(1, 1, 1, (180f / 255f));
+        spriteRenderer.color = colorAmarillo2;
+        yield return new WaitForSeconds(0.1f);
+        Color colorAmarillo3 = new Color(1, 1, 1, 1);
+        spriteRenderer.color = colorAmarillo3;
+    }
+        void OnDrawGizmos(){
+            Gizmos.color = Color.green;
+            Gizmos.DrawWireSphere(transform.position, rangeVision);
+            Gizmos.DrawWireSphere(transform.position, rangeClose);
+            Gizmos.DrawWireSphere(transform.position, rangeAttack);
+            Gizmos.DrawWireSphere(transform.position, rangePersecution);
+        }
+}

@@ -1,0 +1,586 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Slime enemy that chases the player, fires projectiles in pairs and takes a set amount of damage
+/// per ammo tag. The static flags below are shared by every instance of this class, so all such
+/// slimes read and write the same values.
+/// </summary>
+public class ESlimeBFV3Script : MonoBehaviour
+{
+    private Transform player;
+    public SpriteRenderer spriteRenderer;
+    public Animator animator;
+    public Rigidbody2D rb2D;
+    public float MaxHP = 7f;
+    public float enemySpeed = 3f;
+    public Collider2D colaider;
+    public float actualHP;
+    int i = 0;
+    public float DropRecovery;
+    public float[] RandomDrop;
+    public float playerPos;
+
+
+    public float rangeVision = 7f;
+    public float rangeClose = 2f;
+    public float rangeShoot = 1f;
+    public float rangeAttack = 1.5f;
+    public float rangePersecution = 5f;
+
+    /// <summary>
+    /// Static: written by whichever instance ran last, not per enemy.
+    /// </summary>
+    public static bool faceLeft;
+    public static bool OnRange;
+    public static bool Attack;
+
+    public static bool enemyDefeated;
+    public static bool EnemyOnKnockBack;
+    public static bool EnemyKnockBack;
+    public static bool CanMove;
+
+    public Transform EnDefPartic;
+    public Transform PointImpact;
+    public Transform SpawnOrbe;
+    public Transform ProjectilSpawn;
+    public Transform SpawnDropRecovery;
+
+    public GameObject EnemyDefeatParticlesPrefab;
+    public GameObject HitParticlesPrefab;
+    public GameObject OrbePrefab;
+    public GameObject ProjectilPrefab;
+    public GameObject DropRecoveryPrefab;
+
+    public AudioSource audioSource;
+    public AudioClip soundDamage;
+
+    private Transform colPos;
+
+    public float PLD;
+
+    public float PLDamage;
+    private float inicialSpeed = 2f;
+
+    public UnityEngine.UI.Image EnemyHPBarr;
+    public UnityEngine.UI.Text EnemyMaxHPtext;
+    private float actualState;
+    float speed = 100f;
+
+    public Transform CanvasPos;
+    public GameObject CanvasE;
+
+    [SerializeField] private Vector2 enemyPosition;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // This turns off collisions between layers 9 and 10 for the whole physics world, not only
+        // for this object.
+        Physics2D.IgnoreLayerCollision(9, 10);
+
+        // Must run before actualHP is set, because it can replace MaxHP based on the player's
+        // level.
+        EnemyMaxHP();
+
+        actualHP = MaxHP;
+
+        rb2D = GetComponent<Rigidbody2D>();
+
+        transform.position = new Vector2(transform.position.x, transform.position.y);
+        enemyDefeated = false;
+
+        EnemyOnKnockBack = false;
+        EnemyKnockBack = false;
+        CanMove = true;
+        Attack = false;
+
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+
+        // The bar's target is first set to its current fill, and then both are forced to the real
+        // health ratio, so the bar starts full with no animation.
+        actualState = EnemyHPBarr.fillAmount;
+        EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+
+        EnemyHPBarr.fillAmount = 1f;
+
+        EnemyHPBarr.fillAmount = actualHP / MaxHP;
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    /// <summary>
+    /// Runs every physics step. Chasing, range checks, facing, the health bar and the attack
+    /// trigger are all re-evaluated here.
+    /// </summary>
+    void FixedUpdate()
+    {
+        #region
+        if (player.position.x < transform.position.x)
+        {
+            enemyPosition = new Vector2(transform.position.x - 1, transform.position.y);
+        }
+        else if (player.position.x > transform.position.x)
+        {
+            enemyPosition = new Vector2(transform.position.x + 1, transform.position.y);
+        }
+        else if (player.position.y < transform.position.y)
+        {
+            enemyPosition = new Vector2(transform.position.x, transform.position.y - 1);
+        }
+        else if (player.position.y > transform.position.y)
+        {
+            enemyPosition = new Vector2(transform.position.x, transform.position.y + 1);
+        }
+        else if (player.position.x == transform.position.x)
+        {
+            enemyPosition = new Vector2(transform.position.x, transform.position.y);
+        }
+        else if (player.position.y == transform.position.y)
+        {
+            enemyPosition = new Vector2(transform.position.x, transform.position.y);
+        }
+        #endregion
+
+        playerPos = Vector2.Distance(player.position, rb2D.position); //Posición del enemigo a la posición del player
+
+        // enemySpeed is reset several times in this method. The value used for movement is the one
+        // set here, before the chase.
+        if (EnemyOnKnockBack == true)
+        {
+            enemySpeed = 0f;
+        }
+        else if (EnemyOnKnockBack == false)
+        {
+            enemySpeed = 3f;
+        }
+
+        playerPos = Vector2.Distance(player.position, rb2D.position);
+
+        // Chase system
+        if (playerPos <= rangePersecution && EnemyOnKnockBack == false && Attack == false && PlayerScript.ToEvent == 0)
+        {
+
+            Vector2 targetPos = new Vector2(player.position.x, player.position.y);
+
+            // MoveTowards never overshoots, so the enemy stops on the player's position rather
+            // than passing it.
+            Vector2 newPos = Vector2.MoveTowards(rb2D.position, targetPos, enemySpeed * Time.deltaTime);
+
+            rb2D.MovePosition(newPos);
+        }
+
+        if (playerPos < rangeClose)
+        {
+            enemySpeed = 0;
+        }
+        else
+        {
+            enemySpeed = 3;
+        }
+
+        if (Attack == true)
+        {
+            enemySpeed = 0;
+        }
+        if (Attack == false)
+        {
+            enemySpeed = 3;
+        }
+
+        animator.SetBool("Move", true);
+
+        EnemyMaxHPtext.text = MaxHP.ToString();
+        EnemyHPController();
+
+        CanvasE.transform.position = new Vector2(CanvasPos.position.x, CanvasPos.position.y + 1f);
+
+        // OnRange is true under rangeAttack (1.5) with no event running. Exactly at 1.5 it keeps
+        // its previous value.
+        if (playerPos < rangeAttack && PlayerScript.ToEvent == 0)
+        {
+            OnRange = true;
+        }
+        else if (playerPos > rangeAttack)
+        {
+            OnRange = false;
+        }
+        else if (playerPos < rangeClose)
+        {
+            OnRange = false;
+        }
+
+        // The sprite is flipped by negating the x scale, and the canvas x scale is negated to
+        // match. When x is equal, the previous facing is kept.
+        if (player.position.x < transform.position.x)
+        {
+            transform.localScale = new Vector3(0.35f, 0.35f, 1f);
+            faceLeft = true;
+
+            CanvasE.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
+        }
+        else if (player.position.x > transform.position.x)
+        {
+            transform.localScale = new Vector3(-0.35f, 0.35f, 1f);
+            faceLeft = false;
+
+            CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1f);
+        }
+
+        Attacking();
+
+        // A new drop-timer coroutine starts every step, but only the ones that begin while i is 0
+        // do any waiting.
+        StartCoroutine(RandomizeDrop());
+
+        int RandomDropNumbers = Random.Range(0, RandomDrop.Length);
+    }
+
+    /// <summary>
+    /// One attack fires a projectile now and a second one 0.5 s later. Attack then blocks another
+    /// volley for 3 s in total (see CanAttack).
+    /// </summary>
+    void Attacking()
+    {
+        if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0f)
+        {
+            Attack = true;
+            CanMove = false;
+
+            Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+            Invoke("SpawnProjectil", 0.5f);
+            StartCoroutine(CanAttack());
+        }
+    }
+
+    void SpawnProjectil()
+    {
+        Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+    }
+
+    /// <summary>
+    /// CanMove comes back after 0.5 s, and Attack clears after 3 s.
+    /// </summary>
+    IEnumerator CanAttack()
+    {
+        yield return new WaitForSeconds(0.5f);
+        CanMove = true;
+
+        yield return new WaitForSeconds(2.5f);
+        Attack = false;
+    }
+
+    /// <summary>
+    /// Cycles i from 0 to 1 after 1 s, to 2 after another 1 s, and back to 0 after 2 s more. An orb
+    /// drops only if the enemy dies while i is 2.
+    /// </summary>
+    IEnumerator RandomizeDrop()
+    {
+        if (i == 0)
+        {
+            yield return new WaitForSeconds(1f);
+            i = 1;
+            if (i == 1)
+            {
+                yield return new WaitForSeconds(1f);
+                i = 2;
+                if (i == 2)
+                {
+                    yield return new WaitForSeconds(2f);
+                    i = 0;
+                }
+            }
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D col)
+    {
+        #region
+        if (col.tag == "BulletGatlingun" && EnemyKnockBack == false)
+        {
+            // Gatling hit particles spawn at the bullet itself; the other tags spawn them at
+            // PointImpact.
+            colPos = col.transform;
+            Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
+
+            DownHP();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "Bullet" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHP();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "BulletB" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPb();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "BulletC" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPc();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "BulletD" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPd();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "BulletE" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPe();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "Grenade" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPG();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+
+        if (col.tag == "Splash" && EnemyOnKnockBack == false)
+        {
+            Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+
+            DownHPS();
+            CheckHP();
+
+            StartCoroutine(OutOfKnockBack());
+            StartCoroutine(ChangeColorEnemy());
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Base hit is PLDamage. For example, at level 5, PLDamage is 10.5.
+    /// </summary>
+    public void DownHP()
+    {
+        actualHP = actualHP - PLDamage;
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    /// <summary>
+    /// Grenade damage is a flat 25, whatever the player's level.
+    /// </summary>
+    public void DownHPG()
+    {
+        actualHP = actualHP - 25f;
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    public void DownHPS()
+    {
+        actualHP = actualHP - 20f;
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    /// <summary>
+    /// At level 5 this deals 10.5 + 12 = 22.5.
+    /// </summary>
+    public void DownHPb()
+    {
+        actualHP = actualHP - (PLDamage + 12);
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    public void DownHPc()
+    {
+        actualHP = actualHP - (PLDamage + 10);
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    public void DownHPd()
+    {
+        actualHP = actualHP - (PLDamage + 9);
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    public void DownHPe()
+    {
+        actualHP = actualHP - (PLDamage + 12);
+        RefreshHP(actualHP / MaxHP);
+    }
+
+    //Comprueba la vida del enemigo
+    public void CheckHP()
+    {
+        enemyDefeated = false;
+
+        if (actualHP <= 0)
+        {
+            Invoke("EnemyDefeat", 0.1f);
+        }
+        else
+        {
+            audioSource.clip = soundDamage;
+            audioSource.Play();
+        }
+    }
+
+    //Actualiza la barra de vida
+    public void RefreshHP(float healthPercentage)
+    {
+        actualState = healthPercentage;
+    }
+
+    //EnemyHPController
+    void EnemyHPController()
+    {
+        if (EnemyHPBarr.fillAmount != actualState)
+        {
+            EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
+        }
+
+        // Health is clamped to 0..MaxHP here only after the bar target was already computed from
+        // the unclamped value.
+        if (actualHP >= MaxHP)
+        {
+            actualHP = MaxHP;
+        }
+
+        if (actualHP < 0)
+        {
+            actualHP = 0;
+        }
+    }
+
+    public void EnemyDefeat()
+    {
+        // Destroy takes effect at the end of the frame, so the particle, drop and reward code
+        // below still runs.
+        Destroy(gameObject);
+        Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
+
+        //OrbeSpawn
+        if (i == 2)
+        {
+            Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
+        }
+
+        // DropRecovery is not set in this class; a recovery pickup spawns only when it equals
+        // exactly 1.
+        if (DropRecovery == 1)
+        {
+            Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
+        }
+
+        // Each defeat adds 28 experience and 22 score.
+        PlayerScript.PlayerExp = PlayerScript.PlayerExp + 28;
+        PlayerScript.Score = PlayerScript.Score + 22;
+    }
+
+    /// <summary>
+    /// PLDamage = level * 2 + 0.5. MaxHP is rescaled only at levels 5, 10, 15, 20 and 25; at any
+    /// other level it keeps the inspector value. For example, at level 10, PLDamage is 20.5 and
+    /// MaxHP is (20.5 + 0.5) * 2 + 15 = 57.
+    /// </summary>
+    void EnemyMaxHP()
+    {
+        PLD = PlayerScript.PlayerLevel;
+        PLDamage = PLD * 2 + 1 - 0.5f;
+        if (PlayerScript.PlayerLevel == 5)
+        {
+            MaxHP = (PLDamage + 0.5f) * 2 + 15;
+        }
+        if (PlayerScript.PlayerLevel == 10)
+        {
+            MaxHP = (PLDamage + 0.5f) * 2 + 15;
+        }
+        if (PlayerScript.PlayerLevel == 15)
+        {
+            MaxHP = (PLDamage + 0.5f) * 2 + 15;
+        }
+        if (PlayerScript.PlayerLevel == 20)
+        {
+            MaxHP = (PLDamage + 0.5f) * 2 + 15;
+        }
+        if (PlayerScript.PlayerLevel == 25)
+        {
+            MaxHP = (PLDamage + 0.5f) * 2 + 15;
+        }
+    }
+
+    /// <summary>
+    /// Sets both gates together. The short gate blocks movement and most hits for 0.1 s; the long
+    /// gate blocks Gatling hits for 0.3 s.
+    /// </summary>
+    IEnumerator OutOfKnockBack()
+    {
+        EnemyOnKnockBack = true;
+        EnemyKnockBack = true;
+
+        yield return new WaitForSeconds(0.1f);
+        EnemyOnKnockBack = false;
+
+        yield return new WaitForSeconds(0.2f);
+        EnemyKnockBack = false;
+    }
+
+    /// <summary>
+    /// Hit flash: a tinted colour for 0.1 s, then partly transparent for 0.1 s, then back to plain
+    /// white.
+    /// </summary>
+    IEnumerator ChangeColorEnemy()
+    {
+        Color canvasColor = new Color(1f, 1f, 0.6666667f, 1f);
+        spriteRenderer.color = canvasColor;
+
+        yield return new WaitForSeconds(0.1f);
+
+        Color canvasColor1 = new Color(1f, 1f, 1f, 0.7058824f);
+        spriteRenderer.color = canvasColor1;
+
+        yield return new WaitForSeconds(0.1f);
+
+        Color canvasColor2 = new Color(1f, 1f, 1f, 1f);
+        spriteRenderer.color = canvasColor2;
+    }
+
+    void OnDrawGizmos()
+    {
+        Gizmos.color = Color.green;
+        Gizmos.DrawWireSphere(transform.position, rangeVision);
+        Gizmos.DrawWireSphere(transform.position, rangeClose);
+        Gizmos.DrawWireSphere(transform.position, rangeAttack);
+        Gizmos.DrawWireSphere(transform.position, rangePersecution);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Effect with no motion, removed half a second after it spawns.
+/// </summary>
+public class ProjectilE04BScript : MonoBehaviour
+{
+    void Start()
+    {
+        Destroy(gameObject, 0.5f);
+    }
+    void Update()
+    {
+        
+    }
+}

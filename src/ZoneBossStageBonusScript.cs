@@ -1,0 +1,82 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Typed zone dialogue that pauses the player until the last line is shown.
+/// </summary>
+public class ZoneBossStageBonusScript : MonoBehaviour
+{
+    public BoxCollider2D Colaider;
+    public static float Unlock =0f;
+    public float Unlockfloat;
+    public GameObject imageText;
+
+    public Text zoneText;
+    [TextArea(5, 10)]
+    public string[] lines;
+    public float typingSpeed = 0.05f;
+    private int index;
+    static float OnText = 0f;
+
+
+    void Start()
+    {
+        zoneText.text = string.Empty;
+    }
+
+    private void FixedUpdate()
+    {
+        // Only the last line, once fully typed, schedules the clear; an empty lines array throws
+        // here.
+        if(index == lines.Length - 1 && zoneText.text == lines[index])
+        {
+            Invoke("ClearText", 0.5f);
+        }
+    }
+
+    private void OnTriggerEnter2D(Collider2D zoneCol)
+    {
+        if (zoneCol.CompareTag("Player") && Unlock == 0f)
+        {
+            // ToEvent stays 1 until ClearText runs after the final line.
+            PlayerScript.ToEvent = 1f;
+            OnText = 1f;
+            StartDialogue();
+        }
+    }
+
+    public void StartDialogue()
+    {
+        zoneText.text = string.Empty;
+        index = 0;
+        StartCoroutine(WriteText());
+    }
+
+    public void NextText()
+    {
+        // Stops at the last index, so extra calls cannot go past the array.
+        if(index < lines.Length - 1)
+        {
+            index++;
+            zoneText.text = string.Empty;
+            StartCoroutine(WriteText());
+        }
+    }
+
+    public void ClearText()
+    {
+        zoneText.text = string.Empty;
+        PlayerScript.ToEvent = 0f;
+        OnText = 0f;
+    }
+
+    IEnumerator WriteText()
+    {
+        foreach (char c in lines[index].ToCharArray())
+        {
+            zoneText.text += c;
+            yield return new WaitForSeconds(typingSpeed);
+        }
+    }
+}
