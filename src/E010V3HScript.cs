@@ -428,7 +428,7 @@ public class E010V3HScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == false) { }
+            if (PlayerScript.OnHG == 0) { }
         }
     }
 

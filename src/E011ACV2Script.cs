@@ -335,7 +335,7 @@ public class E011ACV2Script : MonoBehaviour
         }
 
 
-        if (col.tag == "Player" && PlayerScript.OnHG == true)
+        if (col.tag == "Player" && PlayerScript.OnHG != 0)
         {
             
         }

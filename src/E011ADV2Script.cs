@@ -314,7 +314,7 @@ public class E011ADV2Script : MonoBehaviour
         }
 
 
-        if (col.tag == "Player" && PlayerScript.OnHG == true)
+        if (col.tag == "Player" && PlayerScript.OnHG != 0)
         {
 
         }

@@ -307,7 +307,7 @@ public class E011AIV2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -302,7 +302,7 @@ public class E011AJV2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -273,7 +273,7 @@ public class E011AMV2Script : MonoBehaviour
 		}
 		if(col.tag == "Player")
 		{
-			bool onHG = PlayerScript.OnHG;
+			bool onHG = PlayerScript.OnHG != 0;
 		}
 	}
 	/// <summary>

@@ -274,7 +274,7 @@ public class E011ANV2Script : MonoBehaviour
 		}
 		if(col.tag == "Player")
 		{
-			bool onHG = PlayerScript.OnHG;
+			bool onHG = PlayerScript.OnHG != 0;
 		}
 	}
 	/// <summary>

@@ -407,7 +407,7 @@ public class E011V3BScript : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            if (PlayerScript.OnHG == false)
+            if (PlayerScript.OnHG == 0)
             {
 
                 

@@ -300,7 +300,7 @@ public class E011V3IScript : MonoBehaviour{
 
 		//---------------PLAYER IS COLLIDER---------//
 		if(col.tag == "Player"){
-			if(PlayerScript.OnHG == true){
+			if(PlayerScript.OnHG != 0){
 			}
 		}
 	}

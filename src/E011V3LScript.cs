@@ -301,7 +301,7 @@ public class E011V3LScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

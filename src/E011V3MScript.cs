@@ -289,7 +289,7 @@ public class E011V3MScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -371,7 +371,7 @@ public class E011V3NScript : MonoBehaviour
         // No effect yet: the OnHG branch is empty.
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

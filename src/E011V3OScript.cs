@@ -336,7 +336,7 @@ public class E011V3OScript : MonoBehaviour
         // Branch has no effect.
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

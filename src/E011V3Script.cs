@@ -243,7 +243,7 @@ public class E011V3Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool OnHG = PlayerScript.OnHG;
+            bool OnHG = PlayerScript.OnHG != 0;
         }
         
         

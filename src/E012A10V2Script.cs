@@ -344,7 +344,7 @@ public class E012A10V2Script : MonoBehaviour
       
        
         //Condição de dano 
-        if (col.tag == "Player" && PlayerScript.OnHG == false)
+        if (col.tag == "Player" && PlayerScript.OnHG == 0)
         {
         }
     }

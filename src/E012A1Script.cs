@@ -323,7 +323,7 @@ public class E012A1Script : MonoBehaviour {
 
        
         //Condição de dano 
-        if (col.tag == "Player" && PlayerScript.OnHG == false)
+        if (col.tag == "Player" && PlayerScript.OnHG == 0)
         {
         }
     }

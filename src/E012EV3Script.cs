@@ -389,7 +389,7 @@ public class E012EV3Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

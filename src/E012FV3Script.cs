@@ -379,7 +379,7 @@ public class E012FV3Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

@@ -367,7 +367,7 @@ public class E012OV3Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

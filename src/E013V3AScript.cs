@@ -411,7 +411,7 @@ public class E013V3AScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

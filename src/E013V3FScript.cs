@@ -323,7 +323,7 @@ public class E013V3FScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -414,7 +414,7 @@ public class E013V3HScript : MonoBehaviour
 
         if(col.tag == "Player")
         {
-            bool onHG = PlayerScript.OnHG;
+            bool onHG = PlayerScript.OnHG != 0;
         }
     }
 

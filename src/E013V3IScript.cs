@@ -400,7 +400,7 @@ public class E013V3IScript : MonoBehaviour
 
         if(col.tag == "Player")
         {
-            bool onHG = PlayerScript.OnHG;
+            bool onHG = PlayerScript.OnHG != 0;
         }
     }
 

@@ -420,7 +420,7 @@ public class E014CV3BScript : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            bool PlayerShield = PlayerScript.OnHG;
+            bool PlayerShield = PlayerScript.OnHG != 0;
 
         }
     }

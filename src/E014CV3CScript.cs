@@ -408,7 +408,7 @@ public class E014CV3CScript : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            bool PlayerShield = PlayerScript.OnHG;
+            bool PlayerShield = PlayerScript.OnHG != 0;
 
         }
     }

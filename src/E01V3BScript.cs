@@ -356,7 +356,7 @@ public class E01V3BScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

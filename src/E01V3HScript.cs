@@ -302,7 +302,7 @@ public class E01V3HScript : MonoBehaviour
             StartCoroutine(ChangeColorEnemy());
         }
                                           
-        if (col.tag == "Player" && PlayerScript.OnHG == true)             
+        if (col.tag == "Player" && PlayerScript.OnHG != 0)             
         {
         }
     }

@@ -294,7 +294,7 @@ public class E01V3IScript : MonoBehaviour
             StartCoroutine(ChangeColorEnemy());
         }
                                           
-        if (col.tag == "Player" && PlayerScript.OnHG == true)             
+        if (col.tag == "Player" && PlayerScript.OnHG != 0)             
         {
         }
     }

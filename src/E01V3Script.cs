@@ -337,7 +337,7 @@ public class E01V3Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool OnHG = PlayerScript.OnHG;
+            bool OnHG = PlayerScript.OnHG != 0;
         }
 
 

@@ -364,7 +364,7 @@ public class E021Script : MonoBehaviour
 
         if(col.tag == "Player")
         {   
-            bool DOHG = PlayerScript.OnHG;
+            bool DOHG = PlayerScript.OnHG != 0;
         }              
 
     }

@@ -342,7 +342,7 @@ public class E023HV3Script : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            bool Heat = PlayerScript.OnHG;
+            bool Heat = PlayerScript.OnHG != 0;
         }
     }
     public void DownHP()

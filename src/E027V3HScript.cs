@@ -336,7 +336,7 @@ public class E027V3HScript : MonoBehaviour
 
             if (col.tag == "Player")
             {
-                if (PlayerScript.OnHG == true)
+                if (PlayerScript.OnHG != 0)
                 {
 
                    

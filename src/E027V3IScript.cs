@@ -271,7 +271,7 @@ public class E027V3IScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            bool bgi = PlayerScript.OnHG;
+            bool bgi = PlayerScript.OnHG != 0;
         }
     }
 

@@ -266,7 +266,7 @@ public class E027V3JScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            bool bgi = PlayerScript.OnHG;
+            bool bgi = PlayerScript.OnHG != 0;
         }
     }
 

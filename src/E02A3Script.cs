@@ -308,7 +308,7 @@ public class E02A3Script : MonoBehaviour
 
 		if (col.tag == "Player")
 		{
-			bool onHG = PlayerScript.OnHG;
+			bool onHG = PlayerScript.OnHG != 0;
 		}
 	}
 

@@ -304,7 +304,7 @@ public class E02A4Script : MonoBehaviour
 
 		if (col.tag == "Player")
 		{
-			bool onHG = PlayerScript.OnHG;
+			bool onHG = PlayerScript.OnHG != 0;
 		}
 	}
 

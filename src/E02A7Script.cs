@@ -434,7 +434,7 @@ public class E02A7Script : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            if (PlayerScript.OnHG == false)
+            if (PlayerScript.OnHG == 0)
             {
 
                 

@@ -431,7 +431,7 @@ public class E02A8Script : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            if (PlayerScript.OnHG == false)
+            if (PlayerScript.OnHG == 0)
             {
 
                 

@@ -291,7 +291,7 @@ public class E03CV3FScript : MonoBehaviour
             
         }
         //ESTOS NO TRAEN KNOCKBACK
-        if(col.tag == "Player" && PlayerScript.OnHG == true)
+        if(col.tag == "Player" && PlayerScript.OnHG != 0)
         {
         }
     }

@@ -254,7 +254,7 @@ public class E05CA1V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool AttackPlayer = PlayerScript.OnHG;
+            bool AttackPlayer = PlayerScript.OnHG != 0;
         }
     }
 

@@ -240,7 +240,7 @@ public class E05CA2V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool AttackPlayer = PlayerScript.OnHG;
+            bool AttackPlayer = PlayerScript.OnHG != 0;
         }
     }
 

@@ -329,7 +329,7 @@ public class E05CCV3Script : MonoBehaviour
 			StartCoroutine(ChangeColorEnemy());
 		}
 
-		if (col.tag == "Player" && PlayerScript.OnHG){
+		if (col.tag == "Player" && PlayerScript.OnHG != 0){
         	return;
 		}
 	}

@@ -257,7 +257,7 @@ public class E05CGV3Script : MonoBehaviour {
             StartCoroutine(ChangeColorEnemy());
 		}
         if (col.tag == "Player") {
-            if(PlayerScript.OnHG){
+            if(PlayerScript.OnHG != 0){
             }
         }
     }

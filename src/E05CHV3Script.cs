@@ -247,7 +247,7 @@ public class E05CHV3Script : MonoBehaviour {
             StartCoroutine(ChangeColorEnemy());
 		}
         if (col.tag == "Player") {
-            if(PlayerScript.OnHG){
+            if(PlayerScript.OnHG != 0){
             }
         }
     }

@@ -344,7 +344,7 @@ public class E05CIV3Script : MonoBehaviour
         // Touching the player only reads OnHG. Nothing else happens.
         if (col.tag == "Player")
         {
-            bool dash = PlayerScript.OnHG;
+            bool dash = PlayerScript.OnHG != 0;
         }
     }
 

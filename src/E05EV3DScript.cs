@@ -332,7 +332,7 @@ public class E05EV3DScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             { }
         }
     }

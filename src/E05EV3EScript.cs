@@ -330,7 +330,7 @@ public class E05EV3EScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG)
+            if (PlayerScript.OnHG != 0)
             { }
         }
     }

@@ -292,7 +292,7 @@ public class E05EV3HScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            bool isDamage = PlayerScript.OnHG;
+            bool isDamage = PlayerScript.OnHG != 0;
         }
     }
     public void DownHP()

@@ -278,7 +278,7 @@ public class E05EV3IScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            bool isDamage = PlayerScript.OnHG;
+            bool isDamage = PlayerScript.OnHG != 0;
         }
     }
     public void DownHP()

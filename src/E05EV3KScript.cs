@@ -365,7 +365,7 @@ public class E05EV3KScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool OnHG = PlayerScript.OnHG;
+            bool OnHG = PlayerScript.OnHG != 0;
         }
     }
 

@@ -336,7 +336,7 @@ public class E05EV3LScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true) // Si el jugador agarra el enemigo.
+            if (PlayerScript.OnHG != 0) // Si el jugador agarra el enemigo.
             {
             
             }

@@ -315,7 +315,7 @@ public class E05GALTENIA3Script : MonoBehaviour
 			StartCoroutine(ChangeColorEnemy());
 		}
 
-		if (col.tag == "Player" && PlayerScript.OnHG){
+		if (col.tag == "Player" && PlayerScript.OnHG != 0){
         	return;
 		}
 	}

@@ -205,7 +205,7 @@ public class E06A10V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool cek = PlayerScript.OnHG;
+            bool cek = PlayerScript.OnHG != 0;
         }
     }
 

@@ -204,7 +204,7 @@ public class E06A11V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool cek = PlayerScript.OnHG;
+            bool cek = PlayerScript.OnHG != 0;
         }
     }
 

@@ -203,7 +203,7 @@ public class E06A12V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool cek = PlayerScript.OnHG;
+            bool cek = PlayerScript.OnHG != 0;
         }
     }
 

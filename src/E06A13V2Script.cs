@@ -212,7 +212,7 @@ public class E06A13V2Script : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

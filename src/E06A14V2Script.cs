@@ -207,7 +207,7 @@ public class E06A14V2Script : MonoBehaviour
         if (col.tag == "Player")
         {
            
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

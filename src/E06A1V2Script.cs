@@ -209,7 +209,7 @@ public class E06A1V2Script : MonoBehaviour
         if (col.tag == "Player")
         {
          
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -249,7 +249,7 @@ public class E06A9V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if(PlayerScript.OnHG == true)
+            if(PlayerScript.OnHG != 0)
             {
                 
             }

@@ -185,7 +185,7 @@ public class E06B4V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG;
+            bool flag = PlayerScript.OnHG != 0;
         }
     }
 

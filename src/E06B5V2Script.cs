@@ -169,7 +169,7 @@ public class E06B5V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG;
+            bool flag = PlayerScript.OnHG != 0;
         }
     }
 

@@ -168,7 +168,7 @@ public class E06BV2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG;
+            bool flag = PlayerScript.OnHG != 0;
         }
     }
 

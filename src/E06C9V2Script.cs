@@ -232,7 +232,7 @@ public class E06C9V2Script : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (!PlayerScript.OnHG)
+            if (PlayerScript.OnHG == 0)
             {
 
             }

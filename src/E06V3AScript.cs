@@ -344,7 +344,7 @@ public class E06V3AScript : MonoBehaviour
 
         if(col.tag == "Player")
         {   
-            bool DOHG = PlayerScript.OnHG;
+            bool DOHG = PlayerScript.OnHG != 0;
         }              
 
     }

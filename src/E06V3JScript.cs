@@ -273,7 +273,7 @@ public class E06V3JScript : MonoBehaviour
         }
         //COLLIDER PLAYER
         if(col.tag == "Player"){
-            if(PlayerScript.OnHG){
+            if(PlayerScript.OnHG != 0){
             }
         }
     }

@@ -269,7 +269,7 @@ public class E06V3KScript : MonoBehaviour
         }
         //COLLIDER PLAYER
         if(col.tag == "Player"){
-            if(PlayerScript.OnHG){
+            if(PlayerScript.OnHG != 0){
             }
         }
     }

@@ -238,7 +238,7 @@ public class E07A13Script : MonoBehaviour
 		}
 		if (col.tag == "Player")
 		{
-			if (PlayerScript.OnHG == true)
+			if (PlayerScript.OnHG != 0)
 			{
 
 			}

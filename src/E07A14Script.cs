@@ -236,7 +236,7 @@ public class E07A14Script : MonoBehaviour
 		}
 		if (col.tag == "Player")
 		{
-			if (PlayerScript.OnHG == true)
+			if (PlayerScript.OnHG != 0)
 			{
 
 			}

@@ -188,7 +188,7 @@ public class E07A15Script : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

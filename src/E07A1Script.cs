@@ -183,7 +183,7 @@ public class E07A1Script : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

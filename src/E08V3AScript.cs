@@ -393,7 +393,7 @@ public class E08V3AScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true) // Si el jugador agarra el enemigo.
+            if (PlayerScript.OnHG != 0) // Si el jugador agarra el enemigo.
             {
             
             }

@@ -307,7 +307,7 @@ public class E08V3DScript : MonoBehaviour
         if (col.tag == "Player")
         {
 
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
 
             }

@@ -307,7 +307,7 @@ public class E08V3FScript : MonoBehaviour
             StartCoroutine(ChangeColorEnemy());
         }
         if (col.tag == "Player")
-        { if (PlayerScript.OnHG) { } } }//hardgame
+        { if (PlayerScript.OnHG != 0) { } } }//hardgame
     public void DownHP()
     {
         actualHP -= PLDamage;

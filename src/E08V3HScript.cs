@@ -406,7 +406,7 @@ public class E08V3HScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == false)
+            if (PlayerScript.OnHG == 0)
             {
                 
             }

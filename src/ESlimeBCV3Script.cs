@@ -335,7 +335,7 @@ public class ESlimeBCV3Script : MonoBehaviour
         //colaider  enemy with player(basic attack)
         if (col.tag == "Player")
         {
-            bool PLayeOnHG = PlayerScript.OnHG;
+            bool PLayeOnHG = PlayerScript.OnHG != 0;
         }
     }
     //down HP method amount of damage on hit blaster bullet

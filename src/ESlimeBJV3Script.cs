@@ -373,7 +373,7 @@ public class ESlimeBJV3Script : MonoBehaviour {
         }
         //--------------------Player-------------------------------
         if (col.tag == "Player") {
-            if (PlayerScript.OnHG == true) {
+            if (PlayerScript.OnHG != 0) {
             }
         }
     }

@@ -389,7 +389,7 @@ public class ESlimeBKV3Script : MonoBehaviour
         //--------------------Player-------------------------------
         if (col.tag == "Player")
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -339,7 +339,7 @@ public class Enemy02AScript : MonoBehaviour
         }
         if (col.tag == "Player") //Colisiona con el tag Player (Jugador)
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }

@@ -326,7 +326,7 @@ public class Enemy02BScript : MonoBehaviour
         }
         if (col.tag == "Player") //Colisiona con el tag Player (Jugador)
         {
-            if (PlayerScript.OnHG == true)
+            if (PlayerScript.OnHG != 0)
             {
             }
         }
