@@ -95,11 +95,11 @@ public class PlayerBScript : MonoBehaviour
     public Text LevelScoreText;
     public Text LevelExperienceText;
     public float PlayerScore;
-    public static float Score;
+    public static float Score { get { return PlayerScript.Score; } set { PlayerScript.Score = value; } }
     public float PlayerAttack;
     public float PlayerDefense;
     private float PlayerActualLevel;
-    public static float boxArmor;
+    public static float boxArmor { get { return PlayerScript.boxArmor; } set { PlayerScript.boxArmor = value; } }
     public float boxArmorfloat;
 
     public static float PlayerArmorStatus;
@@ -114,7 +114,7 @@ public class PlayerBScript : MonoBehaviour
     public static float PlayerLevel;
     public float PlayerLevelfloat;
 
-    public static float PlayerExp;
+    public static float PlayerExp { get { return PlayerScript.PlayerExp; } set { PlayerScript.PlayerExp = value; } }
 
     public float PlayerExpfloat;
 
@@ -212,13 +212,13 @@ public class PlayerBScript : MonoBehaviour
     public float BulletMejorafloat;
 
     //ClearLevel
-    public static float ClearLevel;
+    public static float ClearLevel { get { return PlayerScript.ClearLevel; } set { PlayerScript.ClearLevel = value; } }
     public float ClearLevelfloat;
-    public static bool OnStore; 
-    public static bool ClearedLevel;
-    public static bool Defeated;
-    public static float LevelPoints;
-    public static float LevelExp;
+    public static bool OnStore { get { return PlayerScript.OnStore; } set { PlayerScript.OnStore = value; } } 
+    public static bool ClearedLevel { get { return PlayerScript.ClearedLevel; } set { PlayerScript.ClearedLevel = value; } }
+    public static bool Defeated { get { return PlayerScript.Defeated; } set { PlayerScript.Defeated = value; } }
+    public static float LevelPoints { get { return PlayerScript.LevelPoints; } set { PlayerScript.LevelPoints = value; } }
+    public static float LevelExp { get { return PlayerScript.LevelExp; } set { PlayerScript.LevelExp = value; } }
     public float LevelPointsfloat;
     public float LevelExpfloat;
     public static float SumaLevelPoints;

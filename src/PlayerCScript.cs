@@ -109,11 +109,11 @@ public class PlayerCScript : MonoBehaviour
 
     public float PlayerScore;
 
-    public static float Score;
+    public static float Score { get { return PlayerScript.Score; } set { PlayerScript.Score = value; } }
     public float PlayerAttack;
     public float PlayerDefense;
     private float PlayerActualLevel;
-    public static float boxArmor;
+    public static float boxArmor { get { return PlayerScript.boxArmor; } set { PlayerScript.boxArmor = value; } }
     public float boxArmorfloat;
 
     public static float PlayerArmorStatus;
@@ -124,7 +124,7 @@ public class PlayerCScript : MonoBehaviour
     public float Recoveringfloat;
     public static float PlayerLevel;
     public float PlayerLevelfloat;
-    public static float PlayerExp;
+    public static float PlayerExp { get { return PlayerScript.PlayerExp; } set { PlayerScript.PlayerExp = value; } }
     public float PlayerExpfloat;
     public float NextLevel;
 
@@ -216,17 +216,17 @@ public class PlayerCScript : MonoBehaviour
     public float ATKMejorafloat;
     public float BulletMejorafloat;
 
-    public static float ClearLevel;
+    public static float ClearLevel { get { return PlayerScript.ClearLevel; } set { PlayerScript.ClearLevel = value; } }
     public float ClearLevelfloat;
 
-    public static bool OnStore;
+    public static bool OnStore { get { return PlayerScript.OnStore; } set { PlayerScript.OnStore = value; } }
 
-    public static bool ClearedLevel;
-    public static bool Defeated;
+    public static bool ClearedLevel { get { return PlayerScript.ClearedLevel; } set { PlayerScript.ClearedLevel = value; } }
+    public static bool Defeated { get { return PlayerScript.Defeated; } set { PlayerScript.Defeated = value; } }
     private float ammoState = 1.0f;
 
-    public static float LevelPoints;
-    public static float LevelExp;
+    public static float LevelPoints { get { return PlayerScript.LevelPoints; } set { PlayerScript.LevelPoints = value; } }
+    public static float LevelExp { get { return PlayerScript.LevelExp; } set { PlayerScript.LevelExp = value; } }
     public float LevelPointsfloat;
     public float LevelExpfloat;
 
