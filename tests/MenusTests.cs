@@ -468,6 +468,7 @@ public class MenusTests : SceneTest
     public void PlayerADefeatBlocksThePause()
     {
         GameStatusScript.NewGame = 1;
+        GameStatusScript.ShieldPurchased = 0;
         Pause();
         var playerA = Make<PlayerAScript>("PlayerA", "Player");
         playerA.gameObject.AddComponent<BoxCollider2D>();
