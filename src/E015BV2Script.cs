@@ -155,7 +155,7 @@ public class E015BV2Script : MonoBehaviour
             OnRange = false;
         }
 
-
+        Attacking();
 
         // A new RandomizeDrop coroutine is started every physics step; those started while i is
         // not 0 end at once, and several started while i is 0 can overlap and each move i through

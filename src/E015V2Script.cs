@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Boss enemy like E015BV2Script but it also calls Attacking each physics step, so it enters the
-/// timed attack cycle when the player is in range.
+/// Boss enemy like E015BV2Script; it calls Attacking each physics step, so it enters the timed
+/// attack cycle when the player is in range.
 /// </summary>
 public class E015V2Script : MonoBehaviour
 {
