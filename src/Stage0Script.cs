@@ -337,8 +337,7 @@ public class Stage0Script : MonoBehaviour
         }
         if(Dialogue == 12f)
         {
-            // This step checks for 2, not 1, so E02EInStage has to be raised to 2 somewhere else.
-            if(E02EInStage == 2f)
+            if(E02EInStage == 1f)
             {
                 StartDialogueE();
                 Dialogue = 13f;
