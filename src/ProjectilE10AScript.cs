@@ -44,7 +44,7 @@ public class ProjectilE10AScript : MonoBehaviour
         }
     }
 
-    void OnTriggerEnter2d(Collider2D col)
+    void OnTriggerEnter2D(Collider2D col)
     {
         if (col.CompareTag("Player"))
         {

@@ -25,7 +25,7 @@ public class ProjectilE13Script : MonoBehaviour
         transform.position = Vector2.MoveTowards(transform.position, Objetive, speed * Time.deltaTime);
     }
 
-    void OnTriggerEnter2d(Collider2D col)
+    void OnTriggerEnter2D(Collider2D col)
     {
         if (col.CompareTag("Player"))
         {
