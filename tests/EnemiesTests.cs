@@ -394,7 +394,7 @@ public class EnemiesTests : SceneTest
 
     // N9
     [Fact]
-    public void MushroomTrapFiresAGrowingShotWhenStepppedOnThenCoolsDownOneSecond()
+    public void MushroomTrapFiresAGrowingShotWhenSteppedOnThenCoolsDownOneSecond()
     {
         GameObject player = Player(5f);
         var trap = Make<MushromAScript>("Mushroom");
