@@ -23,11 +23,7 @@ public class CameraFollowController : MonoBehaviour
     {   
 
     }
-    /// <summary>
-    /// Named Star, so Unity never calls it as Start. changeObjetive keeps its previous static
-    /// value.
-    /// </summary>
-    void Star()
+    void Start()
     {
         changeObjetive=0f;
     }

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// OnnTriggerEnter2D is not a Unity message name, so Unity never calls it on contact.
-/// </summary>
 public class ClearLevelAScript : MonoBehaviour
 {
     void Start()
@@ -14,7 +11,7 @@ public class ClearLevelAScript : MonoBehaviour
     {
         
     }
-    void OnnTriggerEnter2D(Collider2D col)
+    void OnTriggerEnter2D(Collider2D col)
     {
         if(col.CompareTag("Player"))
         {

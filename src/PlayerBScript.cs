@@ -631,13 +631,11 @@ public class PlayerBScript : MonoBehaviour
             RestoreSpeeds();
         }
 
-        // RestartSpeeds is an iterator, so calling it without StartCoroutine runs none of its
-        // body.
         if (Input.GetKeyUp("c"))
         {
             OnAim = false;
             Cstatic = 0;
-            RestartSpeeds();
+            StartCoroutine(RestartSpeeds());
         }
 
         // A reload needs both the aim key and "s" held, and no reload in progress. The 300 literal
@@ -2547,7 +2545,7 @@ public class PlayerBScript : MonoBehaviour
     {
         if (coll.CompareTag("Enemy") && OnKnockBack == false)
         {
-            RestartSpeeds();
+            StartCoroutine(RestartSpeeds());
         }
     }
 

@@ -611,7 +611,7 @@ public class PlayerCScript : MonoBehaviour
         if(Input.GetKeyUp("c")){
             OnAim = false;
             Cstatic = 0;
-            RestartSpeeds();
+            StartCoroutine(RestartSpeeds());
         }
 
         // Retry is only read after a defeat has set CanRetry, which happens 3 seconds after HP
@@ -646,7 +646,7 @@ public class PlayerCScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds stats for a continued game from the purchased upgrades. PlayerALevelPurchased (0 to
+    /// Rebuilds stats for a continued game from the purchased upgrades. PlayerCLevelPurchased (0 to
     /// 4) sets the level, defense, attack and speed. PlayerSpeedPurchased is applied after it and
     /// overrides defense, attack and speed but keeps the level.
     /// </summary>
@@ -659,7 +659,7 @@ public class PlayerCScript : MonoBehaviour
             playerActualArmor = 100f;
 
         // Value 0 uses speed 5 directly rather than a speedLv field.
-        if(GameStatusScript.PlayerALevelPurchased == 0){
+        if(GameStatusScript.PlayerCLevelPurchased == 0){
                 PlayerLevel = 5f;
                 PlayerLevelfloat = PlayerLevel;
                 PlayerDefense = 5;
@@ -667,7 +667,7 @@ public class PlayerCScript : MonoBehaviour
                 speedStandard = 5f;
         }
 
-        if(GameStatusScript.PlayerALevelPurchased == 1){
+        if(GameStatusScript.PlayerCLevelPurchased == 1){
                 PlayerLevel = 10f;
                 PlayerLevelfloat = PlayerLevel;
                 PlayerDefense = 6;
@@ -675,7 +675,7 @@ public class PlayerCScript : MonoBehaviour
                 speedStandard = speedLv10;
         }
 
-        if(GameStatusScript.PlayerALevelPurchased == 2){
+        if(GameStatusScript.PlayerCLevelPurchased == 2){
                 PlayerLevel = 15f;
                 PlayerLevelfloat = PlayerLevel;
                 PlayerDefense = 7;
@@ -683,7 +683,7 @@ public class PlayerCScript : MonoBehaviour
                 speedStandard = speedLv15;
         }
 
-        if(GameStatusScript.PlayerALevelPurchased == 3){
+        if(GameStatusScript.PlayerCLevelPurchased == 3){
                 PlayerLevel = 20f;
                 PlayerLevelfloat = PlayerLevel;
                 PlayerDefense = 8;
@@ -691,7 +691,7 @@ public class PlayerCScript : MonoBehaviour
                 speedStandard = speedLv20;
         }
         
-        if(GameStatusScript.PlayerALevelPurchased == 4){
+        if(GameStatusScript.PlayerCLevelPurchased == 4){
                 PlayerLevel = 25f;
                 PlayerLevelfloat = PlayerLevel;
                 PlayerDefense = 9;

@@ -64,7 +64,7 @@ public class ResourcesBoxScript : MonoBehaviour
     }
     public void PickResources()
     {
-        // This sets the player's armor to 1; it does not add to it.
+        // Asks the player for 10 armor (boxArmor 1).
         PlayerScript.boxArmor = 1;
         audioSource.clip = soundOpen;
         audioSource.Play();
