@@ -190,4 +190,150 @@ public class PlayersTests : SceneTest
         Run(0.04f);
         Assert.Equal("MainMenu", Engine.ActiveScene);
     }
+
+    [Fact]
+    public void AnEnemyDefeatedByPlayerAShotsShowsItsRewardAndCarriesItOn()
+    {
+        Statics(1);
+        GameStatusScript.playerScore = 100;
+        PlayerAScript a = PlayerA();
+        var enemy = Body<E013V3Script>("E013", "Enemy", false);
+        enemy.transform.position = new Vector3(3, 0, 0);
+        enemy.gameObject.SetActive(true);
+
+        Input.Press("z");
+        Run(6f);
+
+        Assert.True(enemy == null);
+        Assert.Equal("122", a.ScoreText.text);
+        Assert.Equal("18", a.ExperienceText.text);
+        Assert.Equal(122, GameStatusScript.playerScore);
+        Assert.Equal(18, GameStatusScript.playerExperience);
+    }
+
+    [Fact]
+    public void TheResourcesBoxOpensOnXTypesItsTextAndGivesArmour()
+    {
+        Statics(1);
+        PlayerAScript a = PlayerA();
+        var box = Make<ResourcesBoxScript>("Box");
+        box.player = a.transform;
+        box.lines = new[] { "Armor" };
+        Tagged("Enemy");
+        Run(0.04f);
+        Assert.Equal(86, a.playerActualArmor);
+
+        Input.Press("x");
+        Run(0.04f);
+        Assert.Equal(96, a.playerActualArmor);
+        Assert.Equal(1, PlayerScript.ToEvent);
+        Run(0.3f);
+        Assert.Equal("Armor", box.zoneText.text);
+        Run(1.6f);
+        Assert.Equal("", box.zoneText.text);
+        Assert.Equal(0, PlayerScript.ToEvent);
+        Assert.Equal(96, a.playerActualArmor);
+    }
+
+    [Fact]
+    public void PlayerBFiresTheGatlingOnlyWhileAimingAndReloadsFromTheStock()
+    {
+        Statics(2);
+        PlayerBScript b = PlayerB();
+        Input.Press("z");
+        Run(0.2f);
+        Assert.Equal(0, Count("Gatling"));
+
+        Input.Press("c");
+        Run(0.3f);
+        Input.Release("z");
+        Run(0.1f);
+        int shots = Count("Gatling");
+        Assert.InRange(shots, 2, 3);
+        Assert.Equal(300 - shots, PlayerBScript.MunitionActive);
+        Assert.True(Engine.Objects.First(o => o.name == "Gatling" && o.activeSelf).transform.position.x > 2f);
+
+        Input.Press("s");
+        Run(1.2f);
+        Assert.Equal(300, PlayerBScript.MunitionActive);
+        Assert.Equal(2000 - shots, b.StageMunitionfloat);
+        Assert.Equal((2000 - shots).ToString(), b.StageMunitionText.text);
+    }
+
+    [Fact]
+    public void ReleasingTheAimRestartsTheSpeeds()
+    {
+        Statics(2);
+        PlayerBScript b = PlayerB();
+        b.playerSpeed = 1;
+        Input.Press("c");
+        Run(0.1f);
+        Input.Release("c");
+        Run(1.9f);
+        Assert.Equal(1, b.playerSpeed);
+        Run(0.2f);
+        Assert.Equal(5, b.playerSpeed);
+
+        Engine.Reset();
+        Statics(3);
+        PlayerCScript c = PlayerC();
+        Input.Press("c");
+        Run(0.1f);
+        Input.Release("c");
+        Run(2.1f);
+        Input.Press("right");
+        Run(1f);
+        Assert.InRange(c.transform.position.x, 3.4f, 3.6f);
+    }
+
+    [Fact]
+    public void PlayerCThrowsAGrenadeThatSplashesOnAnEnemyAndTheRoundReloads()
+    {
+        Statics(3);
+        PlayerCScript c = PlayerC();
+        Tagged("Enemy", 4, 0);
+        Input.Press("z");
+        Run(0.3f);
+        Assert.Equal(1, Count("Grenade"));
+        Assert.Equal(224, PlayerCScript.StageMunition);
+        Assert.Equal(1, PlayerCScript.MunitionActive);
+
+        Run(0.2f);
+        Assert.Equal(1, Count("Splash"));
+        Run(0.4f);
+        Assert.Equal(0, Count("Grenade") + Count("Splash"));
+        Run(0.3f);
+        Assert.Equal(1, Count("Grenade"));
+        Assert.Equal(223, PlayerCScript.StageMunition);
+    }
+
+    [Fact]
+    public void PlayerCLevelClearPassesTheStageTotalsIntoScore()
+    {
+        Statics(3);
+        GameStatusScript.playerScore = 50;
+        PlayerC();
+        Run(0.02f);
+        GameStatusScript.ClearLevelScore = 30;
+        GameStatusScript.ClearLevelExp = 12;
+        Tagged("LevelClear");
+        Run(0.04f);
+        Assert.Equal(80, PlayerScript.Score);
+        Assert.Equal(12, PlayerScript.PlayerExp);
+        Assert.Equal(80, GameStatusScript.playerScore);
+        Assert.True(PlayerScript.ClearedLevel);
+    }
+
+    [Fact]
+    public void PlayerScriptMirrorsTheSelectedPlayersPurchasedLevel()
+    {
+        Statics(3);
+        GameStatusScript.PlayerALevelPurchased = 4;
+        GameStatusScript.PlayerCLevelPurchased = 2;
+        PlayerCScript c = PlayerC();
+        Run(0.06f);
+        Assert.Equal(15, PlayerScript.PlayerLevel);
+        Assert.Equal(15, GameStatusScript.playerLevel);
+        Assert.Equal("15", c.actualLevelText.text);
+    }
 }
