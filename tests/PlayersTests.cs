@@ -336,4 +336,176 @@ public class PlayersTests : SceneTest
         Assert.Equal(15, GameStatusScript.playerLevel);
         Assert.Equal("15", c.actualLevelText.text);
     }
+
+    [Fact]
+    public void ShotsFlyTheFacingWayAndGoOnAnEnemyOrAFence()
+    {
+        PlayerAScript.faceLeft = false;
+        PlayerAScript.faceRight = false;
+        PlayerAScript.faceUp = true;
+        PlayerBScript.faceLeft = false;
+        PlayerBScript.faceRight = false;
+        PlayerBScript.faceUp = false;
+        PlayerBScript.faceDown = true;
+        var spread = Body<BulletD2Script>("D2", "BulletD");
+        var gatling = Body<BulletGatlingunScript>("Gatling", "BulletGatlingun");
+        gatling.transform.position = new Vector3(10, 0, 0);
+        Run(0.1f);
+        Assert.InRange(spread.transform.position.x, -0.71f, -0.69f);
+        Assert.InRange(spread.transform.position.y, 0.59f, 0.61f);
+        Assert.InRange(gatling.transform.position.y, -2.51f, -2.49f);
+        Assert.Equal(270, gatling.transform.eulerAngles.z);
+
+        Tagged("Enemy", -0.7f, 0.6f);
+        Tagged("Fence", 10, -2.5f);
+        Run(0.02f);
+        Assert.True(gatling == null);
+        Assert.False(spread == null);
+        Run(0.1f);
+        Assert.True(spread == null);
+    }
+
+    [Fact]
+    public void TheFollowCameraStartsSnappingAndKeepsWithinItsLimits()
+    {
+        CameraFollowController.changeObjetive = 1;
+        var camera = Make<CameraFollowController>("Camera");
+        camera.minCamPos = new Vector2(-10, -10);
+        camera.maxCamPos = new Vector2(10, 10);
+        camera.camFollow.transform.position = new Vector3(5, 4, 0);
+        Run(0.02f);
+        Assert.InRange(camera.transform.position.x, 7.99f, 8.01f);
+        Assert.Equal(3, camera.transform.position.y);
+        camera.camFollow.transform.position = new Vector3(20, -20, 0);
+        Run(0.02f);
+        Assert.Equal(new Vector3(10, -10, 0), camera.transform.position);
+    }
+
+    [Fact]
+    public void MShowsTheMiniMapAndVHidesItWithTheMarkerOnThePlayer()
+    {
+        var player = new GameObject("Player") { tag = "Player" };
+        player.transform.position = new Vector3(2, 3, 0);
+        var map = Make<CameraMiniMapScript>("MiniMapCamera");
+        map.follow = player.transform;
+        var marker = Make<PlayerInMiniMapScript>("Marker");
+        marker.player = player.transform;
+        Run(0.02f);
+        Assert.False(map.miniMap.activeSelf);
+        Assert.Equal(new Vector3(2, 3, -10), map.transform.position);
+        Assert.Equal(new Vector3(2, -147, 0), marker.transform.position);
+
+        Input.Press("m");
+        Run(0.04f);
+        Assert.True(map.miniMap.activeSelf);
+        Input.Release("m");
+        Input.Press("v");
+        Run(0.24f);
+        Assert.False(map.miniMap.activeSelf);
+        Assert.Equal(0, CameraMiniMapScript.ReadMap);
+    }
+
+    [Fact]
+    public void ThePlayerEnteringTheClearLevelTriggerClearsTheLevel()
+    {
+        Statics(1);
+        PlayerAScript a = PlayerA();
+        Run(0.02f);
+        Tagged("Untagged").AddComponent<ClearLevelAScript>();
+        Run(0.04f);
+        Assert.Equal(1, PlayerScript.ClearLevel);
+        Assert.True(PlayerScript.ClearedLevel);
+        Input.Press("right");
+        Run(0.5f);
+        Assert.Equal(0, a.transform.position.x);
+    }
+
+    [Fact]
+    public void PickupsVanishOnThePlayerAndGiveTheirReward()
+    {
+        Statics(1);
+        PlayerScript.LevelPoints = 0;
+        PlayerAScript a = PlayerA();
+        Run(0.02f);
+        a.playerHP = 100;
+        a.playerActualArmor = 50;
+        Tagged("OrbeExp").AddComponent<OrbeExp3Script>();
+        Tagged("OrbeScore").AddComponent<OrbeScore3Script>();
+        Tagged("OrbeRecovery").AddComponent<OrbeRecovery3Script>();
+        Tagged("Cartdridge").AddComponent<Cartdridge3Script>();
+        Tagged("ArmorRecovery").AddComponent<ArmorRecoveryScript>();
+        Wire(Tagged("Orbe").AddComponent<DestroyOrbe>());
+        Wire(Tagged("Recovery").AddComponent<OrbeRecoveryScript>());
+        Run(0.04f);
+        Assert.Equal(0, Count("ArmorRecovery"));
+        Run(0.1f);
+        Assert.DoesNotContain(Engine.Objects, o => o.GetComponent<BoxCollider2D>() != null && o.tag != "Player" && o.activeSelf);
+        Assert.Equal("20", a.ExperienceText.text);
+        Assert.Equal("25", a.ScoreText.text);
+        Assert.Equal("20", a.LevelScoreText.text);
+        Assert.Equal(125, a.playerHP);
+        Assert.Equal(60, a.playerActualArmor);
+        Assert.Equal(570, PlayerAScript.Munition);
+    }
+
+    [Fact]
+    public void TheShieldFollowsThePlayerHalvesDamageAndEndsAfter120Seconds()
+    {
+        Statics(1);
+        GameStatusScript.ShieldPurchased = 1;
+        GameStatusScript.ItemISelected = 1;
+        var shield = Make<Shield3Script>("Shield");
+        shield.gameObject.SetActive(false);
+        var a = Body<PlayerAScript>("PlayerA", "Player", false);
+        a.ShieldPrefab = shield.gameObject;
+        a.MaxMunitionActive = 300;
+        a.SpawnShield.position = new Vector3(3, 0, 0);
+        a.gameObject.SetActive(true);
+        Tagged("EnemyAttack");
+        Run(0.06f);
+        GameObject copy = Engine.Objects.Single(o => o.name == "Shield" && o.activeSelf);
+        Assert.InRange(copy.transform.position.x, 1f, 2.9f);
+        Run(0.1f);
+        Assert.Equal(0, copy.transform.position.x);
+        Assert.Equal(310, a.playerHP);
+
+        Run(120f);
+        Assert.Equal(0, Count("Shield"));
+        Assert.Equal(0, PlayerAScript.ShieldActive);
+    }
+
+    [Fact]
+    public void ZonesSpawnOrbsEveryTwentySecondsAndPlayTheirSound()
+    {
+        Statics(1);
+        PlayerAScript a = PlayerA();
+        var orb = new GameObject("OrbeExp");
+        orb.SetActive(false);
+        var zone = Make<ExpZone3Script>("ExpZone");
+        zone.OrbeExpPrefab = orb;
+        var recovery = Tagged("RecoveryZone", 5, 0);
+        var sound = recovery.AddComponent<RecoveryZoneScript>();
+        Wire(sound);
+        Run(0.02f);
+        Assert.Equal(1, Count("OrbeExp"));
+        a.playerHP = 100;
+        recovery.transform.position = Vector3.zero;
+        Run(0.04f);
+        Assert.Equal(1, sound.audioSource.playCount);
+        Assert.Equal(320, a.playerHP);
+        Run(20f);
+        Assert.Equal(2, Count("OrbeExp"));
+    }
+
+    [Fact]
+    public void EffectsRemoveThemselvesAndTheFrameRateIsLimited()
+    {
+        Make<DestroyImpactParticles>("Impact");
+        Make<FPSLimitScript>("FPS");
+        Run(0.48f);
+        Assert.Equal(1, Count("Impact"));
+        Run(0.04f);
+        Assert.Equal(0, Count("Impact"));
+        Assert.Equal(60, Application.targetFrameRate);
+    }
 }
