@@ -2643,12 +2643,8 @@ public class PlayerCScript : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Adds to the Inspector copy. FixedUpdate overwrites that copy from StageMunition on the next
-    /// step.
-    /// </summary>
     void AddMunition(){
-        StageMunitionfloat = StageMunitionfloat + 50;
+        StageMunition = StageMunition + 50;
     }
 
     IEnumerator CollectCartdridgeCooldown(){

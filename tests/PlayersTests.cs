@@ -287,7 +287,7 @@ public class PlayersTests : SceneTest
     }
 
     [Fact]
-    public void PlayerCThrowsAGrenadeThatSplashesOnAnEnemyAndTheRoundReloads()
+    public void PlayerCThrowsAGrenadeThatSplashesOnAnEnemyAndACartridgeAddsToTheStock()
     {
         Statics(3);
         PlayerCScript c = PlayerC();
@@ -305,6 +305,10 @@ public class PlayersTests : SceneTest
         Run(0.3f);
         Assert.Equal(1, Count("Grenade"));
         Assert.Equal(223, PlayerCScript.StageMunition);
+
+        Tagged("Cartdridge").AddComponent<Cartdridge3Script>();
+        Run(0.04f);
+        Assert.Equal(273, PlayerCScript.StageMunition);
     }
 
     [Fact]
