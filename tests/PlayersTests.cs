@@ -136,7 +136,7 @@ public class PlayersTests : SceneTest
     }
 
     [Fact]
-    public void HitCostsHpThenArmourAndTheNextHitWaitsForTheKnockBack()
+    public void AHitCostsHpAndArmourMoreHpWithoutArmourAndTheNextWaitsForTheKnockBack()
     {
         Statics(1);
         PlayerAScript a = PlayerA();
