@@ -77,6 +77,7 @@ public class E0132V2Script : MonoBehaviour
         EnemyMaxHP();
         PLD = PlayerScript.PlayerLevel;
         EnemyMaxHP();
+        actualHP = MaxHP;
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
         enemyDefeated = false;
@@ -89,8 +90,6 @@ public class E0132V2Script : MonoBehaviour
         actualState = EnemyHPBarr.fillAmount;
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
         EnemyHPBarr.fillAmount = 1;
-        // actualHP keeps its Inspector value here. The bar starts at that fraction of the
-        // level-scaled MaxHP.
         EnemyHPBarr.fillAmount = actualHP / MaxHP;
         RefreshHP((actualHP / MaxHP));
     }

@@ -134,9 +134,7 @@ public class E01AC1Script : MonoBehaviour
             faceLeft = false;
         }
 
-        // Calling a coroutine method without StartCoroutine runs none of its body, so i never
-        // leaves 0 here and the orb drop below never triggers.
-        RandomizeDrop();
+        StartCoroutine(RandomizeDrop());
     }
 
     void Attacking()

@@ -131,7 +131,7 @@ public class E01AC2Script : MonoBehaviour
             faceLeft = false;
         }
 
-        RandomizeDrop();
+        StartCoroutine(RandomizeDrop());
 
     }
     /// <summary>

@@ -129,7 +129,7 @@ public class E01ACScript : MonoBehaviour
 			faceLeft					=	false;
 		}
 		//RandomizeDrop
-		RandomizeDrop();
+		StartCoroutine(RandomizeDrop());
 	}
 	/// <summary>
 	/// Fires at most once per cycle. Attack blocks a new shot until CanAttack clears it three

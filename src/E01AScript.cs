@@ -113,9 +113,7 @@ public class E01AScript: MonoBehaviour {
             transform.localScale = new Vector3(-1f, 1f, 1f);
             faceLeft = false;
         }
-        // The returned enumerator is not passed to StartCoroutine, so calling it here does not run
-        // the coroutine body.
-        RandomizeDrop();
+        StartCoroutine(RandomizeDrop());
 	}
     IEnumerator CanAttack(){
         yield return new WaitForSeconds(3f);
