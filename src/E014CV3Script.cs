@@ -117,9 +117,11 @@ public class E014CV3Script : MonoBehaviour
         // for this object.
         Physics2D.IgnoreLayerCollision(9, 10, true);
 
-        // Health starts from the inspector MaxHP, which defaults to 175. EnemyMaxHP is not called
-        // here, so PLDamage keeps its inspector value.
+        // Health starts from the inspector MaxHP, which defaults to 175, unless EnemyMaxHP rescales
+        // it for the player level.
+        EnemyMaxHP();
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
 
         rb2D = GetComponent<Rigidbody2D>();
 
@@ -144,6 +146,7 @@ public class E014CV3Script : MonoBehaviour
 
     private void FixedUpdate()
     {
+        EnemyHPController();
         // Straight-line distance to the player. Every range check below uses it.
         playerPos = Vector2.Distance(player.position, rb2D.position);
 

@@ -87,8 +87,10 @@ public class E02CV3AScript : MonoBehaviour {
 		
 		//Este objeto ignora la colision del proximo objeto
 		Physics2D.IgnoreLayerCollision(9, 10, true);
+		EnemyMaxHP();
 		//Se hace la variabla para la vida actual
 		actualHP = MaxHP;
+		RefreshHP(actualHP / MaxHP);
 		//Este hace referencia al Rigidbody2d
 		rb2D = GetComponent<Rigidbody2D>();
 		//Este acomete al enemigo para asignar su movmiento
@@ -112,6 +114,7 @@ public class E02CV3AScript : MonoBehaviour {
 	}
 	
 	private void FixedUpdate(){
+		EnemyHPController();
 		
 		// La siguiente linea es para medir la distancia con el jugador
 		playerPos = Vector2.Distance(player.position, rb2D.position);

@@ -63,7 +63,9 @@ public class E02CV3DScript : MonoBehaviour
     {
         Physics2D.IgnoreLayerCollision(9, 10);
 
+        EnemyMaxHP();
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
@@ -82,6 +84,7 @@ public class E02CV3DScript : MonoBehaviour
 
     private void FixedUpdate()
     {
+        EnemyHPController();
         // Distance from the player to the rigidbody, recomputed every physics step; every range
         // check below compares against it.
         playerPos = Vector2.Distance(player.transform.position, rb2D.position);
@@ -323,8 +326,7 @@ public class E02CV3DScript : MonoBehaviour
 
     public void DownHP()
     {
-        // PLDamage is only set in EnemyMaxHP. If that is never called, PLDamage keeps its
-        // serialized value, possibly 0.
+        // PLDamage is only set in EnemyMaxHP.
         actualHP = actualHP - PLDamage;
         // The ratio becomes the target fill for the health bar. It can go negative on the killing
         // hit.

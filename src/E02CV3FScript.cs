@@ -85,7 +85,9 @@ public class E02CV3FScript : MonoBehaviour
         // this object.
         Physics2D.IgnoreLayerCollision(9, 10, true);
 
+        EnemyMaxHP();
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
 
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
@@ -104,6 +106,7 @@ public class E02CV3FScript : MonoBehaviour
 
     void FixedUpdate()
     {
+        EnemyHPController();
         // Distance from the player to the enemy, in world units; every range check below compares
         // against it.
         playerPos = Vector2.Distance(player.position, rb2D.position);
@@ -329,8 +332,7 @@ public class E02CV3FScript : MonoBehaviour
     }
 
     /// <summary>
-    /// PLDamage is set only by EnemyMaxHP, so without that call these hits subtract only the fixed
-    /// bonus or nothing.
+    /// PLDamage is set only by EnemyMaxHP.
     /// </summary>
     public void DownHP()
     {

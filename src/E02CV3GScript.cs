@@ -79,7 +79,9 @@ public class E02CV3GScript : MonoBehaviour
         // Turns off collision between physics layers 9 and 10 for the whole scene.
         Physics2D.IgnoreLayerCollision(9, 10, true);
 
+        EnemyMaxHP();
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
 
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
@@ -97,6 +99,7 @@ public class E02CV3GScript : MonoBehaviour
 
     void FixedUpdate()
     {
+        EnemyHPController();
         // Distance from the player to the enemy, in world units; every range check below compares
         // against it.
         playerPos = Vector2.Distance(player.position, rb2D.position);
@@ -314,8 +317,7 @@ public class E02CV3GScript : MonoBehaviour
     }
 
     /// <summary>
-    /// PLDamage is set only by EnemyMaxHP, so without that call these hits subtract only the fixed
-    /// bonus or nothing.
+    /// PLDamage is set only by EnemyMaxHP.
     /// </summary>
     public void DownHP()
     {

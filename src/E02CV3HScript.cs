@@ -79,8 +79,10 @@ public class E02CV3HScript : MonoBehaviour
         // just for this object.
         Physics2D.IgnoreLayerCollision(9, 10, true);
 
-        // Health starts at the inspector value of MaxHP.
+        EnemyMaxHP();
+        // Health starts at MaxHP, the inspector value unless EnemyMaxHP rescaled it.
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
         enemyDefeated = false;
@@ -98,6 +100,7 @@ public class E02CV3HScript : MonoBehaviour
 
     void FixedUpdate()
     {   
+        EnemyHPController();
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
         if(EnemyOnKnockBack)
