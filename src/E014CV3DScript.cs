@@ -75,6 +75,7 @@ public GameObject CanvasE;
         EnemyMaxHP();
 
         actualHP = MaxHP;        
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y); 
         enemyDefeated = false;
