@@ -149,9 +149,7 @@ public class E05AScript : MonoBehaviour
     }
     void Attacking()
     {
-        // OnRange is static and never set in this class, so this enemy fires only if OnRange is
-        // set elsewhere.
-        if (OnRange && !Attack && PlayerScript.ToEvent == 0)
+        if (!Attack && PlayerScript.ToEvent == 0)
         {
             Attack = true;
             CanMove = false;
