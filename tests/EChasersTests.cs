@@ -328,6 +328,19 @@ public class EChasersTests : SceneTest
         Assert.Equal(1, Copies("ProjectilPrefab"));
     }
 
+    [Fact]
+    public void E023ChaserCountsItselfAndTurnsDownToAPlayerBelow()
+    {
+        Statics();
+        Player(0f, -4f);
+        E023AV3Script enemy = Enemy<E023AV3Script>();
+
+        Run(0.1f);
+        Assert.Equal(1f, StageTimeScript.NoEnemiesOnField);
+        Assert.True(enemy.animator.GetBool("MoveDown"));
+        Assert.True(enemy.transform.position.y < 0f);
+    }
+
     // E5: the old chaser, damage by level band, no bar.
     [Fact]
     public void OldChaserChasesFiresAndTakesLevelBandDamage()
@@ -460,5 +473,30 @@ public class EChasersTests : SceneTest
         Assert.True(late == null);
         Assert.Equal(1, Copies("OrbePrefab"));
         Assert.Equal(20f, PlayerScript.PlayerExp);
+    }
+
+    // The mended copies: a stop-and-shoot copy starts with a full bar, a chaser copy fires in range.
+    [Fact]
+    public void StopAndShootCopyShowsAFullBarAtSpawn()
+    {
+        Statics(level: 5f);
+        Player(20f);
+        E014CV3DScript enemy = Enemy<E014CV3DScript>();
+        Run(0.1f);
+        Assert.Equal(1f, enemy.EnemyHPBarr.fillAmount);
+    }
+
+    [Fact]
+    public void LongRangeChaserFiresInsideItsAttackRange()
+    {
+        Statics();
+        Player(5f);
+        Enemy<E05AScript>();
+        Run(0.1f);
+        Assert.Equal(1, Copies("ProjectilPrefab"));
+        Run(2.8f);
+        Assert.Equal(1, Copies("ProjectilPrefab"));
+        Run(0.2f);
+        Assert.Equal(2, Copies("ProjectilPrefab"));
     }
 }
