@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +16,8 @@ public class EChasersTests : SceneTest
         PlayerScript.Score = 0;
         PlayerScript.LevelExp = 0;
         PlayerScript.LevelPoints = 0;
+        PlayerScript.OnHG = 0;
+        PlayerScript.cgType = 0;
         GameStatusScript.EnemySpeedPurchased = speedPurchased;
         StageTimeScript.NoEnemiesOnField = 0;
     }
@@ -54,11 +55,6 @@ public class EChasersTests : SceneTest
 
     /// <summary>Copies made of the placeholder prefab named so (the placeholder itself left out).</summary>
     static int Copies(string prefab) { return Engine.Objects.Count(o => o.name == prefab) - 1; }
-
-    static float F(object enemy, string field)
-    {
-        return (float)enemy.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(enemy);
-    }
 
     // E1: the standard chaser-shooter.
     [Fact]
@@ -265,6 +261,7 @@ public class EChasersTests : SceneTest
     public void CountingStopAndShootWalkerFiresThenWalksAndCountsItself()
     {
         Statics();
+        E013V3AScript.CanMove = false;
         Player(2f);
         E013V3AScript enemy = Enemy<E013V3AScript>();
 
@@ -364,6 +361,7 @@ public class EChasersTests : SceneTest
     public void ZoneChaserTakesGatlingHitsAndFlagsThePlayerBetweenItsZonePoints()
     {
         Statics(level: 3f);
+        E0131V2Script.NextAttack = false;
         Player(20f);
         E0131V2Script enemy = Enemy<E0131V2Script>();
         enemy.ZonePointA.position = new Vector3(19f, 0f, 0f);
