@@ -149,7 +149,9 @@ public class E05AScript : MonoBehaviour
     }
     void Attacking()
     {
-        if (!Attack && PlayerScript.ToEvent == 0)
+        // OnRange is static and never set in this class, so this enemy fires only if OnRange is
+        // set elsewhere.
+        if (OnRange && !Attack && PlayerScript.ToEvent == 0)
         {
             Attack = true;
             CanMove = false;

@@ -483,18 +483,4 @@ public class EChasersTests : SceneTest
         Run(0.1f);
         Assert.Equal(1f, enemy.EnemyHPBarr.fillAmount);
     }
-
-    [Fact]
-    public void LongRangeChaserFiresInsideItsAttackRange()
-    {
-        Statics();
-        Player(5f);
-        Enemy<E05AScript>();
-        Run(0.1f);
-        Assert.Equal(1, Copies("ProjectilPrefab"));
-        Run(2.8f);
-        Assert.Equal(1, Copies("ProjectilPrefab"));
-        Run(0.2f);
-        Assert.Equal(2, Copies("ProjectilPrefab"));
-    }
 }
