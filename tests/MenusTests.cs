@@ -443,14 +443,15 @@ public class MenusTests : SceneTest
         Assert.False(PanelPauseScript.Paused);
         Assert.Equal(0, PlayerScript.ToEvent);
 
-        pause.ExitGameButton();
-        Assert.True(Engine.QuitRequested);
-
         Hold("space", 0.02f);
+        Assert.Equal(0, Time.timeScale);
         pause.ToMainMenu();
         Assert.Equal(1, Time.timeScale);
         for (int step = 0; step < 5; step++) Engine.Step();
         Assert.Equal("MainMenu", Engine.ActiveScene);
+
+        pause.ExitGameButton();
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
