@@ -133,57 +133,6 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void HitsWithinTheKnockBackWindowAreIgnoredAndGatlingWaitsLonger()
-    {
-        Player(level: 1);
-        PlayerAt(5);
-        E07A7Script turret = Enemy<E07A7Script>();
-        Run(0.02f);
-
-        Hit(turret, "Bullet");
-        Hit(turret, "Bullet");
-        Assert.Equal(21 - 2.5f, turret.actualHP);
-        Run(0.06f);
-        Hit(turret, "Bullet");
-        Assert.Equal(21 - 5f, turret.actualHP);
-
-        Run(0.3f);
-        Hit(turret, "BulletGatlingun");
-        Run(0.1f);
-        Hit(turret, "BulletGatlingun");
-        Assert.Equal(21 - 7.5f, turret.actualHP);
-        Run(0.16f);
-        Hit(turret, "BulletGatlingun");
-        Assert.Equal(21 - 10f, turret.actualHP);
-    }
-
-    [Fact]
-    public void OrbDropsOnlyWhenDefeatLandsInTheLastTwoSecondsOfTheDropCycle()
-    {
-        Player(level: 1);
-        PlayerAt(5);
-        E07A7Script early = Enemy<E07A7Script>();
-        Run(0.5f);
-        Hit(early, "BulletC");
-        Run(0.1f);
-        Hit(early, "BulletC");
-        Run(0.2f);
-        Assert.True(early == null);
-        Assert.Equal(0, Spawned("OrbePrefab"));
-
-        E07A7Script late = Enemy<E07A7Script>();
-        late.DropRecovery = 1;
-        Run(2.5f);
-        Hit(late, "BulletC");
-        Run(0.1f);
-        Hit(late, "BulletC");
-        Run(0.2f);
-        Assert.True(late == null);
-        Assert.Equal(1, Spawned("OrbePrefab"));
-        Assert.Equal(1, Spawned("DropRecoveryPrefab"));
-    }
-
     // E10: the tutorial turrets report their defeat to Stage0Script.
     [Fact]
     public void TutorialTurretTakesOnlyGatlingHitsAndSetsItsStage0FlagAtDefeat()

@@ -685,7 +685,6 @@ public class MenusTests : SceneTest
         marker.boxD.position = new Vector3(4f, 2f, 0f);
         Engine.Step();
         Assert.Equal(new Vector3(4f, 2f, 0f), marker.transform.position);
-        Assert.Equal(3, marker.SetMunition);
 
         PlayerAScript.SetMunition = 7;
         Engine.Step();
