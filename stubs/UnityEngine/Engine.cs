@@ -346,8 +346,7 @@ namespace UnityEngine
         {
             Vector3 p = box.transform.position, s = box.transform.localScale;
             float w = box.size.x * Math.Abs(s.x), h = box.size.y * Math.Abs(s.y);
-            float cx = p.x + box.offset.x * s.x, cy = p.y + box.offset.y * s.y;
-            return new Rect(cx - w / 2, cy - h / 2, cx + w / 2, cy + h / 2);
+            return new Rect(p.x - w / 2, p.y - h / 2, p.x + w / 2, p.y + h / 2);
         }
 
         struct Rect

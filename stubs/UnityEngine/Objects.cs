@@ -39,7 +39,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return id; }
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -59,8 +58,6 @@ namespace UnityEngine
             components.Add(transform);
             Engine.objects.Add(this);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public Transform transform { get; }
         public bool activeSelf { get { return active; } }
@@ -88,8 +85,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string value) { return tag == value; }
-
         /// <summary>The first active object with this tag, or null.</summary>
         public static GameObject FindGameObjectWithTag(string tag)
         {
@@ -105,8 +100,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public bool CompareTag(string value) { return gameObject.tag == value; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -157,11 +151,10 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { }
 
-    /// <summary>A box: size and offset set by the host, scaled by the transform's localScale.</summary>
+    /// <summary>A box: size set by the host, scaled by the transform's localScale.</summary>
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1f, 1f);
-        public Vector2 offset;
     }
 
     public sealed class Rigidbody2D : Component

@@ -11,12 +11,10 @@ namespace UnityEngine
         /// <summary>The game time of one step: 0.02 s times timeScale.</summary>
         public static float deltaTime { get; internal set; } = Engine.StepSeconds;
         public static float timeScale { get; set; } = 1f;
-        public static float time { get { return (float)Engine.GameTime; } }
     }
 
     public enum KeyCode
     {
-        None,
         X,
     }
 
@@ -81,31 +79,25 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TextAreaAttribute : Attribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     public sealed class ExecuteInEditMode : Attribute { }
