@@ -23,7 +23,7 @@ public class EChasersTests : SceneTest
     }
 
     /// <summary>The player tagged "Player" with its box, at x.</summary>
-    GameObject Player(float x, float y = 0f)
+    new GameObject Player(float x, float y = 0f)
     {
         player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<BoxCollider2D>();

@@ -8,7 +8,7 @@ using Xunit;
 /// </summary>
 public class ETurretsTests : SceneTest
 {
-    static void Player(float level = 1, float toEvent = 0)
+    static new void Player(float level = 1, float toEvent = 0)
     {
         PlayerScript.PlayerLevel = level;
         PlayerScript.ToEvent = toEvent;

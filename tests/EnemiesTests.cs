@@ -24,12 +24,10 @@ public class EnemiesTests : SceneTest
         GameStatusScript.playerExperience = 0;
     }
 
-    static GameObject Player(float x, float y = 0f)
+    static new GameObject Player(float x, float y = 0f)
     {
-        var player = new GameObject("Player") { tag = "Player" };
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
-        player.transform.position = new Vector3(x, y, 0f);
+        GameObject player = SceneTest.Player(x, y);
+        player.GetComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
         return player;
     }
 

@@ -7,16 +7,6 @@ public class MenusTests : SceneTest
 {
     string SavePath { get { return Path.Combine(saveFolder, "BranolixDungeon3.sav"); } }
 
-    /// <summary>An object tagged Player with a box and a body, as a player's scene object is.</summary>
-    static GameObject Player(float x)
-    {
-        var player = new GameObject("Player") { tag = "Player" };
-        player.AddComponent<BoxCollider2D>();
-        player.AddComponent<Rigidbody2D>();
-        player.transform.position = new Vector3(x, 0f, 0f);
-        return player;
-    }
-
     /// <summary>Holds the key for this long, then lets it up.</summary>
     static void Hold(string key, float seconds)
     {

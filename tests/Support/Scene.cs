@@ -77,6 +77,16 @@ public abstract class SceneTest : IDisposable
         return null;
     }
 
+    /// <summary>The player as a scene holds it: tagged Player, with a body and a box, at (x, y).</summary>
+    protected static GameObject Player(float x, float y = 0f)
+    {
+        var player = new GameObject("Player") { tag = "Player" };
+        player.transform.position = new Vector3(x, y, 0f);
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<BoxCollider2D>();
+        return player;
+    }
+
     /// <summary>Steps the engine loop for this much game time.</summary>
     protected static void Run(float seconds) { Engine.Run(seconds); }
 }
