@@ -342,12 +342,15 @@ public class BossBonusStageV2Script : MonoBehaviour
     ///Verificacion de PV 0<.
     public void CheckHP()
     {
-        // CheckHP can run on each hit that lands before the delayed EnemyDefeat call, so that call
-        // can be queued more than once.
-        enemyDefeated = false;
+        // CheckHP can run on each hit that lands before the delayed EnemyDefeat call; enemyDefeated
+        // keeps that call from being queued more than once.
         if (actualHP <= 0)
         {          
-            Invoke("EnemyDefeat", 0.1f);
+            if (!enemyDefeated)
+            {
+                enemyDefeated = true;
+                Invoke("EnemyDefeat", 0.1f);
+            }
         }
         else
         {
