@@ -218,10 +218,13 @@ public class BossCScript : MonoBehaviour
     ///Verificacion de PV 0<.
     public void CheckHP()
     {
-        enemyDefeated = false;
         if (actualHP <= 0)
         {            
-            Invoke("EnemyDefeat", 0.1f);
+            if (!enemyDefeated)
+            {
+                enemyDefeated = true;
+                Invoke("EnemyDefeat", 0.1f);
+            }
         }
         else
         {
