@@ -300,13 +300,16 @@ public class BossCV2AScript : MonoBehaviour
 
     public void CheckHP()
     {
-        enemyDefeated = false;
         if (actualHP <= 0)
         {
             
-            // Defeat rewards arrive 0.1 s later. A further hit in that window can queue another
-            // EnemyDefeat call.
-            Invoke("EnemyDefeat", 0.1f);
+            // Defeat rewards arrive 0.1 s later. enemyDefeated keeps EnemyDefeat from being queued
+            // more than once.
+            if (!enemyDefeated)
+            {
+                enemyDefeated = true;
+                Invoke("EnemyDefeat", 0.1f);
+            }
             
         }
         else
