@@ -274,12 +274,15 @@ public class BossCV2BScript : MonoBehaviour
 
     public void CheckHP()
     {
-        enemyDefeated = false;
         if (actualHP <= 0)
         {
             
-            // The 0.1 s delay lets a later hit queue EnemyDefeat again.
-            Invoke("EnemyDefeat", 0.1f);
+            // EnemyDefeat is queued only once, after a 0.1 s delay.
+            if (!enemyDefeated)
+            {
+                enemyDefeated = true;
+                Invoke("EnemyDefeat", 0.1f);
+            }
             
         }
         else
