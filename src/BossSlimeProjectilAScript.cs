@@ -14,9 +14,9 @@ public class BossSlimeProjectilAScript : MonoBehaviour
     private Transform player;
     private float speed=5f;
     /// <summary>
-    /// Static, so every instance shares it, and a new projectile resets it to 0 for all of them.
+    /// Per instance, so each projectile tracks its own direction from its own Start.
     /// </summary>
-    private static float SpeedDirection;
+    private float SpeedDirection;
     public GameObject SplashPrefab;
     public Transform SpawnSplash;
     
@@ -51,7 +51,7 @@ public class BossSlimeProjectilAScript : MonoBehaviour
     }
     void OnFloorSpeed()
     {
-        // Any speed set here is overwritten with -5 on the next step while the shared flag stays
+        // Any speed set here is overwritten with -5 on the next step while the flag stays
         // 1.
         speed=0;
         Instantiate(SplashPrefab, SpawnSplash.position, SpawnSplash.rotation);
