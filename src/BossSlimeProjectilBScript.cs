@@ -14,9 +14,9 @@ public class BossSlimeProjectilBScript : MonoBehaviour
     private Transform player;
     private float speed=5f;
     /// <summary>
-    /// Static, so every instance shares it, and a new projectile resets it to 0 for all of them.
+    /// Per instance, so each projectile tracks its own direction.
     /// </summary>
-    private static float SpeedDirection;
+    private float SpeedDirection;
     public GameObject SplashPrefab;
     public Transform SpawnSplash;
     
@@ -50,7 +50,7 @@ public class BossSlimeProjectilBScript : MonoBehaviour
     }
     void OnFloorSpeed()
     {
-        // Overwritten with -5 on the next step while the shared flag stays 1.
+        // Overwritten with -5 on the next step while the flag stays 1.
         speed=0;
         Instantiate(SplashPrefab, SpawnSplash.position, SpawnSplash.rotation);
     }
