@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// These statics are shared by every instance of this class. One enemy's attack or knockback state
-/// pauses or frees all the others.
+/// faceLeft and enemyDefeated are statics shared by every instance of this class. Attack, knockback
+/// and move state belong to each enemy.
 /// </summary>
 public class E010A1V2Script : MonoBehaviour
 {
@@ -32,13 +32,13 @@ public class E010A1V2Script : MonoBehaviour
     private Vector2 enemyPosition;
     private float inicialSpeed = 2f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
