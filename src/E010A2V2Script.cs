@@ -32,13 +32,13 @@ public class E010A2V2Script : MonoBehaviour
     private Vector2 enemyPosition;
     private float inicialSpeed = 2f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -247,8 +247,8 @@ public class E010A2V2Script : MonoBehaviour
 
 
     /// <summary>
-    /// Fires two shots 0.5 s apart. Attack blocks another volley for 3 s and is shared by all
-    /// instances.
+    /// Fires two shots 0.5 s apart. Attack blocks another volley for 3 s and is kept per
+    /// instance.
     /// </summary>
     private void Attacking()
     {
