@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Chases the player, faces them, fires timed projectiles and takes damage from player bullets. The
-/// flags below are static, so every instance of this class reads and writes the same values.
+/// faceLeft and enemyDefeated flags are static, so every instance of this class shares them.
 /// </summary>
 public class E010AV2Script : MonoBehaviour
 {
@@ -40,13 +40,13 @@ public class E010AV2Script : MonoBehaviour
 
     //declaration de los bool de manera static
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     private float inicialSpeed = 2;
     private float speed = 100;
