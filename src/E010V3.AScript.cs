@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One enemy that chases the player, fires two projectiles per attack, flashes when hit and may
-/// drop pickups on defeat. The state flags below are static, so every instance of this script
-/// shares them. A hit, attack or defeat on one enemy changes the flags that all of them read.
+/// drop pickups on defeat. Each enemy keeps its own state flags below; only faceLeft and
+/// enemyDefeated are static, so every instance of this script shares them.
 /// </summary>
 public class E010V3AScript : MonoBehaviour
 {
@@ -32,16 +32,16 @@ public class E010V3AScript : MonoBehaviour
     public float playerPos;
     float inicialSpeed = 2f;
     /// <summary>
-    /// These static flags are shared by all instances. Start resets them, so spawning a new enemy
-    /// also clears knockback and attack locks on enemies already in the field.
+    /// faceLeft and enemyDefeated are static and shared by all instances; the other flags belong to
+    /// each enemy, so Start clears only the new enemy's own knockback and attack locks.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     public Transform EnDefPartic; //Particle start point
     public Transform PointImpact;
