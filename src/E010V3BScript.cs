@@ -26,16 +26,16 @@ public class E010V3BScript : MonoBehaviour
     public float playerPos;//Distancia entre el Enemigo y el Jugador 
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them, and each Start resets
-    /// them for all instances.
+    /// faceLeft and enemyDefeated are static and shared by every instance; the other flags belong to
+    /// each enemy. Each Start resets enemyDefeated for all instances and the others for itself.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
