@@ -27,13 +27,13 @@ public class E010V3CScript : MonoBehaviour
     public float[] RandomDrop; //random
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated; // esta variable indica si el enemigo ha sido derrotado o no 
-    public static bool EnemyOnKnockBack; // esta variable indica si el enemigo está en un estado de retroceso o no permite saber si el enemigo recibe algún daño colider 
-    public static bool EnemyKnockBack; // esta variable indica si el enemigo está en un estado de retroceso o no 
+    public bool EnemyOnKnockBack; // esta variable indica si el enemigo está en un estado de retroceso o no permite saber si el enemigo recibe algún daño colider 
+    public bool EnemyKnockBack; // esta variable indica si el enemigo está en un estado de retroceso o no 
 
-    public static bool CanMove; // esta variable indica si el enemigo puede moverse o no 
+    public bool CanMove; // esta variable indica si el enemigo puede moverse o no 
     public Transform EnDefPartic; //es una variable que almacena la posición donde se generarán las partículas de defeat del enemigo.
     public Transform PointImpact;// es una variable que almacena la posición donde se generarán las partículas de hit del enemigo.
     public Transform SpawnOrbe;
@@ -225,8 +225,7 @@ public class E010V3CScript : MonoBehaviour
 
     void Attacking()
     {
-        // Attack is static, so one enemy that is attacking stops every instance of this script
-        // from starting an attack.
+        // Attack is per enemy, so only this enemy's own running attack blocks a new one.
         if (OnRange && !Attack && PlayerScript.ToEvent == 0)
         {
             Attack = true;
