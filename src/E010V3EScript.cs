@@ -30,17 +30,17 @@ public class E010V3EScript : MonoBehaviour
     private float speed = 100;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same value.
-    /// Each Start resets them for all instances.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy reads and writes the
+    /// same value; the other flags belong to each enemy and its Start resets them.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
