@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Every instance of this class shares the static flags below (OnRange, Attack, the knockback
-/// flags, CanMove, faceLeft). One enemy attacking or taking a hit changes them for all the others,
-/// and Start resets them whenever a new one spawns.
+/// Every instance of this class shares the static flag faceLeft below. The other state flags
+/// (OnRange, Attack, the knockback flags, CanMove) belong to each enemy, and Start resets them
+/// when it spawns.
 /// </summary>
 public class E010V3FScript : MonoBehaviour
 {
@@ -31,12 +31,12 @@ public class E010V3FScript : MonoBehaviour
     public float rangePersecution = 5f;
     private float inicialSpeed = 2f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
