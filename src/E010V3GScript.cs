@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
 /// Enemy that chases the player within rangePersecution, faces them, fires two projectiles per
-/// attack cycle and takes per-weapon damage. Its state flags are static, so every instance shares
-/// them.
+/// attack cycle and takes per-weapon damage. Its state flags are per instance; no other enemy
+/// shares them.
 /// </summary>
 public class E010V3GScript : MonoBehaviour
 {
@@ -46,22 +46,22 @@ public class E010V3GScript : MonoBehaviour
 	public float playerPos;
 
 	/// <summary>
-	/// Shared across all instances: any enemy of this type setting these flags changes them for
-	/// every other one.
+	/// Shared across all instances: any enemy of this type setting faceLeft or enemyDefeated
+	/// changes it for every other one. The other flags below are kept per instance.
 	/// </summary>
 	public static bool faceLeft;
 
-	public static bool OnRange;
+	public bool OnRange;
 
-	public static bool Attack;
+	public bool Attack;
 
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 
-	public static bool EnemyKnockBack;
+	public bool EnemyKnockBack;
 
-	public static bool CanMove;
+	public bool CanMove;
 
 	public Transform EnDefPartic;
 
