@@ -30,18 +30,18 @@ public class E010V3HScript : MonoBehaviour
 
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values. A
-    /// hit or an attack on one enemy changes them for all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy reads and writes the
+    /// same values. A hit or an attack on one enemy changes only that enemy's own flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
 
     [Header("Particles")]
