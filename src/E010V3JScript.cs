@@ -31,17 +31,17 @@ public class E010V3JScript : MonoBehaviour
 	public float[] RandomDrop;
 	public float playerPos;
 	/// <summary>
-	/// These flags are static and shared by every instance of this enemy. Start resets most of them
-	/// for all instances.
+	/// faceLeft and enemyDefeated are static and shared by every instance of this enemy; the other
+	/// flags belong to each enemy. Start resets most of them.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 
 	private float speed = 100.0f;
 
@@ -528,8 +528,8 @@ public class E010V3JScript : MonoBehaviour
 
 	 /// <summary>
 	 /// EnemyOnKnockBack clears after 0.1 s and gates movement and most bullet tags. EnemyKnockBack
-	 /// stays set for 0.3 s in total and gates only BulletGatlingun. Both are static, so a hit on
-	 /// one instance affects every instance.
+	 /// stays set for 0.3 s in total and gates only BulletGatlingun. Both belong to each enemy, so a
+	 /// hit on one instance affects only that instance.
 	 /// </summary>
 	 IEnumerator OutOfKnockBack()
 	{
