@@ -31,18 +31,18 @@ public class E010V3KScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These statics are shared by every instance of this enemy. One enemy's knockback or attack
-    /// state is seen by all the others.
+    /// faceLeft and enemyDefeated are static and shared by every instance of this enemy. Each
+    /// enemy keeps its own knockback and attack state.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Efectos de particulas
     public Transform EnDefPartic;
