@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A melee-range shooter with its own stats. Its flags are static and separate from E010AV2Script,
-/// but they are still shared by every E011A1 instance.
+/// A melee-range shooter with its own stats. Each E011A1 instance keeps its own flags; only
+/// faceLeft and enemyDefeated are static, separate from E010AV2Script's, and shared by all.
 /// </summary>
 public class E011A1Script : MonoBehaviour
 {
@@ -33,8 +33,8 @@ public class E011A1Script : MonoBehaviour
 
     //declaration de los bool de manera static
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -54,8 +54,8 @@ public class E011A1Script : MonoBehaviour
 
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
 	public AudioSource audioSource;
     public AudioClip soundDamage;
