@@ -24,15 +24,15 @@ public class E011ABV2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These are static and shared by every instance of this class, and each Start resets them.
+    /// faceLeft and enemyDefeated are static and shared; each enemy's Start resets its own flags.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false; // Rango de ataque
-    public static bool Attack = false;  //Atacando con el arma
+    public bool OnRange = false; // Rango de ataque
+    public bool Attack = false;  //Atacando con el arma
     public static bool enemyDefeated = false; //Variable para derrotar el enemigo
-    public static bool EnemyOnKnockBack = false; //Enemigo retrocediendo
-    public static bool EnemyKnockBack = false; // enemigo puede retrocedre
-    public static bool CanMove = true;  // Enemigo puede moverse
+    public bool EnemyOnKnockBack = false; //Enemigo retrocediendo
+    public bool EnemyKnockBack = false; // enemigo puede retrocedre
+    public bool CanMove = true;  // Enemigo puede moverse
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
