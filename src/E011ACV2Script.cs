@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles 0.5 s apart when
-/// within rangeAttack, and loses a fixed amount of HP per hit tag. Most state flags are static, so
-/// every instance of this class shares them.
+/// within rangeAttack, and loses a fixed amount of HP per hit tag. Its faceLeft and
+/// enemyDefeated flags are static, so every instance of this class shares them.
 /// </summary>
 public class E011ACV2Script : MonoBehaviour
 {
@@ -38,20 +38,20 @@ public class E011ACV2Script : MonoBehaviour
 
     public float playerPos;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
     /// <summary>
-    /// These statics are reset in every instance's Start, so a newly spawned enemy clears knockback
-    /// and attack state for all enemies of this class.
+    /// These flags are reset in every instance's Start; a newly spawned enemy clears only its own
+    /// knockback and attack state (the static enemyDefeated is cleared for all).
     /// </summary>
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
