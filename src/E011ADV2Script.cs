@@ -36,19 +36,20 @@ public class E011ADV2Script : MonoBehaviour
 
     public float playerPos;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
     /// <summary>
-    /// Shared by all instances of this class and reset in each instance's Start.
+    /// Static, so shared by all instances of this class and reset in each instance's Start. The
+    /// knockback and CanMove flags below are per enemy.
     /// </summary>
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
