@@ -30,16 +30,16 @@ public class E011AEV2Script : MonoBehaviour
     public float rangeAttack = 3f;
     public float rangePersecution = 5f;
     /// <summary>
-    /// These flags are static, so every live instance of this class reads and writes the same
-    /// values; one enemy's hit or attack state applies to all of them.
+    /// faceLeft and enemyDefeated are static, so every live instance of this class shares them;
+    /// the hit, range and attack flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     private float inicialSpeed = 2f;
     private float speed = 100f;
 
@@ -412,8 +412,8 @@ public class E011AEV2Script : MonoBehaviour
         }
     }
     /// <summary>
-    /// Each hit restarts both timers. Because the flags are static, an overlapping run from an
-    /// earlier hit can clear them early.
+    /// Each hit restarts both timers. An overlapping run from an earlier hit on this enemy can
+    /// clear them early.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {
