@@ -29,16 +29,16 @@ public class E011AFV2Script : MonoBehaviour
     public float rangeAttack = 3f;
     public float rangePersecution = 5f;
     /// <summary>
-    /// These flags are static and shared by all instances of this class. They are separate from the
-    /// flags in E011AEV2Script.
+    /// faceLeft and enemyDefeated are static and shared by all instances; the others are per enemy.
+    /// All are separate from the flags in E011AEV2Script.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     private float inicialSpeed = 2f;
     private float speed = 100f;
 
