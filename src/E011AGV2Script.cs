@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires projectiles at it and takes damage by weapon tag. Its state
-/// flags are static, so every instance of this class reads and writes the same values.
+/// flags belong to each enemy; only faceLeft and enemyDefeated are static and shared by all.
 /// </summary>
 public class E011AGV2Script : MonoBehaviour
 {
@@ -52,17 +52,17 @@ public class E011AGV2Script : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
     
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack = false;
+    public bool EnemyOnKnockBack = false;
 
-    public static bool EnemyKnockBack = false;
+    public bool EnemyKnockBack = false;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -106,8 +106,7 @@ public class E011AGV2Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so this resets them for every live instance of this enemy, not
-        // just this one.
+        // enemyDefeated is static and reset for every live instance; the rest are per enemy.
         enemyDefeated = false;
 
         EnemyOnKnockBack = false;
