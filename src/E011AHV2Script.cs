@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Enemy that chases the player, fires projectiles at it and takes damage by weapon tag. Its state
-/// flags are static, so every instance of this class reads and writes the same values.
+/// Enemy that chases the player, fires projectiles at it and takes damage by weapon tag. Each
+/// instance keeps its own state flags; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E011AHV2Script : MonoBehaviour
 {
@@ -52,17 +52,17 @@ public class E011AHV2Script : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
     
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack = false;
+    public bool EnemyOnKnockBack = false;
 
-    public static bool EnemyKnockBack = false;
+    public bool EnemyKnockBack = false;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -106,8 +106,8 @@ public class E011AHV2Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so this resets them for every live instance of this enemy, not
-        // just this one.
+        // Apart from the static enemyDefeated, these flags belong to each instance, so this
+        // resets them for this enemy only.
         enemyDefeated = false;
 
         EnemyOnKnockBack = false;
