@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires a two-shot burst when inside
-/// rangeAttack, and takes damage per weapon tag. Its state flags are static, so every instance of
-/// this class shares them.
+/// rangeAttack, and takes damage per weapon tag. Each instance keeps its own attack, range and
+/// knockback flags.
 /// </summary>
 public class E011ALV2Script : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E011ALV2Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
