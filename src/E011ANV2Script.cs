@@ -28,16 +28,16 @@ public class E011ANV2Script : MonoBehaviour
 	public float[] RandomDrop;
 	public float playerPos;
 	/// <summary>
-	/// These flags are static, so every instance of this class shares them; one enemy's knockback
-	/// or attack state applies to all.
+	/// faceLeft and enemyDefeated are static and shared by every instance; the other flags belong to
+	/// each enemy, so one enemy's knockback or attack state applies only to it.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 	
 	public Transform EnDefPartic;
 	public Transform PointImpact;
