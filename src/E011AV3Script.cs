@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Ranged chaser whose max HP and per-hit damage scale with PlayerScript.PlayerLevel; faceLeft,
-/// OnRange, Attack and the state flags are static, so every instance of this enemy shares them and
-/// one instance's hit or attack affects the others.
+/// Ranged chaser whose max HP and per-hit damage scale with PlayerScript.PlayerLevel; faceLeft and
+/// enemyDefeated are static and shared by every instance, while OnRange, Attack and the other state
+/// flags belong to each enemy, so one instance's hit or attack does not affect the others.
 /// </summary>
 public class E011AV3Script : MonoBehaviour
 {
@@ -38,14 +38,14 @@ public class E011AV3Script : MonoBehaviour
     //ETC
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     [Header("Estados")]
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     [Header("Transformar")]
     public Transform EnDefPartic;
