@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that scales its health to the player's level, chases the player inside
-/// rangePersecution, fires two projectiles per attack and drops rewards on defeat. The state flags
-/// below are static, so every instance of this class shares them.
+/// rangePersecution, fires two projectiles per attack and drops rewards on defeat. Each enemy
+/// keeps its own state flags; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E011BV3Script : MonoBehaviour
 {
@@ -38,17 +38,17 @@ public class E011BV3Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// Static: one enemy's knockback or attack state also pauses chasing and attacking for every
-    /// other instance of this class in the scene.
+    /// Per instance: an enemy's knockback or attack state pauses only its own chasing and attacking;
+    /// faceLeft and enemyDefeated stay static, shared by every instance of this class.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
 
-    public static bool CanMove = false;
+    public bool CanMove = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
