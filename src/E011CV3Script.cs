@@ -37,16 +37,16 @@ public class E011CV3Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// Static: knockback and attack state are shared by all instances of this class.
+    /// Knockback and attack state belong to each instance; faceLeft and enemyDefeated are static.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
 
-    public static bool CanMove = false;
+    public bool CanMove = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
