@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Every static flag below is shared by all instances of this class, so one enemy's attack,
-/// knockback or range state also gates every other enemy of this type.
+/// Every static flag below is shared by all instances of this class, so one enemy's facing or
+/// defeat state is seen by every other enemy of this type. Attack and knockback are per enemy.
 /// </summary>
 public class E011DV3Script : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E011DV3Script : MonoBehaviour
     public float rangePersecution = 6.5f;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
