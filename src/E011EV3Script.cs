@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Every static flag below is shared by all instances of this class, so its attack, knockback and
-/// range states are common to every enemy of this type.
+/// Only faceLeft and enemyDefeated are static and shared by all instances; the attack, knockback and
+/// range states belong to each enemy of this type.
 /// </summary>
 public class E011EV3Script : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E011EV3Script : MonoBehaviour
     public float rangePersecution = 6.5f;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
