@@ -31,16 +31,16 @@ public class E011GV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit or attack on one
-    /// enemy changes them for all.
+    /// faceLeft and enemyDefeated are static and shared by every instance; the range, attack,
+    /// knockback and move flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
 
     public Transform EnDefPartic;
