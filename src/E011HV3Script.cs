@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Two ranged enemies share this behaviour. The static flags below are shared by every instance of
-/// this class, so one enemy's knockback, attack or range state affects all the others.
+/// Two ranged enemies share this behaviour. Each enemy keeps its own knockback, attack and range
+/// state; only faceLeft and enemyDefeated below are static and shared by every instance.
 /// </summary>
 public class E011HV3Script : MonoBehaviour {
 
@@ -27,12 +27,12 @@ public class E011HV3Script : MonoBehaviour {
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
