@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Two ranged enemies share this behaviour. Each static flag below is one value for every instance
-/// of this class, so state set by one enemy is seen by all.
+/// Two ranged enemies share this behaviour. faceLeft and enemyDefeated are static, one value for
+/// every instance of this class; the other flags below belong to each enemy.
 /// </summary>
 public class E011IV3Script : MonoBehaviour {
 
@@ -27,12 +27,12 @@ public class E011IV3Script : MonoBehaviour {
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
