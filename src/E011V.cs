@@ -24,20 +24,20 @@ public class E011V3FScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every live instance of this class reads and writes the same
-    /// values. A hit or an attack on one enemy also stops or blocks every other enemy of this
-    /// class.
+    /// faceLeft and enemyDefeated are static, so every live instance of this class reads and writes
+    /// the same values. The other flags are per instance, so a hit or an attack on one enemy stops
+    /// or blocks only that enemy.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -534,14 +534,14 @@ public class E011V3GScript : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
