@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires two-shot volleys at close range, takes weapon-dependent
-/// damage and drops items on defeat. Its state flags are static, so every instance of this class
-/// shares them.
+/// damage and drops items on defeat. Its state flags belong to each instance, except the static
+/// faceLeft and enemyDefeated.
 /// </summary>
 public class E011V3CScript : MonoBehaviour
 {
@@ -43,15 +43,15 @@ public class E011V3CScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// Static: a hit, knockback or attack on one instance of this class is seen by all of them.
+    /// Kept per enemy, except the static faceLeft and enemyDefeated.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
