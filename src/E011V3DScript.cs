@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles when within
 /// rangeAttack, takes damage by trigger tag and rewards experience and score on death. Its state
-/// flags are static, so every instance of this class shares them.
+/// flags belong to each enemy; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E011V3DScript : MonoBehaviour
 
@@ -34,17 +34,17 @@ public class E011V3DScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These statics are shared by all instances of this class, so one enemy's knockback or attack
-    /// cooldown also stops the others.
+    /// faceLeft and enemyDefeated are shared by all instances of this class; each enemy keeps its
+    /// own knockback and attack cooldown.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
