@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires two shots when near, and takes damage by projectile tag.
-/// Every static flag below is shared by all instances of this class, so one enemy's knockback or
-/// attack state applies to all of them.
+/// Only faceLeft and enemyDefeated below are static and shared by all instances of this class;
+/// each enemy keeps its own knockback and attack state.
 /// </summary>
 public class E011V3JScript : MonoBehaviour
 {
@@ -34,16 +34,16 @@ public class E011V3JScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These statics are reset in Start, so spawning a new instance clears the state of any
-    /// instance already alive.
+    /// Start resets these flags for each new enemy; only the static faceLeft and enemyDefeated are
+    /// shared with instances already alive.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange;
-    public static bool Attack = false;
+    public bool OnRange;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
