@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires two shots when near, and takes damage by projectile tag.
-/// Every static flag below is shared by all instances of this class, so one enemy's knockback or
-/// attack state applies to all of them.
+/// Its knockback and attack flags belong to each instance, so one enemy's knockback or attack
+/// state applies to that enemy alone.
 /// </summary>
 public class E011V3KScript : MonoBehaviour
 {
@@ -34,16 +34,16 @@ public class E011V3KScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These statics are reset in Start, so spawning a new instance clears the state of any
-    /// instance already alive.
+    /// These flags are reset in Start. Only the static enemyDefeated is shared, so spawning a new
+    /// instance clears it for any instance already alive.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange;
-    public static bool Attack = false;
+    public bool OnRange;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
