@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles 0.5 s apart when
-/// within rangeAttack, and drops rewards on defeat. The bool state flags are static, so every
-/// instance of this class shares them.
+/// within rangeAttack, and drops rewards on defeat. The bool state flags belong to each enemy,
+/// except faceLeft and enemyDefeated, which are static and shared by every instance of this class.
 /// </summary>
 public class E011V3MScript : MonoBehaviour
 {
@@ -26,10 +26,11 @@ public class E011V3MScript : MonoBehaviour
 
     public float playerPos, enemySpeed = 3f, rangeVision = 6f, rangeClose = 1f, rangeShoot = 1.5f, rangeAttack = 2.5f, rangePersecution = 5f;
     /// <summary>
-    /// Static: a knockback or attack on one instance pauses movement and firing for all instances
-    /// of this class at once.
+    /// Per instance: a knockback or attack on one enemy pauses movement and firing for that enemy
+    /// only. faceLeft and enemyDefeated stay static and shared.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
     private float inicialSpeed = 2f;
     private float speed = 100f;
 
