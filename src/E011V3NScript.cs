@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles when within
-/// rangeAttack, and takes per-tag damage. Its state flags are static, so every instance of this
-/// class shares them.
+/// rangeAttack, and takes per-tag damage. Its state flags belong to each instance, except the
+/// static faceLeft and enemyDefeated.
 /// </summary>
 public class E011V3NScript : MonoBehaviour
 {
@@ -44,26 +44,26 @@ public class E011V3NScript : MonoBehaviour
     // para comunicacion con otros scripts
     public static bool faceLeft;
     /// <summary>
-    /// Static: one enemy entering range sets this for all instances of this class.
+    /// Per instance: set when this enemy enters range.
     /// </summary>
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// Shared across instances. While true, movement toward the player and new volleys are blocked
+    /// Per instance. While true, movement toward the player and new volleys are blocked
     /// until CanAttack clears it 3 s after firing.
     /// </summary>
-    public static bool Attack;
+    public bool Attack;
     public static bool enemyDefeated;
     /// <summary>
     /// Set for 0.1 s after a hit. It stops chasing and blocks every damage tag except
     /// BulletGatlingun.
     /// </summary>
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     /// <summary>
     /// Stays true for 0.3 s after a hit. It is the only gate for BulletGatlingun, so that weapon
     /// lands at most once per 0.3 s.
     /// </summary>
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //sectores del objeto para generacion de prefabs
     public Transform EnDefPartic;
