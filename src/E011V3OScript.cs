@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Same behaviour as the owl enemy, but with its own statics. Its flags are shared among Calavera
-/// instances only.
+/// Same behaviour as the owl enemy, but with its own statics. faceLeft and enemyDefeated are
+/// shared among Calavera instances only; the other flags belong to each Calavera.
 /// </summary>
 public class E011V3OScript : MonoBehaviour
 {
@@ -42,16 +42,16 @@ public class E011V3OScript : MonoBehaviour
 
     // para comunicacion con otros scripts
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
     /// <summary>
-    /// Shared by every instance. Any hit on one Calavera makes all of them stop chasing for 0.1 s
+    /// Per instance. A hit on one Calavera makes only that one stop chasing for 0.1 s
     /// and ignore non-gatling hits.
     /// </summary>
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //sectores del objeto para generacion de prefabs
     public Transform EnDefPartic;
