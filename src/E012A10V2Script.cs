@@ -34,12 +34,12 @@ public class E012A10V2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's knockback
-    /// or attack state affects all the others.
+    /// faceLeft is static and shared by every instance; OnRange, Attack and the knockback flags
+    /// belong to each enemy, so one enemy's knockback or attack state does not affect the others.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
 
     public Transform EnDefPartic;
@@ -56,9 +56,9 @@ public class E012A10V2Script : MonoBehaviour
     
       
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
