@@ -38,12 +38,12 @@ public class E012A1Script : MonoBehaviour {
 
 
     /// <summary>
-    /// These flags are static and shared by every instance of this class, but not with
-    /// E012A10V2Script.
+    /// faceLeft is static and shared by every instance of this class, but not with
+    /// E012A10V2Script. OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
 
@@ -62,8 +62,8 @@ public class E012A1Script : MonoBehaviour {
 
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
