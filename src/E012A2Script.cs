@@ -37,12 +37,12 @@ public class E012A2Script : MonoBehaviour
 
 
     /// <summary>
-    /// Static flags are shared by all instances of this class, so one enemy's cooldown or knockback
-    /// affects every one of them.
+    /// Static flags are shared by all instances of this class; the cooldown and knockback flags
+    /// are kept per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public Transform EnDefPartic;
@@ -58,8 +58,8 @@ public class E012A2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
