@@ -36,10 +36,11 @@ public class E012A2V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this script shares one value; one enemy's
-    /// attack or knockback state affects all others of this type.
+    /// faceLeft is static, so every instance of this script shares one value; OnRange and Attack
+    /// are per enemy.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact, SpawnOrbe;
@@ -48,10 +49,11 @@ public class E012A2V2Script : MonoBehaviour
 
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     /// <summary>
-    /// Static as well: a hit on any one instance pauses movement and blocks further hits for all
-    /// instances of this class.
+    /// enemyDefeated is static as well. The knockback flags are per enemy: a hit pauses movement
+    /// and blocks further hits for that instance only.
     /// </summary>
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -60,7 +62,7 @@ public class E012A2V2Script : MonoBehaviour
 
     public float PLD, PLDamage;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Image EnemyHPBarr;
     public Text EnemyMaxHPtext;
