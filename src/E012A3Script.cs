@@ -33,10 +33,11 @@ public class E012A3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// Static fields are shared by every instance of this class, so one enemy's Attack cooldown or
-    /// knockback applies to all of them.
+    /// faceLeft is static and shared by every instance of this class; OnRange and Attack belong to
+    /// each enemy.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
     public float actualHP;
 
     public Transform EnDefPartic;
@@ -45,7 +46,8 @@ public class E012A3Script : MonoBehaviour
     public Transform SpawnDropRecovery;
 
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -75,8 +77,6 @@ public class E012A3Script : MonoBehaviour
 
         enemyDefeated = false;
         EnemyOnKnockBack = false;
-        // EnemyKnockBack is not reset here, so a value left over from another instance still
-        // blocks Gatling hits.
         Attack = false;
 
         player = GameObject.FindGameObjectWithTag("Player").transform;
