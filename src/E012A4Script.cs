@@ -30,8 +30,8 @@ public class E012A4Script : MonoBehaviour
 
     //ATTACK [BOOL]
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     /// <summary>
     /// This inspector value stays in effect unless EnemyMaxHP overrides it for the player's level.
@@ -52,8 +52,8 @@ public class E012A4Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
