@@ -35,12 +35,12 @@ public class E012A4V2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same value; a
-    /// hit or attack on one affects all of them.
+    /// faceLeft is static, so every instance of this enemy reads and writes the same value; each
+    /// enemy keeps its own range and attack flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     float inicialSpeed = 2;
 
@@ -64,9 +64,9 @@ public class E012A4V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
 
