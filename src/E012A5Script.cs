@@ -30,8 +30,8 @@ public class E012A5Script : MonoBehaviour
     /// Static flags are shared by all instances of this enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float MaxHP = 40;
     public float actualHP;
@@ -61,8 +61,8 @@ public class E012A5Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
 
