@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, faces them, and fires a two-shot burst
-/// when in attack range. Most state flags are static, so every instance of this class shares them;
-/// a hit or attack on one enemy changes behaviour for all of them.
+/// when in attack range. The state flags belong to each instance (only faceLeft and enemyDefeated
+/// are static), so a hit or attack on one enemy does not change the others.
 /// </summary>
 public class E012A5V2Script : MonoBehaviour
 {
@@ -33,14 +33,14 @@ public class E012A5V2Script : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
