@@ -30,14 +30,14 @@ public class E012A6Script : MonoBehaviour
     public static bool faceLeft;
 
 
-    public static bool OnRange;
+    public bool OnRange;
     public float rangeAttack = 2f;
     public float rangePersecution = 6.5f;
 
     public float MaxHP = 40f;
     public float actualHP;
 
-    public static bool Attack;
+    public bool Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -56,9 +56,9 @@ public class E012A6Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
 
@@ -91,8 +91,8 @@ public class E012A6Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // EnemyKnockBack is not reset here, unlike in E012A5V2Script, so a value still true from
-        // another instance carries over.
+        // EnemyKnockBack is not reset here, unlike in E012A5V2Script; each new instance starts
+        // with it false.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         Attack = false;
