@@ -34,12 +34,12 @@ public class E012A7V2Script : MonoBehaviour
 
     //--------------Logica ------------------
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //-------------- Spawn ----------------
     public Transform EnDefPartic;
@@ -88,8 +88,8 @@ public class E012A7V2Script : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2 (transform.position.x, transform.position.y);
 
-        // These flags are static, so they are shared by every instance of this class, and each new
-        // enemy resets them for all of them.
+        // Each enemy resets its own flags here. enemyDefeated is static, so it is shared by every
+        // instance and each new enemy resets it for all of them.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
