@@ -26,17 +26,17 @@ public class E012A8V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit or attack on one
-    /// enemy changes chase and fire state for all of them.
+    /// faceLeft and enemyDefeated are static and shared by every instance; the other flags belong to
+    /// each enemy, so a hit or attack on one enemy only changes its own chase and fire state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
