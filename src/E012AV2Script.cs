@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Chases the player, fires two projectiles when in attack range, takes weapon-specific damage from
-/// triggers and drops rewards on defeat. The state flags are static, so every instance of this
-/// enemy shares them: one enemy's knockback or attack cooldown also gates all the others.
+/// triggers and drops rewards on defeat. Each enemy keeps its own attack, range, knockback and move
+/// flags, so one enemy's knockback or attack cooldown gates only itself.
 /// </summary>
 public class E012AV2Script : MonoBehaviour {
     public float MaxHP = 7;
@@ -46,14 +46,14 @@ public class E012AV2Script : MonoBehaviour {
     //Estados
     public static bool faceLeft;
     /// <summary>
-    /// Static, shared by every instance of this class.
+    /// Per instance: each enemy keeps its own value.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Puntos de Aparicion
     public Transform EnDefPartic;
