@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires a projectile when within
 /// rangeAttack, and takes weapon damage scaled to the player's level. The static flags below are
-/// shared by every instance of this class, so knockback or attack on one enemy affects all of them.
+/// shared by every instance of this class; the range, attack and knockback flags are per enemy.
 /// </summary>
 public class E012AV3Script : MonoBehaviour
 {
@@ -31,8 +31,8 @@ public class E012AV3Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //---VIDA
     public float actualHP;
@@ -48,8 +48,8 @@ public class E012AV3Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;
@@ -186,7 +186,7 @@ public class E012AV3Script : MonoBehaviour
     void Attacking()
     {
         // Attack is set before the 2-second CanAttack wait, which limits firing to one projectile
-        // per 2 seconds for all instances.
+        // per 2 seconds for each enemy.
         Attack = true;
         animator.SetTrigger("E07ATrigger");
         Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
