@@ -30,8 +30,8 @@ public class E012BV3Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //---VIDA
     public float actualHP;
@@ -47,8 +47,8 @@ public class E012BV3Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;
@@ -149,7 +149,7 @@ public class E012BV3Script : MonoBehaviour
             enemySpeed = 3;
         }
 
-        // Firing also needs ToEvent to be 0. The shared Attack flag is released 2 s later by
+        // Firing also needs ToEvent to be 0. This enemy's Attack flag is released 2 s later by
         // CanAttack.
         if (playerPos <= rangeAttack && Attack==false && PlayerScript.ToEvent == 0)
         {
