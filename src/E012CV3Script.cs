@@ -27,12 +27,12 @@ public class E012CV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's knockback
-    /// or attack cooldown also holds back all the others.
+    /// faceLeft is static and shared by every instance; OnRange, Attack and the knockback flags
+    /// belong to each enemy, so one enemy's knockback or attack cooldown does not hold back others.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     //HP E01
     public float MaxHP = 40f;
     public float actualHP;
@@ -52,8 +52,8 @@ public class E012CV3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
     //EnemyStatus
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;
@@ -184,7 +184,7 @@ public class E012CV3Script : MonoBehaviour
 
      /// <summary>
      /// Fires one projectile at ProjectilSpawn and locks further attacks until CanAttack clears the
-     /// shared flag.
+     /// flag.
      /// </summary>
      private void Attacking()
     {
