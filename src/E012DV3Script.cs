@@ -27,12 +27,12 @@ public class E012DV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance shares them; one enemy's knockback or cooldown
-    /// also affects the others.
+    /// faceLeft is static, so every instance shares it; the other flags belong to each enemy, so one
+    /// enemy's knockback or cooldown does not affect the others.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     //HP E01
     public float MaxHP = 40f;
     public float actualHP;
@@ -52,8 +52,8 @@ public class E012DV3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
     //EnemyStatus
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;
