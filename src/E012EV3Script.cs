@@ -48,11 +48,11 @@ public class E012EV3Script : MonoBehaviour
     public static bool faceLeft;
 
     //Attack Booleans
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values.
+    /// These flags belong to each instance, so no other instance reads or writes their values.
     /// </summary>
-    public static bool Attack;
+    public bool Attack;
 
     //Logic
     public float actualHP;
@@ -68,8 +68,8 @@ public class E012EV3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
