@@ -46,11 +46,11 @@ public class E012FV3Script : MonoBehaviour
     public static bool faceLeft;
 
     //Attack Booleans
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// Static flags, so they are shared by all instances of this class.
+    /// Per-enemy flags: each instance of this class keeps its own value.
     /// </summary>
-    public static bool Attack;
+    public bool Attack;
 
     //Logic
     public float actualHP;
@@ -66,8 +66,8 @@ public class E012FV3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -185,7 +185,7 @@ public class E012FV3Script : MonoBehaviour
             enemySpeed = 3;
         }
 
-        // Fires only when the shared Attack latch is clear. CanAttack clears it 2 s later.
+        // Fires only when this enemy's Attack latch is clear. CanAttack clears it 2 s later.
         if ((playerPos <= rangeAttack) && (Attack == false) && (PlayerScript.ToEvent == 0))
         {
             Attacking();
