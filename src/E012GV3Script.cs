@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Chasing enemy that fires projectiles in attack range and loses health to weapon hits. The static
-/// flags below are shared by every instance of this class, not held per enemy.
+/// Chasing enemy that fires projectiles in attack range and loses health to weapon hits. Only the
+/// faceLeft and enemyDefeated flags below are static and shared; the others are held per enemy.
 /// </summary>
 public class E012GV3Script : MonoBehaviour
 {
@@ -37,8 +37,8 @@ public class E012GV3Script : MonoBehaviour
     // Enemigo Player
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     // Position
@@ -57,8 +57,8 @@ public class E012GV3Script : MonoBehaviour
 
     // Verifications
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
