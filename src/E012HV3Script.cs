@@ -38,8 +38,8 @@ public class E012HV3Script : MonoBehaviour
     // Enemigo Player
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     // Position
@@ -58,8 +58,8 @@ public class E012HV3Script : MonoBehaviour
 
     // Verifications
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
