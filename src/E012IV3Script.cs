@@ -34,12 +34,12 @@ public class E012IV3Script : MonoBehaviour
 	public  float 	rangePersecution 	= 6.5f;
 	public  float	playerPos;
 	/// <summary>
-	/// These flags are static, so every instance of this class shares them: knockback, attack
-	/// cooldown and facing set by one enemy affect all of them.
+	/// faceLeft is static, so every instance of this class shares it; knockback, attack
+	/// cooldown and range are kept per enemy.
 	/// </summary>
 	public  static bool faceLeft;
-	public	static bool OnRange;
-	public	static bool Attack;
+	public	bool OnRange;
+	public	bool Attack;
 
 // Vida y ataques
 	public  float 		MaxHP = 40f;
@@ -69,8 +69,8 @@ public class E012IV3Script : MonoBehaviour
 	
 	public static	bool enemyDefeated;
 // KnockBack
-	public	static	bool EnemyOnKnockBack;
-	public	static	bool EnemyKnockBack;
+	public	bool EnemyOnKnockBack;
+	public	bool EnemyKnockBack;
 
 // Sonido daño
 	public	AudioSource		audioSource;
