@@ -37,8 +37,8 @@ public class E012JV3Script : MonoBehaviour
 	/// The static flags are shared across instances and with any other code reading this class.
 	/// </summary>
 	public  static bool faceLeft;
-	public	static bool OnRange;
-	public	static bool Attack;
+	public	bool OnRange;
+	public	bool Attack;
 
 // Vida y ataques
 	public  float 		MaxHP = 40f;
@@ -68,8 +68,8 @@ public class E012JV3Script : MonoBehaviour
 	
 	public static	bool enemyDefeated;
 // KnockBack
-	public	static	bool EnemyOnKnockBack;
-	public	static	bool EnemyKnockBack;
+	public	bool EnemyOnKnockBack;
+	public	bool EnemyKnockBack;
 
 // Sonido daño
 	public	AudioSource		audioSource;
