@@ -42,14 +42,14 @@ public class E012MV3Script : MonoBehaviour
 	public float playerPos;
 	
 	/// <summary>
-	/// These statics are shared by every instance of this class, so a hit or an attack on one enemy
-	/// sets them for all of them.
+	/// faceLeft is static and shared by every instance of this class. The range, attack and
+	/// knockback flags are kept per enemy, so a hit or an attack on one enemy sets only its own.
 	/// </summary>
 	public static bool faceLeft;
 
-	public static bool OnRange;
+	public bool OnRange;
 
-	public static bool Attack;
+	public bool Attack;
 
 	public float MaxHP = 40f;
 
@@ -81,9 +81,9 @@ public class E012MV3Script : MonoBehaviour
 	
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 
-	public static bool EnemyKnockBack;
+	public bool EnemyKnockBack;
 
 	public AudioSource audioSource;
 
