@@ -42,14 +42,13 @@ public class E012NV3Script : MonoBehaviour
 	public float playerPos;
 	
 	/// <summary>
-	/// These statics are shared by every instance of this class, so one enemy's hit or attack
-	/// changes them for all of them.
+	/// Static, so every instance of this class shares it.
 	/// </summary>
 	public static bool faceLeft;
 
-	public static bool OnRange;
+	public bool OnRange;
 
-	public static bool Attack;
+	public bool Attack;
 
 	public float MaxHP = 40f;
 
@@ -81,9 +80,9 @@ public class E012NV3Script : MonoBehaviour
 	
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 
-	public static bool EnemyKnockBack;
+	public bool EnemyKnockBack;
 
 	public AudioSource audioSource;
 
