@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Enemy that chases, shoots and takes hits. Most state flags are static, so every instance of this
-/// class reads and writes the same values.
+/// Enemy that chases, shoots and takes hits. faceLeft and enemyDefeated are static, so
+/// every instance of this class shares them; the other state flags belong to each enemy.
 /// </summary>
 public class E0132V2Script : MonoBehaviour
 {
@@ -33,9 +33,9 @@ public class E0132V2Script : MonoBehaviour
     public float[] RandomDrop;
 
     public static bool faceLeft,
-        OnRange,
+        enemyDefeated;
+    public bool OnRange,
         Attack,
-        enemyDefeated,
         EnemyOnKnockBack,
         EnemyKnockBack,
         CanMove;
@@ -66,7 +66,7 @@ public class E0132V2Script : MonoBehaviour
 
     public Transform ZonePointA, ZonePointB;
     public float OnRangeA, OnRangeB;
-    public static bool NextAttack;
+    public bool NextAttack;
 
     void Start()
     {
