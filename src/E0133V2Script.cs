@@ -33,9 +33,9 @@ public class E0133V2Script : MonoBehaviour
     public float[] RandomDrop;
 
     public static bool faceLeft,
-        OnRange,
+        enemyDefeated;
+    public bool OnRange,
         Attack,
-        enemyDefeated,
         EnemyOnKnockBack,
         EnemyKnockBack,
         CanMove;
@@ -66,7 +66,7 @@ public class E0133V2Script : MonoBehaviour
 
     public Transform ZonePointA, ZonePointB;
     public float OnRangeA, OnRangeB;
-    public static bool NextAttack;
+    public bool NextAttack;
 
     void Start()
     {
