@@ -32,16 +32,16 @@ public class E013V2Script : MonoBehaviour
    public float rangePersecution = 5f;
 
    /// <summary>
-   /// These flags are static, so every E013V2Script instance shares them; one enemy's attack or
-   /// knockback also stalls the others.
+   /// faceLeft and enemyDefeated are static, so every E013V2Script instance shares them; the other
+   /// flags belong to each enemy, so one enemy's attack or knockback does not stall the others.
    /// </summary>
    public static bool faceLeft;
-   public static bool OnRange;
-   public static bool Attack;
+   public bool OnRange;
+   public bool Attack;
    public static bool enemyDefeated;
-   public static bool EnemyOnKnockBack;
-   public static bool EnemyKnockBack;
-   public static bool CanMove = true;
+   public bool EnemyOnKnockBack;
+   public bool EnemyKnockBack;
+   public bool CanMove = true;
 
    public Transform EnDefPartic;
    public Transform PointImpact;
@@ -77,7 +77,7 @@ public class E013V2Script : MonoBehaviour
    public float OnRangeA;
    public float OnRangeB;
 
-   public static bool NextAttack = false;
+   public bool NextAttack = false;
   
     void Start()
     {
