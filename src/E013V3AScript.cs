@@ -36,14 +36,14 @@ public class E013V3AScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack = false;
+    public bool OnRange;
+    public bool Attack = false;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -61,13 +61,12 @@ public class E013V3AScript : MonoBehaviour
     public AudioClip soundDamage;
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
     /// <summary>
-    /// Static and never set before the first attack, so a fresh instance does not chase until some
-    /// instance has fired and CanAttack has set this to true.
+    /// Set true in Start, cleared by an attack and set true again by CanAttack.
     /// </summary>
-    public static bool CanMove;
+    public bool CanMove;
     private Transform colPos;
     public float PLD;
     public float PLDamage;
@@ -99,6 +98,7 @@ public class E013V3AScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 
         player = GameObject.FindGameObjectWithTag("Player").transform;
 

@@ -261,7 +261,6 @@ public class EChasersTests : SceneTest
     public void CountingStopAndShootWalkerFiresThenWalksAndCountsItself()
     {
         Statics();
-        E013V3AScript.CanMove = false;
         Player(2f);
         E013V3AScript enemy = Enemy<E013V3AScript>();
 
