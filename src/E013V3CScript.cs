@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
 /// Ranged enemy that chases the player inside rangeVision, shoots when within rangeAttack, and
-/// takes fixed damage per weapon tag. Its state flags are static, so every live instance of this
-/// class shares OnRange, Attack, CanMove and the knockback flags.
+/// takes fixed damage per weapon tag. Each live instance of this class keeps its own OnRange,
+/// Attack, CanMove and knockback flags.
 /// </summary>
 public class E013V3CScript : MonoBehaviour
 {
@@ -27,19 +27,19 @@ public class E013V3CScript : MonoBehaviour
     int i;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
     private Transform colPos;
     private float inicialSpeed = 2f;
@@ -71,6 +71,7 @@ public class E013V3CScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         player = GameObject.FindGameObjectWithTag("Player").transform;
         actualState = EnemyHPBarr.fillAmount;
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState,
