@@ -33,19 +33,19 @@ public class E010V3DScript : MonoBehaviour
 
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values.
-    /// One enemy being hit or attacking changes them for all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them. One
+    /// enemy being hit or attacking changes only its own flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack; //KNOCK POWER
+    public bool EnemyOnKnockBack; //KNOCK POWER
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -24,16 +24,16 @@ public class E011AAV2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them. Knockback or an attack
-    /// on one enemy stops chasing and firing for all of them, and each Start resets them for all.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them. Other
+    /// flags belong to each enemy, so knockback or an attack stops chasing and firing for it alone.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false; // Rango de ataque
-    public static bool Attack = false;  //Atacando con el arma
+    public bool OnRange = false; // Rango de ataque
+    public bool Attack = false;  //Atacando con el arma
     public static bool enemyDefeated = false; //Variable para derrotar el enemigo
-    public static bool EnemyOnKnockBack = false; //Enemigo retrocediendo
-    public static bool EnemyKnockBack = false; // enemigo puede retrocedre
-    public static bool CanMove = true;  // Enemigo puede moverse
+    public bool EnemyOnKnockBack = false; //Enemigo retrocediendo
+    public bool EnemyKnockBack = false; // enemigo puede retrocedre
+    public bool CanMove = true;  // Enemigo puede moverse
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

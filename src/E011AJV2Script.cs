@@ -28,10 +28,11 @@ public class E011AJV2Script : MonoBehaviour
 
     private float speed = 100f;
     /// <summary>
-    /// These flags are static, so every live instance of this class reads and writes the same
-    /// values; a hit on one enemy freezes the chase of all of them for the knockback window.
+    /// faceLeft and enemyDefeated are static, shared by every live instance of this class; the
+    /// other flags belong to each enemy, so a hit freezes only its own chase for the knockback window.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 

@@ -33,24 +33,24 @@ public class E011JV3Script : MonoBehaviour
     private float inicialSpeed = 2;
     
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them. A hit on one enemy
-    /// pauses the chase and blocks hits on all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them. The
+    /// other flags belong to each enemy: a hit pauses the chase and blocks hits on that enemy only.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     private float speed = 100f;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -32,24 +32,24 @@ public class E011V3AScript : MonoBehaviour
     private float inicialSpeed = 2;
     
     /// <summary>
-    /// Static fields: these are shared by all E011V3AScript instances. They are a separate set from
-    /// the ones in E011JV3Script.
+    /// faceLeft and enemyDefeated are static and shared by all E011V3AScript instances, separate
+    /// from the ones in E011JV3Script. The other flags are per enemy.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     private float speed = 100f;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles when within
-/// rangeAttack, takes damage by trigger tag and rewards experience and score on death. Its state
-/// flags are static and shared by all instances of this class, but not with E011V3DScript.
+/// rangeAttack, takes damage by trigger tag and rewards experience and score on death. Its static
+/// faceLeft and enemyDefeated are shared by all instances of this class, but not with E011V3DScript.
 /// </summary>
 public class E011V3EScript : MonoBehaviour
 
@@ -34,17 +34,17 @@ public class E011V3EScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These statics are shared by all instances of this class, so one enemy's knockback or attack
-    /// cooldown also stops the others.
+    /// faceLeft and enemyDefeated are shared by all instances of this class; the other flags belong
+    /// to each enemy, so one enemy's knockback or attack cooldown does not stop the others.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

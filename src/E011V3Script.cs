@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The state flags below are static, so every E011V3Script instance in the scene shares one
-/// knockback, attack and facing state.
+/// Only faceLeft and enemyDefeated below are static, so every E011V3Script instance shares one
+/// facing state; each enemy keeps its own knockback and attack state.
 /// </summary>
 public class E011V3Script : MonoBehaviour
 {
@@ -26,12 +26,12 @@ public class E011V3Script : MonoBehaviour
     public float rangeAttack = 2.5f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public float rangePersecution = 5;
     public Transform EnDefPartic;
     public Transform PointImpact;

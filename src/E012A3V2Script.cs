@@ -34,8 +34,8 @@ public class E012A3V2Script : MonoBehaviour
 
     //ATTACK [BOOL]
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -50,13 +50,13 @@ public class E012A3V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     /// <summary>
-    /// These are static too, shared by every instance. CanMove is set here but not read in this
-    /// class.
+    /// enemyDefeated is static too, shared by every instance; the other flags belong to each enemy.
+    /// CanMove is set here but not read in this class.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

@@ -26,17 +26,17 @@ public class E012A9V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit or attack on one
-    /// enemy changes chase and fire state for all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the
+    /// other flags are per instance, so a hit or attack on one enemy changes only its own state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Static fields in this class (faceLeft, OnRange, Attack, enemyDefeated and both knock-back flags)
-/// are shared by every instance. So one enemy's attack cooldown or knock-back also applies to all
-/// the others.
+/// Static fields in this class (faceLeft, enemyDefeated) are shared by every instance. OnRange,
+/// Attack and both knock-back flags belong to each enemy, so one enemy's attack cooldown or
+/// knock-back does not apply to the others.
 /// </summary>
 public class E012KV3Script : MonoBehaviour
 {
@@ -49,9 +49,9 @@ public class E012KV3Script : MonoBehaviour
 
     public static bool faceLeft; //Enemy's face direction
 
-    public static bool OnRange; //Variable that check if the enemy is in a range to player
+    public bool OnRange; //Variable that check if the enemy is in a range to player
 
-    public static bool Attack;
+    public bool Attack;
 
     public float actualHP;
 
@@ -84,9 +84,9 @@ public class E012KV3Script : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource; //Defines the audio source component for including the sounds in the enemy
 

@@ -39,12 +39,12 @@ public class E012OV3Script : MonoBehaviour
     /// last.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// Static cooldown flag, so one instance's attack blocks every other instance of this class
+    /// Per-enemy cooldown flag, so an attack blocks only this instance of this class
     /// until CanAttack clears it.
     /// </summary>
-    public static bool Attack=false;
+    public bool Attack=false;
 
     public float actualHP;
 
@@ -62,13 +62,13 @@ public class E012OV3Script : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     /// <summary>
-    /// Static; set for 0.3 s after a hit and checked only by the BulletGatlingun branch, so that
-    /// weapon lands at most one hit per window across all instances.
+    /// Per enemy; set for 0.3 s after a hit and checked only by the BulletGatlingun branch, so that
+    /// weapon lands at most one hit per window on each instance.
     /// </summary>
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

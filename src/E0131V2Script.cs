@@ -40,12 +40,12 @@ public class E0131V2Script : MonoBehaviour {
 
     //Estados
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Puntos de Aparicion
     public Transform EnDefPartic;
@@ -82,7 +82,7 @@ public class E0131V2Script : MonoBehaviour {
     public Transform ZonePointB;
     public float OnRangeA;
     public float OnRangeB;
-    public static bool NextAttack;
+    public bool NextAttack;
 
     // Start is called before the first frame update
     void Start() {
@@ -192,7 +192,7 @@ public class E0131V2Script : MonoBehaviour {
 
 
         // NextAttack is true only while playerPos lies strictly between the two zone distances. It
-        // is static, so it is shared by all instances.
+        // belongs to each enemy.
         if(playerPos > OnRangeA && playerPos < OnRangeB) {
             NextAttack = true;
         }

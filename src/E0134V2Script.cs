@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// Chases the player, fires two projectiles per attack, flashes and pauses when hit, and grants
 /// rewards on defeat. The public static flags are shared by every instance of this class, so one
-/// enemy's hit or attack state is seen by all of them.
+/// enemy's facing or defeat state is seen by all of them. Hit and attack flags are per enemy.
 /// </summary>
 public class E0134V2Script : MonoBehaviour
 {
@@ -28,12 +28,12 @@ public class E0134V2Script : MonoBehaviour
     float speed = 100f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -58,7 +58,7 @@ public class E0134V2Script : MonoBehaviour
     public Transform ZonePointB;
     public float OnRangeA;
     public float OnRangeB;
-    public static bool NextAttack;
+    public bool NextAttack;
     void Start()
     {
         // This turns off collisions between layers 9 and 10 for the whole physics world, not just

@@ -30,15 +30,15 @@ public class E013V3EScript : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float enemySpeed = 4.5f;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public float rangeVision = 6;
     public float rangeClose = 1;

@@ -40,16 +40,16 @@ public class E013V3FScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These statics are written by every live instance each step, so with several of these enemies
+    /// faceLeft is static, written by every live instance each step, so with several of these enemies
     /// the last one to update wins.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -47,22 +47,22 @@ public class E013V3HScript : MonoBehaviour
         public float playerPos;
 
         /// <summary>
-        /// These flags are static, so every instance of this enemy shares them; one enemy being hit
-        /// or attacking changes them for all the others.
+        /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them; the
+        /// other flags belong to each enemy, so being hit or attacking changes them for that one only.
         /// </summary>
         public static bool faceLeft;
 
-        public static bool OnRange;
+        public bool OnRange;
 
-        public static bool Attack;
+        public bool Attack;
 
         public static bool enemyDefeated;
 
-        public static bool EnemyOnKnockBack;
+        public bool EnemyOnKnockBack;
 
-        public static bool EnemyKnockBack;
+        public bool EnemyKnockBack;
 
-        public static bool CanMove;
+        public bool CanMove;
 
         public Transform EnDefPartic;
         public Transform PointImpact;

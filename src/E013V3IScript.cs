@@ -47,22 +47,22 @@ public class E013V3IScript : MonoBehaviour
         public float playerPos;
 
         /// <summary>
-        /// The flags are static and shared by all instances of this class, so one enemy's knockback
-        /// or attack state affects every other one.
+        /// faceLeft and enemyDefeated are static and shared by all instances; other flags belong to
+        /// each enemy, so one enemy's knockback or attack state does not affect the others.
         /// </summary>
         public static bool faceLeft;
 
-        public static bool OnRange;
+        public bool OnRange;
 
-        public static bool Attack;
+        public bool Attack;
 
         public static bool enemyDefeated;
 
-        public static bool EnemyOnKnockBack;
+        public bool EnemyOnKnockBack;
 
-        public static bool EnemyKnockBack;
+        public bool EnemyKnockBack;
 
-        public static bool CanMove;
+        public bool CanMove;
 
         public Transform EnDefPartic;
         public Transform PointImpact;

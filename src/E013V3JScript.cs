@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Chases the player, fires two shots when close and loses health by the tag of whatever trigger
-/// hits it. The bool flags are static, so every instance of this class reads and writes the same
-/// values.
+/// hits it. Only faceLeft and enemyDefeated are static and shared by every instance of this class;
+/// the other flags belong to each enemy.
 /// </summary>
 public class E013V3JScript : MonoBehaviour {
   Transform player;   public SpriteRenderer spriteRenderer;   public Animator animator;
@@ -18,8 +18,8 @@ public class E013V3JScript : MonoBehaviour {
   public float DropRecovery;
   public float[] RandomDrop;
   public float rangeVision = 6f;   public float rangeClose = 1f;   public float rangeShoot = 1.5f;   public float rangeAttack = 2.5f;   public float rangePersecution = 5f;   public float playerPos;    
-  public static bool faceLeft;   public static bool OnRange;   public static bool Attack;   public static bool enemyDefeated;
-  public static bool EnemyOnKnockBack;   public static bool EnemyKnockBack;   public static bool CanMove;
+  public static bool faceLeft;   public bool OnRange;   public bool Attack;   public static bool enemyDefeated;
+  public bool EnemyOnKnockBack;   public bool EnemyKnockBack;   public bool CanMove;
 
   public Transform EnDefPartic;   public Transform PointImpact;   public Transform SpawnOrbe;   public Transform ProjectilSpawn;   public Transform SpawnDropRecovery;
   public GameObject EnemyDefeatParticlesPrefab;   public GameObject HitParticlesPrefab;   public GameObject OrbePrefab;   public GameObject ProjectilPrefab;   public GameObject DropRecoveryPrefab;

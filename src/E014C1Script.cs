@@ -31,15 +31,15 @@ public class E014C1Script : MonoBehaviour
    public float rangePersecution = 3.5f;
    
    /// <summary>
-   /// These static flags are shared across all E014C1Script instances.
+   /// faceLeft and enemyDefeated are static, shared across all E014C1Script instances.
    /// </summary>
    public static bool faceLeft;
-   public static bool OnRange;
-   public static bool Attack;
+   public bool OnRange;
+   public bool Attack;
    public static bool enemyDefeated;
-   public static bool EnemyOnKnockBack;
-   public static bool EnemyKnockBack;
-   public static bool CanMove = true;
+   public bool EnemyOnKnockBack;
+   public bool EnemyKnockBack;
+   public bool CanMove = true;
 
    public Transform EnDefPartic;
    public Transform PointImpact;
@@ -57,7 +57,7 @@ public class E014C1Script : MonoBehaviour
    public Vector2 EnemyPos;
    public Vector2 EnemyPosMove;
 
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
    
    public float EnemyOnMovefloat;
 
@@ -82,8 +82,7 @@ public class E014C1Script : MonoBehaviour
 
           EnemyPos = new Vector2 (transform.position.x, transform.position.y);
 
-          // EnemyOnMove is static, so resetting it here also affects other instances of this
-          // enemy.
+          // EnemyOnMove belongs to each enemy, so this resets it for this enemy only.
           EnemyOnMove = 0;
 
 

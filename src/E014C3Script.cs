@@ -30,19 +30,19 @@ public class E014C3Script : MonoBehaviour
 	public float playerPos;
 
 	/// <summary>
-	/// These flags are static, so every instance of this class shares them; a second enemy of this
-	/// type reads and overwrites the same values.
+	/// faceLeft and enemyDefeated are static, so every instance of this class shares them; the other
+	/// flags belong to each enemy.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
-	public static bool CanMove;
+	public bool CanMove;
 
 	public Transform EnDefPartic;
 	public Transform PointImpact;
@@ -59,7 +59,7 @@ public class E014C3Script : MonoBehaviour
 
 	public Vector2 EnemyPos;
 	public Vector2 EnemyPosMove;
-	public static float EnemyOnMove;
+	public float EnemyOnMove;
 	public float EnemyOnMovefloat;
 
 	void Start()

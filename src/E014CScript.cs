@@ -25,16 +25,16 @@ public class E014CScript : MonoBehaviour
     public Collider2D colaider;
     int i;
     /// <summary>
-    /// These flags are static, so every E014CScript in the scene shares them; one enemy's attack or
-    /// knockback state affects all of them.
+    /// faceLeft and enemyDefeated are static, so every E014CScript in the scene shares them; attack
+    /// and knockback state is kept per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -48,7 +48,7 @@ public class E014CScript : MonoBehaviour
     public float playerPos;
 	public Vector2 EnemyPos;
 	public Vector2 EnemyPosMove;
-	public static float EnemyOnMove;
+	public float EnemyOnMove;
 	public float EnemyOnMovefloat;
 	void Start()
     {

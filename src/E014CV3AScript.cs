@@ -28,12 +28,12 @@ public class E014CV3AScript : MonoBehaviour
     public Collider2D colaider;
     int i;
     public static bool faceLeft;
-	public static bool OnRange;
-    public static bool Attack;
+	public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+    public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -50,7 +50,7 @@ public class E014CV3AScript : MonoBehaviour
     public float playerPos;
 	public Vector2 EnemyPos;
 	public Vector2 EnemyPosMove;
-	public static float EnemyOnMove;
+	public float EnemyOnMove;
 	public float EnemyOnMovefloat;
 	private Transform colPos;
 	public float PLD; //Player Level Dif
@@ -79,6 +79,7 @@ public class E014CV3AScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 		player = GameObject.FindGameObjectWithTag("Player").transform;
 		actualState = EnemyHPBarr.fillAmount;
 		EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
@@ -444,7 +445,7 @@ public class E014CV3AScript : MonoBehaviour
     private IEnumerator OutOfKnockBack()
     {
 		// After a hit the other tags are ignored for 0.1 s and gatling hits for 0.3 s. Because the
-		// flags are static, this applies to every instance.
+		// flags belong to each instance, this applies to this enemy only.
 		EnemyOnKnockBack = true;
 		EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Enemy that walks toward the player, fires when in attack range and loses a fixed amount of HP
-/// per weapon tag. Fields marked static are shared by every instance of this class, so one enemy's
-/// knockback, attack or movement flag applies to all of them at once.
+/// per weapon tag. Fields marked static are shared by every instance of this class; the knockback,
+/// attack and CanMove flags belong to each enemy.
 /// </summary>
 public class E014CV3BScript : MonoBehaviour
 {
@@ -32,16 +32,16 @@ public class E014CV3BScript : MonoBehaviour
     private float inicialSpeed = 2f;
     public Collider2D colaider;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     float speed = 100;
 
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -59,7 +59,7 @@ public class E014CV3BScript : MonoBehaviour
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
 
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
 
@@ -102,6 +102,7 @@ public class E014CV3BScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
         actualState = EnemyHPBarr.fillAmount;

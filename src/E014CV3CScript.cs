@@ -31,16 +31,16 @@ public class E014CV3CScript : MonoBehaviour
     private float inicialSpeed = 2f;
     public Collider2D colaider;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     float speed = 100;
 
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -58,7 +58,7 @@ public class E014CV3CScript : MonoBehaviour
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
 
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
 
@@ -99,6 +99,7 @@ public class E014CV3CScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
         actualState = EnemyHPBarr.fillAmount;

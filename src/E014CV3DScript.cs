@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Ranged enemy that chases the player, fires one projectile per attack cycle and drops an orb or
-/// recovery item when defeated. Its state flags are static, so every instance in a scene shares
-/// them.
+/// recovery item when defeated. Most of its flags belong to each instance, so no other enemy in a
+/// scene shares them.
 /// </summary>
 public class E014CV3DScript : MonoBehaviour
 {
@@ -29,16 +29,16 @@ public float rangeShoot = 1f;
 public float rangeAttack = 2.5f;
 public float rangePersecution = 3.5f;
 /// <summary>
-/// These static flags are shared across all instances: one enemy entering knockback or attacking
-/// changes the flags for every other one.
+/// faceLeft and enemyDefeated are static and shared across all instances; the other flags are per
+/// instance, so one enemy entering knockback or attacking changes only its own.
 /// </summary>
 public static bool faceLeft;
-public static bool OnRange;
-public static bool Attack;
+public bool OnRange;
+public bool Attack;
 public static bool enemyDefeated;
-public static bool EnemyOnKnockBack;
-public static bool EnemyKnockBack;
-public static bool CanMove;
+public bool EnemyOnKnockBack;
+public bool EnemyKnockBack;
+public bool CanMove;
 public Transform EnDefPartic;
 public Transform PointImpact;
 public Transform SpawnOrbe;
@@ -52,7 +52,7 @@ public GameObject DropRecoveryPrefab;
 public AudioSource audioSource;
 public AudioClip soundDamage;
 public Vector2 EnemyPos, EnemyPosMove;
-public static float EnemyOnMove;
+public float EnemyOnMove;
 public float EnemyOnMovefloat;
 float inicialSpeed = 2;
 float speed = 100f;

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Chasing enemy that closes in within rangeVision and fires a projectile within rangeAttack. The
-/// state flags are static, so every instance of this class shares them.
+/// state flags belong to each enemy; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E014CV3Script : MonoBehaviour
 {
@@ -36,17 +36,17 @@ public class E014CV3Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public float rangeVision = 5f;
 
@@ -86,7 +86,7 @@ public class E014CV3Script : MonoBehaviour
 
     public Vector2 EnemyPosMove;
 
-    public static float EnemyOnMove = 0;
+    public float EnemyOnMove = 0;
 
     public float EnemyOnMovefloat;
 
@@ -542,8 +542,8 @@ public class E014CV3Script : MonoBehaviour
 
     private IEnumerator OutOfKnockBack()
     {
-        // EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack lasts 0.3 s. Both are static, so a hit
-        // on one instance also blocks hits on all others.
+        // EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack lasts 0.3 s. Both belong to this enemy,
+        // so a hit on one instance does not block hits on the others.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
 

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Enemy with a health bar scaled to the player's level. Only gatling bullets damage it. Its flags
-/// are static and shared by all instances.
+/// are per instance, except faceLeft and enemyDefeated, which are static and shared.
 /// </summary>
 public class E015AV2Script : MonoBehaviour
 {
@@ -34,17 +34,17 @@ public class E015AV2Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public float rangeVision = 6f;
 

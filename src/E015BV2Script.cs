@@ -41,16 +41,16 @@ public class E015BV2Script : MonoBehaviour
     //DIRECCION DONDE MIRA
     public static bool faceLeft;
     //DISTANCIA RESPECTO DEL JUGADOR
-    public static bool OnRange;
+    public bool OnRange;
     //DISTANCIA DE ATAQUE COMPATIBLE CON RangieAttack
-    public static bool Attack;
+    public bool Attack;
     //VERIFICA SI EL ENEMIGO ESTA DERROTADO
     public static bool enemyDefeated;
     //VERIFICA QUE EL ENEMIGO SE ENCUENTE REACIONANDO AL ATAQUE O NO
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     //VERIFICA QUE ENEMIGO PUEDA O NO POSEER PERSECUCION
-    public static bool CanMove;
+    public bool CanMove;
     //--------------------------DESAROLLO-DENTRO-DE-CAMPO-----------------------
     //DESARROLLO DE COMPARACION DE POSICIONAMIENTO DE SU CONTROL
     //EL ENEMIGO VERIFICA CUANDO SU PLAYER ESTA EN UN CAMPO VISUAL

@@ -41,16 +41,16 @@ public class E015V2Script : MonoBehaviour
     //DIRECCION DONDE MIRA
     public static bool faceLeft;
     //DISTANCIA RESPECTO DEL JUGADOR
-    public static bool OnRange;
+    public bool OnRange;
     //DISTANCIA DE ATAQUE COMPATIBLE CON RangieAttack
-    public static bool Attack;
+    public bool Attack;
     //VERIFICA SI EL ENEMIGO ESTA DERROTADO
     public static bool enemyDefeated;
     //VERIFICA QUE EL ENEMIGO SE ENCUENTE REACIONANDO AL ATAQUE O NO
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     //VERIFICA QUE ENEMIGO PUEDA O NO POSEER PERSECUCION
-    public static bool CanMove;
+    public bool CanMove;
     //--------------------------DESAROLLO-DENTRO-DE-CAMPO-----------------------
     //DESARROLLO DE COMPARACION DE POSICIONAMIENTO DE SU CONTROL
     //EL ENEMIGO VERIFICA CUANDO SU PLAYER ESTA EN UN CAMPO VISUAL
@@ -168,8 +168,8 @@ public class E015V2Script : MonoBehaviour
         Random.Range(0, RandomDrop.Length);                                 // ALEATORIEDAD QUE DEPENDE DEL SISTEMA DE DROP
     }
     /// <summary>
-    /// Starts at most one attack at a time: Attack is static, so one instance attacking blocks
-    /// every other instance of this class until CanAttack clears it 3 seconds later.
+    /// Starts at most one attack at a time: Attack blocks this instance from attacking again
+    /// until CanAttack clears it 3 seconds later.
     /// </summary>
     private void Attacking()
     {
@@ -221,8 +221,8 @@ public class E015V2Script : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only "BulletGatlingun" triggers hurt this enemy, and only while the static EnemyKnockBack is
-    /// false, which is shared across all instances.
+    /// Only "BulletGatlingun" triggers hurt this enemy, and only while its own EnemyKnockBack is
+    /// false.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)                           //FUNCION DE ATAQUE DEL JUGADOR AL ENEMIGO
     {

@@ -45,16 +45,16 @@ public class E016AScript : MonoBehaviour
     //DIRECCION DONDE MIRA
     public static bool faceLeft;
     //DISTANCIA RESPECTO DEL JUGADOR
-    public static bool OnRange;
+    public bool OnRange;
     //DISTANCIA DE ATAQUE COMPATIBLE CON RangieAttack
-    public static bool Attack;
+    public bool Attack;
     //VERIFICA SI EL ENEMIGO ESTA DERROTADO
     public static bool enemyDefeated;
     //VERIFICA QUE EL ENEMIGO SE ENCUENTE REACIONANDO AL ATAQUE O NO
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     //VERIFICA QUE ENEMIGO PUEDA O NO POSEER PERSECUCION
-    public static bool CanMove;
+    public bool CanMove;
     //--------------------------DESAROLLO-DENTRO-DE-CAMPO-----------------------
     //DESARROLLO DE COMPARACION DE POSICIONAMIENTO DE SU CONTROL
     //EL ENEMIGO VERIFICA CUANDO SU PLAYER ESTA EN UN CAMPO VISUAL
@@ -203,7 +203,7 @@ public class E016AScript : MonoBehaviour
 
     }
     /// <summary>
-    /// Sets the shared static Attack and CanMove flags when in range.
+    /// Sets the Attack and CanMove flags when in range.
     /// </summary>
     private void Attacking()
     {
@@ -248,7 +248,7 @@ public class E016AScript : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only "BulletGatlingun" triggers hurt this enemy, and only outside the static 0.3 second
+    /// Only "BulletGatlingun" triggers hurt this enemy, and only outside the 0.3 second
     /// EnemyKnockBack window.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)                           //FUNCION DE ATAQUE DEL JUGADOR AL ENEMIGO

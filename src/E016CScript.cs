@@ -24,12 +24,12 @@ public class E016CScript : MonoBehaviour
 
     //States
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     //States Actions
     public Transform EnDefPartic;
     public Transform PointImpact;

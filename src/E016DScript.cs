@@ -7,7 +7,7 @@ using System;
 /// <summary>
 /// Enemy that steps left each physics tick, turns to face the player, loses PLDamage per gatling
 /// bullet hit and rewards the player when HP reaches zero. The static flags are shared by every
-/// live instance of this class, so one enemy's knockback or defeat state is seen by all of them.
+/// live instance of this class, so one enemy's facing or defeat state is seen by all of them.
 /// </summary>
 public class E016DScript : MonoBehaviour
 {
@@ -41,12 +41,12 @@ public class E016DScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     void Start()
     {

@@ -29,25 +29,25 @@ public class E016GScript : MonoBehaviour
     //FACELEFT------------
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by every instance of this class, so one enemy's hit or spawn resets
-    /// them for all.
+    /// Static flags are shared by every instance of this class, so one enemy's spawn resets them
+    /// for all; the range, attack and knockback flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
     public float rangeClose = 1f;
     public float rangeShoot = 2f;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
     public float rangeAttack = 6f;
     public float rangePersecution = 3.5f;
 
     public static bool enemyDefeated;
 
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Particles
     public Transform EnDefPartic;

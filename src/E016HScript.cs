@@ -30,14 +30,14 @@ public class E016HScript : MonoBehaviour
     public float playerPos, DropRecovery;
     public float[] RandomDrop;
     /// <summary>
-    /// These flags are static, so every live instance of this class shares them; a hit on one enemy
-    /// freezes movement and blocks hits on all others until its knockback ends.
+    /// faceLeft and enemyDefeated are static and shared by every instance; the other flags belong to
+    /// each enemy, so a hit freezes movement and blocks hits on that enemy only until its knockback ends.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange, Attack;
+    public bool OnRange, Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack, EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -169,7 +169,7 @@ public class E016HScript : MonoBehaviour
     }
 
     /// <summary>
-    /// After 0.5 s movement is allowed again; after 3 s total the shared Attack flag clears so
+    /// After 0.5 s movement is allowed again; after 3 s total this enemy's Attack flag clears so
     /// another attack may start.
     /// </summary>
     IEnumerator CanAttack()

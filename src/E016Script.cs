@@ -29,14 +29,14 @@ public class E016Script : MonoBehaviour
     public float playerPos, DropRecovery;
     public float[] RandomDrop;
     /// <summary>
-    /// Static, so every live instance of this class shares these flags; knockback on one enemy
-    /// stops all of them.
+    /// faceLeft and enemyDefeated are static and shared by every live instance; the other flags
+    /// belong to each enemy, so knockback stops only the enemy that was hit.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange, Attack;
+    public bool OnRange, Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack, EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -30,16 +30,16 @@ public class E01A1 : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These statics belong to the class, not the object, so one enemy being hit or attacking
-    /// changes them for all enemies of this type.
+    /// faceLeft and enemyDefeated belong to the class, not the object; the other flags belong to
+    /// each enemy, so one enemy being hit or attacking changes only its own.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

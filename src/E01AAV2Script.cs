@@ -30,16 +30,16 @@ public class E01AAV2Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These statics are shared by all instances of this class, so a hit or attack on one affects
-    /// the others.
+    /// faceLeft and enemyDefeated are shared by all instances of this class; the other flags are
+    /// per instance, so a hit or attack on one does not affect the others.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -32,16 +32,16 @@ public class E01ABV2Script : MonoBehaviour
 
     private float inicialSpeed = 2f;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's knockback,
-    /// attack cooldown or Start call changes them for all others.
+    /// Each enemy keeps its own range, attack, knockback and move flags; faceLeft and enemyDefeated
+    /// are static, so every instance of this class shares them.
     /// </summary>
     [HideInInspector] public static bool faceLeft = false;
-    [HideInInspector] public static bool OnRange = false;
-    [HideInInspector] public static bool Attack = false;
+    [HideInInspector] public bool OnRange = false;
+    [HideInInspector] public bool Attack = false;
     [HideInInspector] public static bool enemyDefeated = false;
-    [HideInInspector] public static bool EnemyOnKnockBack = false;
-    [HideInInspector] public static bool EnemyKnockBack = false;
-    [HideInInspector] public static bool CanMove = false;
+    [HideInInspector] public bool EnemyOnKnockBack = false;
+    [HideInInspector] public bool EnemyKnockBack = false;
+    [HideInInspector] public bool CanMove = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -27,16 +27,16 @@ public class E01AC1Script : MonoBehaviour
     public float playerPos;
     private float inicialSpeed = 2f;
     /// <summary>
-    /// Static flags are shared across all instances of this class; each Start resets them for
-    /// everyone.
+    /// faceLeft and enemyDefeated are static and shared across all instances of this class; the
+    /// other flags belong to each enemy, so Start resets them only for itself.
     /// </summary>
     [HideInInspector] public static bool faceLeft = false;
-    [HideInInspector] public static bool OnRange = false;
-    [HideInInspector] public static bool Attack = false;
+    [HideInInspector] public bool OnRange = false;
+    [HideInInspector] public bool Attack = false;
     [HideInInspector] public static bool enemyDefeated = false;
-    [HideInInspector] public static bool EnemyOnKnockBack = false;
-    [HideInInspector] public static bool EnemyKnockBack = false;
-    [HideInInspector] public static bool CanMove = false;
+    [HideInInspector] public bool EnemyOnKnockBack = false;
+    [HideInInspector] public bool EnemyKnockBack = false;
+    [HideInInspector] public bool CanMove = false;
 
     public GameObject EnemyDefeatParticlesPrefab;
     public GameObject HitParticlesPrefab;

@@ -20,15 +20,15 @@ public class E01AC3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// Static, so each new instance's Start resets these for every live enemy of this class.
+    /// enemyDefeated is static, so each new instance's Start resets it for every live enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public GameObject EnemyDefeatParticlesPrefab;
     public GameObject HitParticlesPrefab;
     public Transform EnDefPartic;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Chases the player, fires one projectile per attack cycle and loses health to five bullet tags
-/// with damage scaled by PlayerScript.PlayerLevel. The state flags are static, so every instance of
-/// this class shares them.
+/// with damage scaled by PlayerScript.PlayerLevel. Each instance keeps its own state flags; only
+/// faceLeft and enemyDefeated are static and shared by every instance of this class.
 /// </summary>
 public class E01ACScript : MonoBehaviour 
 {
@@ -29,12 +29,12 @@ public class E01ACScript : MonoBehaviour
 	public float playerPos;
 
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 
 	public GameObject EnemyDefeatParticlesPrefab;
 	public GameObject HitParticlesPrefab;

@@ -31,17 +31,17 @@ public class E01ADV2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit or an attack on
-    /// one enemy of this type changes them for all of its copies in the scene.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the
+    /// other flags belong to each enemy, so a hit or an attack on one changes only its own.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Melee-range chaser that steps toward a point one unit left of the player and takes tiered damage
-/// from five bullet tags. The flags below are static, so every instance of this class shares them.
+/// from five bullet tags. Each instance keeps its own range, attack and knockback flags.
 /// </summary>
 public class E01AScript: MonoBehaviour {
 
@@ -27,12 +27,12 @@ public class E01AScript: MonoBehaviour {
     public SpriteRenderer spriteRenderer;
 
     /// <summary>
-    /// Static, so one enemy's facing, range or knockback state is seen and overwritten by all other
+    /// Static, so one enemy's facing state is seen and overwritten by all other
     /// E01A enemies in the scene.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Animator animator;
 
@@ -46,7 +46,7 @@ public class E01AScript: MonoBehaviour {
     public GameObject HitParticlesPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;

@@ -35,17 +35,17 @@ public class E01AV2Script: MonoBehaviour{
     public float rangePersecution = 3.5f;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     /// <summary>
-    /// Static and shared across every instance of this class, so one enemy's knockback or attack
-    /// state affects all of them.
+    /// Static and shared across every instance of this class; the knockback, attack and move flags
+    /// below belong to each enemy.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -25,12 +25,12 @@ public class E01BScript : MonoBehaviour
     public SpriteRenderer spriteRenderer;
 
     /// <summary>
-    /// These flags are static, so every E01BScript instance shares them; one enemy entering
-    /// knockback or being defeated changes them for all.
+    /// faceLeft and enemyDefeated are static, so every E01BScript instance shares them; one enemy
+    /// being defeated changes enemyDefeated for all. The knockback and attack flags are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Animator animator;
     public Collider2D colaider;
@@ -43,7 +43,7 @@ public class E01BScript : MonoBehaviour
     public GameObject HitParticlesPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     //Orbes
     public GameObject OrbePrefab;

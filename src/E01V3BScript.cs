@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Drone enemy that chases the player inside rangePersecution, faces them, and shows a world-space
-/// HP bar. The state flags are static, so every instance of this class shares them: one drone's
-/// knockback or attack blocks movement and hits for all the others.
+/// HP bar. Each drone keeps its own state flags: its knockback or attack blocks movement and hits
+/// only for itself. faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E01V3BScript : MonoBehaviour
 {
@@ -29,12 +29,12 @@ public class E01V3BScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

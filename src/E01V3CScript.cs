@@ -28,12 +28,12 @@ public class E01V3CScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -491,8 +491,8 @@ public class E01V3CScript : MonoBehaviour
     }
 
     /// <summary>
-    /// EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack 0.3 s. Both are static, so they affect all
-    /// drones of this class.
+    /// EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack 0.3 s. Both belong to this drone, so they
+    /// affect no other drone of this class.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

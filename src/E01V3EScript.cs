@@ -27,13 +27,13 @@ public class E01V3EScript : MonoBehaviour
     public float rangeShoot = 1.5f;
     public float rangeAttack = 2.5f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float rangePersecution = 5f;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     private float inicialSpeed = 2f;
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -40,10 +40,11 @@ public class E01V3FScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares one copy; a hit on one enemy
-    /// knocks back and blocks hits on all of them, and Start on any new instance resets them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the other
+    /// flags belong to each enemy, so a hit knocks back and blocks hits on that enemy only.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 

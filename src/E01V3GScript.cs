@@ -39,7 +39,8 @@ public class E01V3GScript : MonoBehaviour
 
     public float playerPos;
 
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 

@@ -30,16 +30,16 @@ public class E01V3IScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit on one enemy
-    /// freezes the movement of all of them for the knockback window.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; each
+    /// enemy keeps its own range, attack and knockback flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;                                             
     public Transform PointImpact;                                             

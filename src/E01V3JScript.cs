@@ -34,16 +34,16 @@ public class E01V3JScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values;
-    /// one enemy's knockback or attack state applies to all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the
+    /// knockback, range and attack flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

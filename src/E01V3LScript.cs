@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// Ranged enemy that chases the player inside rangePersecution, faces them, fires projectiles from
-/// an animation event and loses HP per bullet tag. Its state flags are static, so every instance
-/// shares them.
+/// an animation event and loses HP per bullet tag. Its state flags belong to each enemy; only
+/// faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E01V3LScript : MonoBehaviour
 {
@@ -33,16 +33,16 @@ public class E01V3LScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are shared across all instances: a hit or an attack on one enemy freezes or
-    /// locks every other enemy of this type too.
+    /// faceLeft and enemyDefeated are shared across all instances; the other flags belong to each
+    /// enemy, so a hit or an attack freezes or locks only that enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack; //Enemy can't move if is at knockback.
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack; //Enemy can't move if is at knockback.
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
    
     public Transform EnDefPartic; //The enemy defeat particle position.

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 
 /// <summary>
-/// Same behaviour as E01V3LScript, but its static flags are a separate set, so the two types do not
-/// block each other.
+/// Same behaviour as E01V3LScript. Each enemy keeps its own state flags, so enemies of either type do
+/// not block each other.
 /// </summary>
 public class E01V3MScript : MonoBehaviour
 {
@@ -32,16 +32,16 @@ public class E01V3MScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are shared across all instances of this type: a hit or attack on one affects
-    /// them all.
+    /// faceLeft and enemyDefeated are shared across all instances of this type; the other flags
+    /// belong to each enemy, so a hit or attack on one affects only that enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack; //Enemy can't move if is at knockback.
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack; //Enemy can't move if is at knockback.
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
    
     public Transform EnDefPartic; //The enemy defeat particle position.

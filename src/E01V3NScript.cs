@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires projectiles when in range and loses
-/// health per weapon tag. The static flags below are shared by every instance of this class, so one
-/// enemy's knockback or attack state is seen by all of them.
+/// health per weapon tag. The static flags below are shared by every instance of this class; each
+/// enemy keeps its own knockback and attack state.
 /// </summary>
 public class E01V3NScript : MonoBehaviour
 {
@@ -42,12 +42,12 @@ public class E01V3NScript : MonoBehaviour
     /// </summary>
     private float speed = 100f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -82,13 +82,13 @@ public class E01V3NScript : MonoBehaviour
         this.RefreshHP(this.actualHP / this.MaxHP);
         this.rb2D = base.GetComponent<Rigidbody2D>();
         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y);
-        // The shared flags are reset on every spawn, which also clears them for enemies already
-        // alive.
+        // The shared enemyDefeated flag is reset on every spawn, which also clears it for enemies
+        // already alive.
         E01V3NScript.enemyDefeated = false;
-        E01V3NScript.EnemyOnKnockBack = false;
-        E01V3NScript.EnemyKnockBack = false;
-        E01V3NScript.CanMove = true;
-        E01V3NScript.Attack = false;
+        this.EnemyOnKnockBack = false;
+        this.EnemyKnockBack = false;
+        this.CanMove = true;
+        this.Attack = false;
         this.player = GameObject.FindGameObjectWithTag("Player").transform;
         this.actualState = this.EnemyHPBarr.fillAmount;
         this.EnemyHPBarr.fillAmount = Mathf.MoveTowards(this.EnemyHPBarr.fillAmount, this.actualState, Time.deltaTime * this.speed);
@@ -109,17 +109,17 @@ public class E01V3NScript : MonoBehaviour
         this.CanvasE.transform.position = new Vector2(this.CanvasPos.position.x, this.CanvasPos.position.y + 1f);
         this.playerPos = Vector2.Distance(this.player.position, this.rb2D.position);
         // Enemy Movement Controller
-        if (E01V3NScript.EnemyOnKnockBack)
+        if (this.EnemyOnKnockBack)
         {
             this.enemySpeed = 0f;
-        } else if (!E01V3NScript.EnemyOnKnockBack)
+        } else if (!this.EnemyOnKnockBack)
         {
             this.enemySpeed = 2.5f;
         }
 
         // Move & follow
-        if (this.playerPos <= this.rangePersecution && !E01V3NScript.EnemyOnKnockBack && 
-            !E01V3NScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.playerPos <= this.rangePersecution && !this.EnemyOnKnockBack && 
+            !this.Attack && PlayerScript.ToEvent == 0f)
         {
             Vector2 b = new Vector2(this.player.position.x, this.player.position.y);
             // enemySpeed * Time.deltaTime is the distance for this step: 2.5 * 0.02 = 0.05 units.
@@ -135,11 +135,11 @@ public class E01V3NScript : MonoBehaviour
         // previous value unless the player is closer than rangeClose. At exactly rangeAttack it
         // also keeps its previous value.
         if (this.playerPos < this.rangeAttack && PlayerScript.ToEvent == 0f) {
-            E01V3NScript.OnRange = true;
+            this.OnRange = true;
         } else if (this.playerPos > this.rangeAttack) {
-            E01V3NScript.OnRange = false;
+            this.OnRange = false;
         } else if (this.playerPos < this.rangeClose) {
-            E01V3NScript.OnRange = false;
+            this.OnRange = false;
         }
         // Flips the sprite with the x scale and mirrors the canvas scale with it. If both x
         // positions are equal, the facing stays as it was.
@@ -165,10 +165,10 @@ public class E01V3NScript : MonoBehaviour
     {
         // Fires one projectile now and a second after 0.5 s. Attack then blocks another volley for
         // 3 s in total (see CanAttack).
-        if (E01V3NScript.OnRange && !E01V3NScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.OnRange && !this.Attack && PlayerScript.ToEvent == 0f)
         {
-            E01V3NScript.Attack = true;
-            E01V3NScript.CanMove = false;
+            this.Attack = true;
+            this.CanMove = false;
             UnityEngine.Object.Instantiate(this.ProjectilPrefab, this.ProjectilSpawn.position, this.ProjectilSpawn.rotation);
             base.Invoke("SpawnProjectil", 0.5f);
             base.StartCoroutine(this.CanAttack());
@@ -185,9 +185,9 @@ public class E01V3NScript : MonoBehaviour
         // Movement is allowed again after 0.5 s, but attacking is allowed only after a further 2.5
         // s.
         yield return new WaitForSeconds(0.5f);
-        E01V3NScript.CanMove = true;
+        this.CanMove = true;
         yield return new WaitForSeconds(2.5f);
-        E01V3NScript.Attack = false;
+        this.Attack = false;
     }
 
     private IEnumerator RandomizeDrop()
@@ -213,7 +213,7 @@ public class E01V3NScript : MonoBehaviour
     {
         // Gatling hits test the longer EnemyKnockBack flag, so they land at most once per 0.3 s.
         // The other tags test EnemyOnKnockBack and can land every 0.1 s.
-        if (col.tag == "BulletGatlingun" && !E01V3NScript.EnemyKnockBack)
+        if (col.tag == "BulletGatlingun" && !this.EnemyKnockBack)
         {
             // Gatling hit particles appear where the bullet is, not at PointImpact.
             this.colPos = col.transform;
@@ -225,7 +225,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Bullet" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "Bullet" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHP();
@@ -233,7 +233,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletB" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "BulletB" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPb();
@@ -241,7 +241,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletC" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "BulletC" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPc();
@@ -249,7 +249,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletD" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "BulletD" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPd();
@@ -257,7 +257,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletE" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "BulletE" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPe();
@@ -265,7 +265,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Grenade" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "Grenade" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPG();
@@ -273,7 +273,7 @@ public class E01V3NScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Splash" && !E01V3NScript.EnemyOnKnockBack)
+        if (col.tag == "Splash" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPS();
@@ -421,12 +421,12 @@ public class E01V3NScript : MonoBehaviour
     {
         // EnemyOnKnockBack lasts 0.1 s and stops movement. EnemyKnockBack lasts 0.3 s and gates
         // gatling hits.
-        E01V3NScript.EnemyOnKnockBack = true;
-        E01V3NScript.EnemyKnockBack = true;
+        this.EnemyOnKnockBack = true;
+        this.EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);
-        E01V3NScript.EnemyOnKnockBack = false;
+        this.EnemyOnKnockBack = false;
         yield return new WaitForSeconds(0.2f);
-        E01V3NScript.EnemyKnockBack = false;
+        this.EnemyKnockBack = false;
     }
 
     private IEnumerator ChangeColorEnemy()

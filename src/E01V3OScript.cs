@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires projectiles when in range and loses
-/// health per weapon tag. The static flags below are shared by every instance of this class, so one
-/// enemy's knockback or attack state is seen by all of them.
+/// health per weapon tag. The static flags below are shared by every instance of this class, but each
+/// enemy keeps its own knockback and attack state.
 /// </summary>
 public class E01V3OScript : MonoBehaviour
 {
@@ -41,12 +41,12 @@ public class E01V3OScript : MonoBehaviour
     /// </summary>
     private float speed = 100f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -81,13 +81,13 @@ public class E01V3OScript : MonoBehaviour
         this.RefreshHP(this.actualHP / this.MaxHP);
         this.rb2D = base.GetComponent<Rigidbody2D>();
         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y);
-        // The shared flags are reset on every spawn, which also clears them for enemies already
-        // alive.
+        // Each spawn resets its own flags; only the static enemyDefeated is also cleared for enemies
+        // already alive.
         E01V3OScript.enemyDefeated = false;
-        E01V3OScript.EnemyOnKnockBack = false;
-        E01V3OScript.EnemyKnockBack = false;
-        E01V3OScript.CanMove = true;
-        E01V3OScript.Attack = false;
+        this.EnemyOnKnockBack = false;
+        this.EnemyKnockBack = false;
+        this.CanMove = true;
+        this.Attack = false;
         this.player = GameObject.FindGameObjectWithTag("Player").transform;
         this.actualState = this.EnemyHPBarr.fillAmount;
         this.EnemyHPBarr.fillAmount = Mathf.MoveTowards(this.EnemyHPBarr.fillAmount, this.actualState, Time.deltaTime * this.speed);
@@ -107,16 +107,16 @@ public class E01V3OScript : MonoBehaviour
         this.CanvasE.transform.position = new Vector2(this.CanvasPos.position.x, this.CanvasPos.position.y + 1f);
         this.playerPos = Vector2.Distance(this.player.position, this.rb2D.position);
         // Enemy Movement Controller
-        if (E01V3OScript.EnemyOnKnockBack)
+        if (this.EnemyOnKnockBack)
         {
             this.enemySpeed = 0f;
-        } else if (!E01V3OScript.EnemyOnKnockBack)
+        } else if (!this.EnemyOnKnockBack)
         {
             this.enemySpeed = 2.5f;
         }
 
         // Move & follow
-        if (this.playerPos <= this.rangePersecution && !E01V3OScript.EnemyOnKnockBack && !E01V3OScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.playerPos <= this.rangePersecution && !this.EnemyOnKnockBack && !this.Attack && PlayerScript.ToEvent == 0f)
         {
             Vector2 b = new Vector2(this.player.position.x, this.player.position.y);
             // enemySpeed * Time.deltaTime is the distance for this step: 2.5 * 0.02 = 0.05 units.
@@ -132,11 +132,11 @@ public class E01V3OScript : MonoBehaviour
         // previous value unless the player is closer than rangeClose. At exactly rangeAttack it
         // also keeps its previous value.
         if (this.playerPos < this.rangeAttack && PlayerScript.ToEvent == 0f) {
-            E01V3OScript.OnRange = true;
+            this.OnRange = true;
         } else if (this.playerPos > this.rangeAttack) {
-            E01V3OScript.OnRange = false;
+            this.OnRange = false;
         } else if (this.playerPos < this.rangeClose) {
-            E01V3OScript.OnRange = false;
+            this.OnRange = false;
         }
         // Flips the sprite with the x scale and mirrors the canvas scale with it. If both x
         // positions are equal, the facing stays as it was.
@@ -162,10 +162,10 @@ public class E01V3OScript : MonoBehaviour
     {
         // Fires one projectile now and a second after 0.5 s. Attack then blocks another volley for
         // 3 s in total (see CanAttack).
-        if (E01V3OScript.OnRange && !E01V3OScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.OnRange && !this.Attack && PlayerScript.ToEvent == 0f)
         {
-            E01V3OScript.Attack = true;
-            E01V3OScript.CanMove = false;
+            this.Attack = true;
+            this.CanMove = false;
             UnityEngine.Object.Instantiate(this.ProjectilPrefab, this.ProjectilSpawn.position, this.ProjectilSpawn.rotation);
             base.Invoke("SpawnProjectil", 0.5f);
             base.StartCoroutine(this.CanAttack());
@@ -182,9 +182,9 @@ public class E01V3OScript : MonoBehaviour
         // Movement is allowed again after 0.5 s, but attacking is allowed only after a further 2.5
         // s.
         yield return new WaitForSeconds(0.5f);
-        E01V3OScript.CanMove = true;
+        this.CanMove = true;
         yield return new WaitForSeconds(2.5f);
-        E01V3OScript.Attack = false;
+        this.Attack = false;
     }
 
     private IEnumerator RandomizeDrop()
@@ -210,7 +210,7 @@ public class E01V3OScript : MonoBehaviour
     {
         // Gatling hits test the longer EnemyKnockBack flag, so they land at most once per 0.3 s.
         // The other tags test EnemyOnKnockBack and can land every 0.1 s.
-        if (col.tag == "BulletGatlingun" && !E01V3OScript.EnemyKnockBack)
+        if (col.tag == "BulletGatlingun" && !this.EnemyKnockBack)
         {
             // Gatling hit particles appear where the bullet is, not at PointImpact.
             this.colPos = col.transform;
@@ -222,7 +222,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Bullet" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "Bullet" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHP();
@@ -230,7 +230,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletB" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "BulletB" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPb();
@@ -238,7 +238,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletC" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "BulletC" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPc();
@@ -246,7 +246,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletD" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "BulletD" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPd();
@@ -254,7 +254,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletE" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "BulletE" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPe();
@@ -262,7 +262,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Grenade" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "Grenade" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPG();
@@ -270,7 +270,7 @@ public class E01V3OScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "Splash" && !E01V3OScript.EnemyOnKnockBack)
+        if (col.tag == "Splash" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPS();
@@ -418,12 +418,12 @@ public class E01V3OScript : MonoBehaviour
     {
         // EnemyOnKnockBack lasts 0.1 s and stops movement. EnemyKnockBack lasts 0.3 s and gates
         // gatling hits.
-        E01V3OScript.EnemyOnKnockBack = true;
-        E01V3OScript.EnemyKnockBack = true;
+        this.EnemyOnKnockBack = true;
+        this.EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);
-        E01V3OScript.EnemyOnKnockBack = false;
+        this.EnemyOnKnockBack = false;
         yield return new WaitForSeconds(0.2f);
-        E01V3OScript.EnemyKnockBack = false;
+        this.EnemyKnockBack = false;
     }
 
     private IEnumerator ChangeColorEnemy()

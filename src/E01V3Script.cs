@@ -26,12 +26,12 @@ public class E01V3Script : MonoBehaviour
     public float rangeAttack = 2.5f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public float rangePersecution = 5;
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -5,8 +5,8 @@ using UnityEngine . UI ;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires a three-shot burst inside
 /// rangeAttack, faces the player and takes fixed damage per projectile tag. The flags below are
-/// static, so every instance of this class shares them and one enemy's attack or knockback state
-/// affects all the others.
+/// per instance except the static faceLeft and enemyDefeated, so one enemy's attack or knockback
+/// state affects only that enemy.
 /// </summary>
 public class E021CV3Script : MonoBehaviour
 {
@@ -32,12 +32,12 @@ public class E021CV3Script : MonoBehaviour
         public float [] RandomDrop;
         public float playerPos;
         public static bool faceLeft;
-        public static bool OnRange ;
-        public static bool Attack ;
+        public bool OnRange ;
+        public bool Attack ;
         public static bool enemyDefeated ;
-        public static bool EnemyOnKnockBack ;
-        public static bool EnemyKnockBack ;
-        public static bool CanMove ;
+        public bool EnemyOnKnockBack ;
+        public bool EnemyKnockBack ;
+        public bool CanMove ;
         public Transform EnDefPartic;
         public Transform PointImpact;
         public Transform SpawnOrbe;

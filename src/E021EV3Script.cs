@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that chases the player and fires a three-shot burst. Its max HP scales with the
-/// player's level. Every static flag below is shared by all live instances of this class, so one
-/// enemy's hit or attack sets it for the others too.
+/// player's level. Each enemy keeps its own hit and attack flags; only the static faceLeft and
+/// enemyDefeated below are shared by all live instances of this class.
 /// </summary>
 public class E021EV3Script : MonoBehaviour
 {
@@ -31,12 +31,12 @@ public class E021EV3Script : MonoBehaviour
     public float rangePersecution = 6.5f; // Rango de persecusi칩n del enemigo
     public float playerPos; // Distancia entre el enemigo y el player
     public static bool faceLeft = false; // Booleano que indica si mira a la izquierda para dar vuelta la imagen
-    public static bool OnRange = false; // Booleano que indica si el enemigo est치 en el rango de ataque
-    public static bool Attack = false; // Booleano que indica si el enemigo esta atacando
+    public bool OnRange = false; // Booleano que indica si el enemigo est치 en el rango de ataque
+    public bool Attack = false; // Booleano que indica si el enemigo esta atacando
     public static bool enemyDefeated = false; // Booleano que indica que el enemigo fue derrotado
-    public static bool EnemyOnKnockBack; // booleano para ver si tiene knock back
-    public static bool EnemyKnockBack; // booleano para ver si tiene knock back
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack; // booleano para ver si tiene knock back
+    public bool EnemyKnockBack; // booleano para ver si tiene knock back
+    public bool CanMove = true;
     public Transform EnDefPartic; // Punto de referencia para instanciar particulas al defatarse el enemigo
     public Transform PointImpact; // Punto de referencia para instanciar particulas de impacto
     public Transform SpawnOrbe; // Punto de referencia para instanciar la orbe de exp

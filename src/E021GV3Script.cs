@@ -26,16 +26,16 @@ public class E021GV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every live instance of this class reads and writes the same
-    /// values. A volley or knockback on one enemy also gates the others.
+    /// faceLeft and enemyDefeated are static, so every live instance of this class reads and writes
+    /// the same values. The other flags belong to each enemy, so its volley or knockback gates only it.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     //Variables ref Enemigo
     public float rangeVision = 6f;
     public float rangeClose = 1f;

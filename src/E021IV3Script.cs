@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires a three-shot spread in range, and on death grants 20
-/// experience and 36 score. Its state flags are static, so every instance of this class shares
-/// them: one instance's knockback or attack cooldown also holds back the others.
+/// experience and 36 score. Each instance keeps its own knockback and attack cooldown flags.
 /// </summary>
 public class E021IV3Script : MonoBehaviour
 {
@@ -32,12 +31,12 @@ public class E021IV3Script : MonoBehaviour
         public float[] RandomDrop;
         public float playerPos;
         public static bool faceLeft;
-        public static bool OnRange;
-        public static bool Attack;
+        public bool OnRange;
+        public bool Attack;
         public static bool enemyDefeated;
-        public static bool EnemyOnKnockBack;
-        public static bool EnemyKnockBack;
-        public static bool CanMove;
+        public bool EnemyOnKnockBack;
+        public bool EnemyKnockBack;
+        public bool CanMove;
         public Transform EnDefPartic;
         public Transform PointImpact;
         public Transform SpawnOrbe;

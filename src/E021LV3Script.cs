@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires a three-shot burst inside
-/// rangeAttack, takes damage by bullet tag and drops rewards on defeat. Its state flags are static,
-/// so every instance shares them.
+/// rangeAttack, takes damage by bullet tag and drops rewards on defeat. Its state flags belong to
+/// each enemy; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E021LV3Script : MonoBehaviour
 {
@@ -42,16 +42,16 @@ public class E021LV3Script : MonoBehaviour
     private float inicialSpeed = 2f;
 
     /// <summary>
-    /// These statics are shared by all instances of this class, so knockback or attack on one enemy
-    /// also pauses chasing and firing for every other copy.
+    /// faceLeft and enemyDefeated are shared by all instances of this class; knockback or attack
+    /// on one enemy pauses chasing and firing for that enemy only.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack, EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
+    public bool CanMove;
 
     
 

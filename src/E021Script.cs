@@ -37,14 +37,14 @@ public class E021Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     //Efectos
     public Transform EnDefPartic;
@@ -208,8 +208,8 @@ public class E021Script : MonoBehaviour
     /// </summary>
     private void Attacking()
     {
-        // Attack, OnRange and CanMove are static, so every E021Script in the scene shares them and
-        // one attacking enemy holds the others back.
+        // Attack, OnRange and CanMove belong to each E021Script, so one attacking enemy does not
+        // hold the others back.
         if(OnRange == true && Attack == false && PlayerScript.ToEvent == 0f)
         {
             Attack = true;
@@ -533,7 +533,7 @@ public class E021Script : MonoBehaviour
 
     /// <summary>
     /// EnemyOnKnockBack blocks movement and most bullet types for 0.1 s, and EnemyKnockBack blocks
-    /// Gatling hits for 0.3 s. Both are static and shared by every E021Script.
+    /// Gatling hits for 0.3 s. Both belong to this enemy only.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {    

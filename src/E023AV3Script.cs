@@ -27,16 +27,16 @@ public class E023AV3Script : MonoBehaviour {
     float speed = 100;
     [SerializeField] private Vector2 enemyPosition;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values. A
-    /// hit or attack on one enemy changes them for all of them.
+    /// faceLeft and enemyDefeated are static, so every instance reads and writes the same values.
+    /// The other flags belong to each enemy, so a hit or attack changes them for that enemy only.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

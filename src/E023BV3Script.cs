@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One instance per spawned enemy, but the flags faceLeft, OnRange, Attack, enemyDefeated,
-/// EnemyOnKnockBack, EnemyKnockBack and CanMove are static, so every enemy of this type shares them
-/// and the last one to write a flag wins.
+/// One instance per spawned enemy. The flags faceLeft and enemyDefeated are static, so every enemy
+/// of this type shares them and the last one to write a flag wins; OnRange, Attack, the knockback
+/// flags and CanMove belong to each enemy.
 /// </summary>
 public class E023BV3Script : MonoBehaviour
 {
@@ -37,9 +37,9 @@ public class E023BV3Script : MonoBehaviour
     /// </summary>
     public static bool faceLeft = false;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     //Sistema de rangos
     public float rangeVision = 7f;
@@ -51,11 +51,11 @@ public class E023BV3Script : MonoBehaviour
     //Enemy Death
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     //Particles
     public Transform EnDefPartic;

@@ -36,19 +36,19 @@ public class E023CV3Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These statics are shared by every instance of this class, so one enemy's attack, knockback
-    /// or defeat state is seen and overwritten by all the others.
+    /// These statics are shared by every instance of this class, so one enemy's facing and defeat
+    /// state is seen and overwritten by all the others; attack and knockback flags are per enemy.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

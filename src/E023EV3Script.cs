@@ -32,19 +32,19 @@ public class E023EV3Script : MonoBehaviour
 
 
     /// <summary>
-    /// These flags are static, so every instance of this script reads and writes the same value.
+    /// faceLeft and enemyDefeated are static, shared by every instance; the rest are per enemy.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     private float inicialSpeed = 2f;
     private float speed = 100f;
 

@@ -28,12 +28,12 @@ public class E023FV3Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -525,8 +525,8 @@ public class E023FV3Script : MonoBehaviour
 
     IEnumerator OutOfKnockBack()
     {
-        // EnemyOnKnockBack clears after 0.1 s and EnemyKnockBack after 0.3 s in total. These are
-        // static, so every instance of this enemy shares them.
+        // EnemyOnKnockBack clears after 0.1 s and EnemyKnockBack after 0.3 s in total. Both belong
+        // to this enemy alone.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
         yield return new WaitForSeconds(.1f);

@@ -41,16 +41,16 @@ public class E023GV3Script : MonoBehaviour
 	public float playerPos;
 
 	/// <summary>
-	/// These flags are static, so every instance of this enemy shares them; one enemy attacking or
-	/// in knockback sets the state for all of them, and each Start resets them.
+	/// faceLeft and enemyDefeated are static, so every instance of this enemy shares them; attack
+	/// and knockback state is kept per enemy.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 	public Transform EnDefPartic;
 	public Transform PointImpact;
 	public Transform SpawnOrbe;

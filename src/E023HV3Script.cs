@@ -26,12 +26,12 @@ public class E023HV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     [SerializeField] private Vector2 enemyPosition;
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -475,8 +475,8 @@ public class E023HV3Script : MonoBehaviour
     }
     IEnumerator OutOfKnockBack()
     {
-        // Both flags are static, so a hit on one enemy of this type sets the knockback state for
-        // every instance.
+        // Both flags belong to this instance, so a hit on one enemy of this type sets the knockback
+        // state for that enemy only.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);

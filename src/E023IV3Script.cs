@@ -26,16 +26,16 @@ public class E023IV3Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so one value is shared by every instance of this script in the
-    /// scene.
+    /// faceLeft and enemyDefeated are static, so one value is shared by every instance of this
+    /// script in the scene; the other flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

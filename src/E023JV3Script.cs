@@ -30,12 +30,12 @@ public class E023JV3Script : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 
@@ -160,8 +160,7 @@ public class E023JV3Script : MonoBehaviour
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
 
-        // These flags are static, so a hit on any instance of this enemy changes the speed of all
-        // of them.
+        // EnemyOnKnockBack belongs to each enemy, so a hit changes only that enemy's speed.
         if (EnemyOnKnockBack == true)
         {
             enemyStandardSpeed = closeSpeed;
@@ -246,8 +245,8 @@ public class E023JV3Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Each attack fires two projectiles: one now and one 0.5 s later. Attack is static, so one
-    /// firing instance blocks the rest.
+    /// Each attack fires two projectiles: one now and one 0.5 s later. Attack belongs to each
+    /// enemy, so a firing instance blocks only its own next volley.
     /// </summary>
     void Attacking()
     {
@@ -518,7 +517,7 @@ public class E023JV3Script : MonoBehaviour
         PlayerScript.Score += 12;
     }
     /// <summary>
-    /// Sets two static windows: movement and most hits are locked for 0.1 s, and gatling hits for
+    /// Sets two windows: movement and most hits are locked for 0.1 s, and gatling hits for
     /// 0.3 s.
     /// </summary>
     IEnumerator OutOfKnockBack()

@@ -33,16 +33,16 @@ public class E023KV3Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them. Knockback, attack or
-    /// defeat state set by one enemy is seen by all the others.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them: defeat
+    /// state set by one enemy is seen by all the others. Knockback and attack flags are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public float rangeAttack = 1.5f;
     public float rangePersecution = 5f;

@@ -36,15 +36,15 @@ public class E023LV3Script : MonoBehaviour {
     //Variables de actualizacion rapida
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values.
+    /// faceLeft and enemyDefeated are static, so every instance reads and writes the same values.
     /// </summary>
     public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 	
     //Variables para objetos externos al script
     public Transform EnDefPartic;

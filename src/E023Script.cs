@@ -39,18 +39,18 @@ public class E023Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// Static flags are shared by all E023Script instances, so one enemy attacking or in knockback
-    /// affects movement and hits for the others.
+    /// faceLeft and enemyDefeated are static and shared by all E023Script instances; the attack,
+    /// knockback and move flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
 

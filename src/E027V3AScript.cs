@@ -30,17 +30,17 @@ public class E027V3AScript : MonoBehaviour
     public float rangeClose = 1f, rangeShoot = 1f, rangeAttack = 2.5f, rangePersecution = 3.5f;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's attack or
-    /// knockback state affects all others of the same type.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the attack
+    /// and knockback flags belong to each enemy and affect only that enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -59,7 +59,7 @@ public class E027V3AScript : MonoBehaviour
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     private Transform colPos;
@@ -99,6 +99,7 @@ public class E027V3AScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 
         // Requires exactly one object tagged "Player" to exist when this starts; otherwise the
         // lookup returns null and the .transform access throws.

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Same behaviour as E027V3AScript, but its static flags are separate, so state is shared only
-/// among B instances.
+/// Same behaviour as E027V3AScript, but its static flags are separate, so faceLeft and
+/// enemyDefeated are shared only among B instances; the other flags belong to each enemy.
 /// </summary>
 public class E027V3BScript : MonoBehaviour
 {
@@ -30,13 +30,13 @@ public class E027V3BScript : MonoBehaviour
 	public float rangeClose = 1f, rangeShoot = 1f, rangeAttack = 2.5f, rangePersecution = 3.5f;
 
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
-	public static bool CanMove;
+	public bool CanMove;
 
 	public Transform EnDefPartic;
 	public Transform PointImpact;
@@ -55,7 +55,7 @@ public class E027V3BScript : MonoBehaviour
 
 	public Vector2 EnemyPos;
 	public Vector2 EnemyPosMove;
-	public static float EnemyOnMove;
+	public float EnemyOnMove;
 	public float EnemyOnMovefloat;
 
 	private Transform colPos;
@@ -95,6 +95,7 @@ public class E027V3BScript : MonoBehaviour
 		EnemyOnKnockBack = false;
 		EnemyKnockBack = false;
 		Attack = false;
+		CanMove = true;
 
 		// Throws if no object tagged "Player" is present at start.
 		player = GameObject.FindGameObjectWithTag("Player").transform;

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Enemy that chases the player to one unit on its left, fires one projectile per attack cycle and
-/// takes fixed damage per weapon tag. Its flags are static, so every live instance shares them.
+/// takes fixed damage per weapon tag. Only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E027V3CScript : MonoBehaviour
 {
@@ -35,16 +35,17 @@ public class E027V3CScript : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static and shared by all instances of this class, so one enemy's knockback,
-    /// attack cooldown or movement lock applies to every other enemy of the same type.
+    /// These flags belong to each instance of this class, so one enemy's knockback, attack
+    /// cooldown or movement lock applies to that enemy only.
     /// </summary>
-    public static bool OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;
     public AudioClip soundDamage;  
     public Vector2 EnemyPos, EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat; 
     private Transform colPos;
     public float PLD, PLDamage;
@@ -77,6 +78,7 @@ public class E027V3CScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
@@ -224,7 +226,7 @@ public class E027V3CScript : MonoBehaviour
     void Attacking()
     {
         // Attack stays true for three seconds after each shot, so a shot can happen at most once
-        // per three seconds across all instances, since Attack is static.
+        // per three seconds for each instance.
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
             Attack = true;

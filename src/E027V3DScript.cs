@@ -36,9 +36,10 @@ public class E027V3DScript : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
     /// <summary>
-    /// Static, so every instance of this type shares its attack, movement and knockback state.
+    /// Per instance, so each enemy of this type keeps its own attack, movement and knockback state.
     /// </summary>
-    public static bool OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;
@@ -70,7 +71,6 @@ public class E027V3DScript : MonoBehaviour
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
-        // CanMove is a shared static flag, so each new spawn sets it to true for all instances.
         CanMove = true;
         Attack = false;
 

@@ -5,8 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires projectile volleys in range, takes damage per weapon tag and
-/// drops pickups on defeat. The flags below are static, so every instance of this class shares
-/// them.
+/// drops pickups on defeat. Each instance keeps its own attack and knockback flags.
 /// </summary>
 public class E027V3GScript : MonoBehaviour
 {
@@ -35,12 +34,12 @@ public class E027V3GScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires projectile volleys in range, takes damage per weapon tag and
-/// drops pickups on defeat. The flags below are static, so every instance of this class shares
-/// them.
+/// drops pickups on defeat. Only faceLeft and enemyDefeated below are static and shared by every
+/// instance; the other flags belong to each enemy.
 /// </summary>
 public class E027V3HScript : MonoBehaviour
 {
@@ -35,12 +35,12 @@ public class E027V3HScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

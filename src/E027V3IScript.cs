@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles half a second apart
 /// when within rangeAttack, and dies when actualHP reaches zero. The static flags are shared by
-/// every instance of this class, so one enemy's attack or knockback state also gates all the
-/// others.
+/// every instance of this class; the attack and knockback flags belong to each enemy and gate
+/// only that enemy.
 /// </summary>
 public class E027V3IScript : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E027V3IScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -39,16 +39,16 @@ public class E027V3Script : MonoBehaviour
     private float speed = 100f;
 
     /// <summary>
-    /// These flags are static, so every E027V3Script instance shares them; a hit or attack on one
-    /// enemy sets them for all of its kind.
+    /// faceLeft and enemyDefeated are static and shared by every E027V3Script instance; the other
+    /// flags belong to each enemy, so a hit or attack on one sets them for that enemy only.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -38,16 +38,16 @@ public class E02A10Script : MonoBehaviour
     private float speed = 100f;
 
     /// <summary>
-    /// Static, so shared by every E02A10Script instance; knockback or attack state on one enemy
-    /// applies to all of them.
+    /// faceLeft and enemyDefeated are static, so shared by every E02A10Script instance; knockback
+    /// and attack state belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     
 

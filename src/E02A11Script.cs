@@ -32,16 +32,16 @@ public class E02A11Script : MonoBehaviour
     private float inicialSpeed = 2;
 
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values. A
-    /// knockback or attack on one instance affects all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class reads and writes the
+    /// same values. The other flags belong to each enemy, so its knockback or attack affects only it.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange; 
-    public static bool Attack;
+    public bool OnRange; 
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -32,16 +32,16 @@ public class E02A12Script : MonoBehaviour
     private float inicialSpeed = 2;
 
     /// <summary>
-    /// These flags are static and are shared by all instances of this class. They are separate from
-    /// the statics of E02A11Script.
+    /// faceLeft and enemyDefeated are static and shared by all instances of this class; the other
+    /// flags are per instance. The statics are separate from those of E02A11Script.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange; 
-    public static bool Attack;
+    public bool OnRange; 
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that chases the player, fires two projectiles per attack and drops pickups on
-/// defeat. The static flags are shared by every instance of this class, so one enemy's knockback or
-/// attack state is seen by all of them.
+/// defeat. Only faceLeft and enemyDefeated are static and shared by every instance of this class;
+/// each enemy keeps its own knockback and attack state.
 /// </summary>
 public class E02A3Script : MonoBehaviour
 {
@@ -33,9 +33,10 @@ public class E02A3Script : MonoBehaviour
 	public float[] RandomDrop;
 	public float playerPos;
 	/// <summary>
-	/// Static, so these flags are one value per class, not per enemy.
+	/// faceLeft and enemyDefeated are static, one per class; the other flags belong to each enemy.
 	/// </summary>
-	public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+	public static bool faceLeft, enemyDefeated;
+	public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
 	public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 	public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

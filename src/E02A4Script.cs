@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Same behaviour as E02A3Script. It has its own separate static flags, shared among all
-/// E02A4Script instances.
+/// Same behaviour as E02A3Script. Its own static faceLeft and enemyDefeated are shared among all
+/// E02A4Script instances; the other flags belong to each enemy.
 /// </summary>
 public class E02A4Script : MonoBehaviour
 {
@@ -32,9 +32,10 @@ public class E02A4Script : MonoBehaviour
 	public float[] RandomDrop;
 	public float playerPos;
 	/// <summary>
-	/// Static, so these flags are one value per class, not per enemy.
+	/// faceLeft and enemyDefeated are static, one per class; the other flags belong to each enemy.
 	/// </summary>
-	public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+	public static bool faceLeft, enemyDefeated;
+	public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
 	public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 	public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Every bool in this static block is shared by all instances of this class. A hit, attack or
-/// knockback on one instance sets these flags for every other instance as well.
+/// faceLeft and enemyDefeated are static and shared by all instances of this class; each enemy
+/// keeps its own hit, attack and knockback flags.
 /// </summary>
 public class E02A6Script : MonoBehaviour
 {
@@ -31,13 +31,12 @@ public class E02A6Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// The knockback, attack and movement flags live here rather than on each object, so any
-    /// instance's coroutines can clear them.
+    /// The knockback, attack and movement flags live on each object.
     /// </summary>
     public static bool faceLeft,
-                       OnRange,
+                           enemyDefeated;
+    public bool OnRange,
                            Attack,
-                           enemyDefeated,
                            EnemyOnKnockBack,
                            EnemyKnockBack,
                            CanMove;

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires two projectiles per attack, and drops items on defeat. Its
-/// Attack, OnRange, knockback and CanMove flags are static, so every instance of this class reads
-/// and writes the same values, separately from E02A7Script.
+/// Attack, OnRange, knockback and CanMove flags belong to each enemy; its statics (faceLeft,
+/// enemyDefeated) are shared by every instance, separately from E02A7Script.
 /// </summary>
 public class E02A8Script : MonoBehaviour
 {
@@ -40,12 +40,12 @@ public class E02A8Script : MonoBehaviour
 
     public float playerPos; //Posição player//
     public static bool faceLeft;
-    public static bool OnRange; //Alcance de entidade, adiciona-se mais entidades para acrescentar detecções importantes//
-    public static bool Attack; //Botão de Ataque//
+    public bool OnRange; //Alcance de entidade, adiciona-se mais entidades para acrescentar detecções importantes//
+    public bool Attack; //Botão de Ataque//
     public static bool enemyDefeated; //Comando para derrota do inimigo//
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack; //Comando de KnockBack//
-    public static bool CanMove; //Botão de liberação de movimento//
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack; //Comando de KnockBack//
+    public bool CanMove; //Botão de liberação de movimento//
 
 
 
@@ -153,7 +153,7 @@ public class E02A8Script : MonoBehaviour
 
 
 
-        // Chasing stops while any instance is in knockback, while an attack cycle holds Attack
+        // Chasing stops while this enemy is in knockback, while an attack cycle holds Attack
         // true, or while the player's ToEvent is not zero.
         if ((playerPos <= rangePersecution) && (EnemyOnKnockBack == false) && (Attack == false) && (PlayerScript.ToEvent == 0))//Ativa comando de persegue um iminigo de perto//
         {
@@ -682,8 +682,7 @@ public class E02A8Script : MonoBehaviour
     IEnumerator OutOfKnockBack()
     {
 
-        // Both flags are static, so a hit on one instance pauses chasing and hits on all instances
-        // of this class.
+        // Both flags are per enemy, so a hit pauses chasing and hits only on this instance.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
 

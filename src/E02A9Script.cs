@@ -36,8 +36,8 @@ public class E02A9Script : MonoBehaviour
     private float inicialSpeed = 2f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -52,9 +52,9 @@ public class E02A9Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

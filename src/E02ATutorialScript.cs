@@ -29,8 +29,8 @@ public class E02ATutorialScript : MonoBehaviour
     private float inicialSpeed = 2f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public float MaxHP;
@@ -48,8 +48,8 @@ public class E02ATutorialScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

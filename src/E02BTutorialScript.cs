@@ -32,12 +32,12 @@ public class E02BTutorialScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by every instance of this class, so a second enemy's Start or hit
-    /// resets them for all.
+    /// Only faceLeft and enemyDefeated are static and shared by every instance of this class; the
+    /// other flags belong to each enemy, so a second enemy's Start or hit leaves them alone.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public float actualHP;
     public float MaxHP;
     //Transform To spin
@@ -54,8 +54,8 @@ public class E02BTutorialScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
     //Defeat
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
     //Sound
     public AudioSource audioSource;
     public AudioClip soundDamage;

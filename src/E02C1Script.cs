@@ -28,12 +28,12 @@ public class E02C1Script : MonoBehaviour
     public float actualHP;
     public float playerPos;
     public static bool faceLeft = false;
-    public static bool OnRange = false;
+    public bool OnRange = false;
     /// <summary>
-    /// Static flags are shared by all instances of this class, so one enemy's attack cooldown or
-    /// knockback blocks the others.
+    /// Each instance keeps its own flags, so one enemy's attack cooldown or knockback does not
+    /// block the others.
     /// </summary>
-    public static bool Attack = false;
+    public bool Attack = false;
     //Transform To spin
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -46,9 +46,9 @@ public class E02C1Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     //Defeat
     public static bool enemyDefeated; //Defeat
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
     //Sound
     public AudioSource audioSource;
     public AudioClip soundDamage;

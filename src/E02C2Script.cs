@@ -28,8 +28,8 @@ public class E02C2Script : MonoBehaviour
     public float actualHP;
     public float playerPos;
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     //Transform To spin
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -42,9 +42,9 @@ public class E02C2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     //Defeat
     public static bool enemyDefeated; //Defeat
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
     //Sound
     public AudioSource audioSource;
     public AudioClip soundDamage;

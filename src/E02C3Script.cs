@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Chases the player within rangePersecution and fires two projectiles per attack. Its state flags
-/// are static, so every instance shares them.
+/// belong to each enemy; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E02C3Script : MonoBehaviour
 {
@@ -19,12 +19,12 @@ public class E02C3Script : MonoBehaviour
     int i = 0;
     public float playerPos;
     public static bool faceLeft = false;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -25,16 +25,16 @@ public class E02CScript : MonoBehaviour
     public float rangePersecution = 6.5f;
 
     /// <summary>
-    /// These flags are static, so every E02CScript instance shares them; one enemy's knockback,
-    /// attack cooldown or Start reset affects all the others.
+    /// faceLeft and enemyDefeated are static, so every E02CScript instance shares them; each enemy
+    /// keeps its own knockback, range and attack cooldown flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -197,7 +197,7 @@ public class E02CScript : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D col)
     {
-        // Each bullet tag picks a different damage table; hits are ignored while the shared
+        // Each bullet tag picks a different damage table; hits are ignored while this enemy's
         // EnemyKnockBack flag is set.
         if (col.tag == "Bullet" && !EnemyKnockBack)
         {

@@ -34,16 +34,16 @@ public class E02CV3AScript : MonoBehaviour {
 	//Variables para sentencias simples
 	public float playerPos;
 	/// <summary>
-	/// These flags are static, so all instances of this class share them. They are separate from
-	/// the other enemy's flags.
+	/// faceLeft and enemyDefeated are static and shared by all instances of this class; the others
+	/// belong to each enemy. They are separate from the other enemy's flags.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 	
 	//Varialbes de Objetos externos
 	public Transform EnDefPartic;
@@ -62,7 +62,7 @@ public class E02CV3AScript : MonoBehaviour {
 	
 	public Vector2 EnemyPos;
 	public Vector2 EnemyPosMove;
-	public static float EnemyOnMove;
+	public float EnemyOnMove;
 	public float EnemyOnMovefloat;
     private Transform colPos;
 

@@ -43,19 +43,18 @@ public class E02CV3BScript : MonoBehaviour
 
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a hit or attack on one
-    /// enemy changes the state read by all others of the same type.
+    /// These flags belong to each instance (only enemyDefeated is static), so a hit or attack on
+    /// one enemy changes only that enemy's state.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     /// <summary>
-    /// Static and never set true before the first attack, so a fresh enemy does not chase until
-    /// some instance has fired and CanAttack has run.
+    /// Set true in Start, cleared by an attack and set true again by CanAttack.
     /// </summary>
-    public static bool CanMove;
+    public bool CanMove;
 
     //Graphics
 
@@ -78,7 +77,7 @@ public class E02CV3BScript : MonoBehaviour
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     private Transform colPos;
@@ -115,6 +114,7 @@ public class E02CV3BScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         // Find the target
         player = GameObject.FindGameObjectWithTag ("Player").transform;
         actualState = EnemyHPBarr.fillAmount;
@@ -258,7 +258,7 @@ public class E02CV3BScript : MonoBehaviour
              if(Attack == false && PlayerScript.ToEvent == 0)
             {
                 // Attack stays true for 3 s through CanAttack, which limits firing to one
-                // projectile per 3 s for all instances sharing the flag.
+                // projectile per 3 s.
                 Attack = true;
                 CanMove=false;
                 EnemyOnMove = 0;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that chases the player inside rangeVision, stops within rangeClose, and fires a
-/// projectile when the player is inside rangeAttack. Many state flags are static, so every instance
+/// projectile when the player is inside rangeAttack. Some state flags are static, so every instance
 /// of this class shares them.
 /// </summary>
 public class E02CV3EScript : MonoBehaviour
@@ -29,12 +29,12 @@ public class E02CV3EScript : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
@@ -42,7 +42,7 @@ public class E02CV3EScript : MonoBehaviour
     public AudioClip soundDamage;
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     private Transform colPos;

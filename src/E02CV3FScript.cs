@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that closes in on the player within rangeVision, stops at rangeClose, fires a projectile
-/// inside rangeAttack and loses health per weapon tag; most state flags are static, so every
-/// instance of this type shares them.
+/// inside rangeAttack and loses health per weapon tag; its state flags belong to each enemy, but
+/// faceLeft and enemyDefeated are static, so every instance of this type shares them.
 /// </summary>
 public class E02CV3FScript : MonoBehaviour
 {
@@ -34,16 +34,16 @@ public class E02CV3FScript : MonoBehaviour
     public static bool faceLeft;
 
     /// <summary>
-    /// Static flags are shared by all instances of this class, so one enemy's knockback, attack
-    /// cooldown or CanMove also affects the others.
+    /// Apart from the static enemyDefeated, these flags belong to each enemy, so one enemy's
+    /// knockback, attack cooldown or CanMove does not affect the others.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     private float inicialSpeed = 2f;
     private float speed = 100f;
@@ -64,7 +64,7 @@ public class E02CV3FScript : MonoBehaviour
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     private Transform colPos;
@@ -211,7 +211,7 @@ public class E02CV3FScript : MonoBehaviour
         EnemyOnMovefloat = EnemyOnMove;
     }
     /// <summary>
-    /// Fires one projectile, freezes movement, and starts the cooldown; the shared Attack flag
+    /// Fires one projectile, freezes movement, and starts the cooldown; this enemy's Attack flag
     /// allows only one shot until CanAttack clears it.
     /// </summary>
     void Attacking()

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Same behavior as E02CV3FScript, but with its own static flags, which all instances of this class
-/// share with one another.
+/// Same behavior as E02CV3FScript, but with its own flags; only the static faceLeft and
+/// enemyDefeated are shared by all instances of this class.
 /// </summary>
 public class E02CV3GScript : MonoBehaviour
 {
@@ -32,13 +32,13 @@ public class E02CV3GScript : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     private float inicialSpeed = 2f;
     private float speed = 100f;
@@ -59,7 +59,7 @@ public class E02CV3GScript : MonoBehaviour
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     private Transform colPos;
@@ -198,7 +198,7 @@ public class E02CV3GScript : MonoBehaviour
         EnemyOnMovefloat = EnemyOnMove;
     }
     /// <summary>
-    /// Fires one projectile and pauses movement; the shared Attack flag blocks further shots until
+    /// Fires one projectile and pauses movement; this enemy's Attack flag blocks further shots until
     /// CanAttack clears it.
     /// </summary>
     void Attacking()

@@ -8,8 +8,7 @@ using UnityEngine.Events;
 /// <summary>
 /// Enemy that closes in on the player, fires one projectile per cooldown, flashes on hits and
 /// grants drops, experience and score when its health reaches zero. The static flags below are
-/// shared by every instance of this class, so one enemy's knockback or attack state applies to all
-/// of them.
+/// shared by every instance of this class; each enemy keeps its own knockback and attack state.
 /// </summary>
 public class E02CV3HScript : MonoBehaviour
 {
@@ -35,12 +34,12 @@ public class E02CV3HScript : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -59,7 +58,7 @@ public class E02CV3HScript : MonoBehaviour
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
     Transform colPos;
     float speed = 100f;

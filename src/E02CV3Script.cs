@@ -26,8 +26,8 @@ public class E02CV3Script : MonoBehaviour
     public float rangeAttack = 2.5f;
     public float rangePersecution = 3.5f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -41,19 +41,19 @@ public class E02CV3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource     audioSource;
     public AudioClip        soundDamage;
 
     public Vector2 EnemyPos;
     public Vector2 EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     // COMUN ENEMIGOS
-    public static bool CanMove;
+    public bool CanMove;
 
     private Transform colPos;
     
@@ -91,6 +91,7 @@ public class E02CV3Script : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 
         // An object tagged Player must exist when Start runs, or this throws.
         player = GameObject.FindGameObjectWithTag("Player").transform;
@@ -253,8 +254,8 @@ public class E02CV3Script : MonoBehaviour
     // Metodo de ataque
     private void Attacking()
     {
-        // Attack, OnRange and CanMove are static, so they are shared by every instance of this
-        // enemy. One enemy firing locks the others out until CanAttack clears them.
+        // Attack, OnRange and CanMove belong to each instance of this enemy. Firing locks this
+        // enemy out until CanAttack clears them.
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
             Attack = true;

@@ -23,8 +23,8 @@ public class E02D1TutorialScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public float MaxHP;
     public Transform EnDefPartic;
@@ -40,8 +40,8 @@ public class E02D1TutorialScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -247,7 +247,7 @@ public class E02D1TutorialScript : MonoBehaviour
     IEnumerator OutOfKnockBack() //kada se udari enemy u knockback, vrati ga u igru
     {
         // While EnemyOnKnockBack is set, Gatling hits are ignored for 0.1 s; this is the per-hit
-        // immunity window, shared by every instance because the flag is static.
+        // immunity window of each enemy.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
 

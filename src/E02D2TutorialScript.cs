@@ -23,8 +23,8 @@ public class E02D2TutorialScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public float MaxHP;
     public Transform EnDefPartic;
@@ -40,8 +40,8 @@ public class E02D2TutorialScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -238,8 +238,8 @@ public class E02D2TutorialScript : MonoBehaviour
     }
     IEnumerator OutOfKnockBack() //kada se udari enemy u knockback, vrati ga u igru
     {
-        // Gatling hits are ignored for 0.1 s; the flag is static, so one enemy being hit shields
-        // every instance.
+        // Gatling hits are ignored for 0.1 s; the flag is per instance, so one enemy being hit
+        // shields only itself.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
 

@@ -38,9 +38,9 @@ public class E02D3TutorialScript : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float actualHP;
 
@@ -72,9 +72,9 @@ public class E02D3TutorialScript : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
 
@@ -137,7 +137,7 @@ public class E02D3TutorialScript : MonoBehaviour
         // This is the straight-line distance between the player and this body. It is compared with
         // rangeAttack inclusively.
         playerPos = Vector2.Distance(player.position, rb2D.position);
-        // Firing needs three things: the player in range, the shared Attack cooldown clear, and
+        // Firing needs three things: the player in range, this enemy's Attack cooldown clear, and
         // PlayerScript.ToEvent equal to 0.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0f)
         {

@@ -39,9 +39,9 @@ public class E02ETutorialScript : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float actualHP;
 
@@ -71,9 +71,9 @@ public class E02ETutorialScript : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
 
@@ -130,7 +130,7 @@ public class E02ETutorialScript : MonoBehaviour
         EnemyHPController();
         CanvasE.transform.position = new Vector2(CanvasPos.position.x, CanvasPos.position.y + 1f);
         playerPos = Vector2.Distance(player.position, rb2D.position);
-        // Firing needs the player within rangeAttack, the shared Attack cooldown clear, and
+        // Firing needs the player within rangeAttack, this enemy's Attack cooldown clear, and
         // PlayerScript.ToEvent equal to 0.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0f)
         {

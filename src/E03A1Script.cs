@@ -47,9 +47,9 @@ public class E03A1Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     private float inicialSpeed = 2f;
 
@@ -57,11 +57,11 @@ public class E03A1Script : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     public Transform EnDefPartic;
 

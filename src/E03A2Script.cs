@@ -34,12 +34,12 @@ public class E03A2Script : MonoBehaviour
 
     //Booleans
     public static bool faceLeft; //Bool que detecta si el personaje mira a la izquierda
-    public static bool OnRange; //Bool que detecta si el enemigo entro en rango para atacar al jugador
-    public static bool Attack; //Bool que detecta si el enemigo esta atacando o no
+    public bool OnRange; //Bool que detecta si el enemigo entro en rango para atacar al jugador
+    public bool Attack; //Bool que detecta si el enemigo esta atacando o no
     public static bool enemyDefeated; //Bool que detecta si el enemigo fue derrotado
-    public static bool EnemyOnKnockBack; //Bool que detecta si el enemigo fue golpeado y pasa a estar KnockBackeado
-    public static bool EnemyKnockBack; //Bool que detecta si el enemigo esta en rango de KnockBack
-    public static bool CanMove; //Bool que detecta si el enemigo puede moverse
+    public bool EnemyOnKnockBack; //Bool que detecta si el enemigo fue golpeado y pasa a estar KnockBackeado
+    public bool EnemyKnockBack; //Bool que detecta si el enemigo esta en rango de KnockBack
+    public bool CanMove; //Bool que detecta si el enemigo puede moverse
 
     //Objects
     public Transform EnDefPartic; //Ubicacion de las particulas del enemigo derrotado
@@ -146,7 +146,7 @@ public class E03A2Script : MonoBehaviour
     {
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
-            // These flags are static, so every instance of this class shares one attack cooldown.
+            // These flags are per enemy, so each instance of this class has its own attack cooldown.
             Attack = true;
             CanMove = false;
             Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
@@ -389,7 +389,7 @@ public class E03A2Script : MonoBehaviour
     }
     /// <summary>
     /// Hit immunity: non-Gatling tags are blocked for 0.1 s and Gatling for 0.3 s. The flags are
-    /// static, so a hit on one instance shields all of them.
+    /// per enemy, so a hit shields only the instance that was hit.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

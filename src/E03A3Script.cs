@@ -34,12 +34,12 @@ public class E03A3Script : MonoBehaviour
 
     //Booleans
     public static bool faceLeft; //Bool que detecta si el personaje mira a la izquierda
-    public static bool OnRange; //Bool que detecta si el enemigo entro en rango para atacar al jugador
-    public static bool Attack; //Bool que detecta si el enemigo esta atacando o no
+    public bool OnRange; //Bool que detecta si el enemigo entro en rango para atacar al jugador
+    public bool Attack; //Bool que detecta si el enemigo esta atacando o no
     public static bool enemyDefeated; //Bool que detecta si el enemigo fue derrotado
-    public static bool EnemyOnKnockBack; //Bool que detecta si el enemigo fue golpeado y pasa a estar KnockBackeado
-    public static bool EnemyKnockBack; //Bool que detecta si el enemigo esta en rango de KnockBack
-    public static bool CanMove; //Bool que detecta si el enemigo puede moverse
+    public bool EnemyOnKnockBack; //Bool que detecta si el enemigo fue golpeado y pasa a estar KnockBackeado
+    public bool EnemyKnockBack; //Bool que detecta si el enemigo esta en rango de KnockBack
+    public bool CanMove; //Bool que detecta si el enemigo puede moverse
 
     //Objects
     public Transform EnDefPartic; //Ubicacion de las particulas del enemigo derrotado
@@ -142,7 +142,7 @@ public class E03A3Script : MonoBehaviour
     {
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
-            // These flags are static and are shared by every E03A3Script instance.
+            // These flags belong to this E03A3Script instance only.
             Attack = true;
             CanMove = false;
             Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
@@ -384,8 +384,8 @@ public class E03A3Script : MonoBehaviour
         }
     }
     /// <summary>
-    /// Hit immunity of 0.1 s, or 0.3 s for Gatling. The static flags make it shared across
-    /// instances.
+    /// Hit immunity of 0.1 s, or 0.3 s for Gatling. The flags belong to this instance, so it
+    /// applies to this enemy only.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Chasing enemy that shoots, flashes when hit and drops pickups. State flags are static, so every
-/// instance of this class shares them, and a hit on one suppresses hits on all others.
+/// Chasing enemy that shoots, flashes when hit and drops pickups. Attack and knockback flags belong
+/// to each instance, so a hit on one enemy suppresses further hits only on that enemy.
 /// </summary>
 public class E03A4Script : MonoBehaviour
 {
@@ -39,12 +39,12 @@ public class E03A4Script : MonoBehaviour
     ////////actions and event vars/////
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 

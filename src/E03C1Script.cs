@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Stationary turret. It fires when the player is within rangeShoot and its state flags are static,
-/// so all turrets share them.
+/// Stationary turret. It fires when the player is within rangeShoot. Its enemyDefeated flag is
+/// static, so all turrets share it; the other state flags belong to each turret.
 /// </summary>
 public class E03C1Script : MonoBehaviour
 {
@@ -26,12 +26,12 @@ public class E03C1Script : MonoBehaviour
     /// A fixed 120 HP, unlike the level-scaled enemy.
     /// </summary>
     public float MaxHP = 120;
-    public static bool OnRange;
-    public static bool OnAttack;
+    public bool OnRange;
+    public bool OnAttack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
 
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, Enemy03CBulletPrefab, OrbePrefab;

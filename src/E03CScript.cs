@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Stationary shooter. It fires at the player inside rangeShoot, loses health by bullet tag and
-/// player level, and on defeat grants experience and may drop an orb. The static flags below are
-/// shared by every instance of this class.
+/// player level, and on defeat grants experience and may drop an orb. Only the static
+/// enemyDefeated below is shared by every instance of this class.
 /// </summary>
 public class E03CScript : MonoBehaviour
 {
@@ -21,12 +21,12 @@ public class E03CScript : MonoBehaviour
     public float rangeAttack = 5f;
     public float actualHP;
     int i;
-    public static bool OnRange;
-    public static bool OnAttack;
+    public bool OnRange;
+    public bool OnAttack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public GameObject EnemyDefeatParticlesPrefab;
     public GameObject HitParticlesPrefab;
@@ -59,8 +59,8 @@ public class E03CScript : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, transform.position);
-        // Fires only while no event is running (ToEvent == 0) and the shared cooldown is clear, so
-        // there is at most one shot per 2.5 s across all instances.
+        // Fires only while no event is running (ToEvent == 0) and this enemy's cooldown is clear,
+        // so each enemy fires at most one shot per 2.5 s.
         if (playerPos < rangeShoot && !OnAttack && PlayerScript.ToEvent == 0)
         {
             Attack();

@@ -23,8 +23,8 @@ public class E03CV3AScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 25f;
     public float actualHP;
     public Transform EnDefPartic;
@@ -39,8 +39,8 @@ public class E03CV3AScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource     audioSource;
     public AudioClip        soundDamage;
@@ -153,7 +153,7 @@ public class E03CV3AScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The next shot is allowed 2 s after firing; Attack is static and shared by every instance.
+    /// The next shot is allowed 2 s after firing; each enemy keeps its own Attack flag.
     /// </summary>
     IEnumerator CanAttack()
     {

@@ -37,15 +37,15 @@ public class E03CV3CScript : MonoBehaviour
     //Mechanics
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's attack or
-    /// knock-back state changes the others' too.
+    /// These flags belong to each instance, except the static enemyDefeated; one enemy's attack or
+    /// knock-back state does not change the others'.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //GameObjects
     public Transform EnDefPartic;

@@ -38,12 +38,12 @@ public class E03CV3DScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy entering
-    /// knockback or attacking sets the flag for all of them.
+    /// faceLeft is static and shared by every instance; OnRange and Attack belong to each enemy, so
+    /// one enemy attacking sets the flag only for itself.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -58,9 +58,9 @@ public class E03CV3DScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

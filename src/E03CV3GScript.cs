@@ -32,8 +32,8 @@ public class E03CV3GScript : MonoBehaviour
     /// Static, so one value is seen by every instance and by other scripts reading it.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -50,8 +50,8 @@ public class E03CV3GScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
     
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     Transform colPos;

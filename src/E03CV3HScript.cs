@@ -27,12 +27,12 @@ public class E03CV3HScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's attack
-    /// cooldown or hit window also applies to all the others.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; each
+    /// enemy keeps its own attack cooldown and hit window.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     public Transform EnDefPartic;      
@@ -53,8 +53,8 @@ public class E03CV3HScript : MonoBehaviour
     /// OnKnockBack stays set for 0.1 s after a hit and blocks every tag except BulletGatlingun;
     /// EnemyKnockBack stays set 0.3 s and blocks only BulletGatlingun.
     /// </summary>
-    public static bool EnemyOnKnockBack; //Deactivate when entering Enemy for 0.1 seconds
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack; //Deactivate when entering Enemy for 0.1 seconds
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource; 
     public AudioClip soundDamage; 
@@ -114,7 +114,7 @@ public class E03CV3HScript : MonoBehaviour
         // physics position.
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Attack is static, so while any enemy of this class is on cooldown, none of them fire.
+        // Attack belongs to this enemy, so only its own cooldown stops it from firing.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0)
         {
             Attacking();
@@ -175,7 +175,7 @@ public class E03CV3HScript : MonoBehaviour
     {
         // Gatling hits are gated by the longer 0.3 s window and spawn particles where the bullet
         // is instead of at PointImpact.
-        if (col.tag == "BulletGatlingun" && !(E03CV3HScript.EnemyKnockBack)) 
+        if (col.tag == "BulletGatlingun" && !(this.EnemyKnockBack)) 
         {
             colPos = col.transform;
             Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
@@ -194,7 +194,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletB" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletB" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);   
             DownHPb();
@@ -202,7 +202,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletC" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletC" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPc();
@@ -210,7 +210,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletD" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletD" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPd();
@@ -218,7 +218,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletE" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletE" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPe();
@@ -226,7 +226,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "Grenade" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "Grenade" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
             DownHPG();
@@ -234,7 +234,7 @@ public class E03CV3HScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "Splash" && !(E03CV3HScript.EnemyOnKnockBack)) 
+        if (col.tag == "Splash" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
             DownHPS();

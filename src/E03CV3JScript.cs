@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Same behaviour as E03CV3HScript, but with its own static flags, so the two types do not share
+/// Same behaviour as E03CV3HScript, but with its own flags, so the two types do not share
 /// cooldowns or hit windows.
 /// </summary>
 public class E03CV3JScript : MonoBehaviour
@@ -27,12 +27,12 @@ public class E03CV3JScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's attack
-    /// cooldown or hit window also applies to all the others.
+    /// faceLeft and enemyDefeated are static and shared by every instance; the attack cooldown and
+    /// hit window flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     public Transform EnDefPartic;      
@@ -53,8 +53,8 @@ public class E03CV3JScript : MonoBehaviour
     /// OnKnockBack stays set for 0.1 s after a hit and blocks every tag except BulletGatlingun;
     /// EnemyKnockBack stays set 0.3 s and blocks only BulletGatlingun.
     /// </summary>
-    public static bool EnemyOnKnockBack; //Deactivate when entering Enemy for 0.1 seconds
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack; //Deactivate when entering Enemy for 0.1 seconds
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource; 
     public AudioClip soundDamage; 
@@ -112,7 +112,7 @@ public class E03CV3JScript : MonoBehaviour
 
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Attack is static, so while any enemy of this class is on cooldown, none of them fire.
+        // Attack belongs to this enemy, so only its own cooldown stops it firing.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0)
         {
             Attacking();
@@ -173,7 +173,7 @@ public class E03CV3JScript : MonoBehaviour
     {
         // Gatling hits are gated by the longer 0.3 s window and spawn particles where the bullet
         // is instead of at PointImpact.
-        if (col.tag == "BulletGatlingun" && !(E03CV3JScript.EnemyKnockBack)) 
+        if (col.tag == "BulletGatlingun" && !(this.EnemyKnockBack)) 
         {
             colPos = col.transform;
             Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
@@ -192,7 +192,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletB" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletB" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);   
             DownHPb();
@@ -200,7 +200,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletC" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletC" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPc();
@@ -208,7 +208,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletD" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletD" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPd();
@@ -216,7 +216,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "BulletE" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "BulletE" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);    
             DownHPe();
@@ -224,7 +224,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "Grenade" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "Grenade" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
             DownHPG();
@@ -232,7 +232,7 @@ public class E03CV3JScript : MonoBehaviour
             StartCoroutine(OutOfKnockBack());
             StartCoroutine(ChangeColorEnemy());           
         }
-        if (col.tag == "Splash" && !(E03CV3JScript.EnemyOnKnockBack)) 
+        if (col.tag == "Splash" && !(this.EnemyOnKnockBack)) 
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
             DownHPS();

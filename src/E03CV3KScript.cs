@@ -36,8 +36,8 @@ public class E03CV3KScript : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public Transform EnDefPartic;
@@ -54,8 +54,8 @@ public class E03CV3KScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -175,8 +175,7 @@ public class E03CV3KScript : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col)
     {
         // Gatling hits are gated by the longer EnemyKnockBack window (0.3 s). Every other tag is
-        // gated by EnemyOnKnockBack (0.1 s). Because both flags are static, a hit on one enemy
-        // also briefly blocks hits on the others.
+        // gated by EnemyOnKnockBack (0.1 s).
         if (col.tag == "BulletGatlingun" && (EnemyKnockBack == false))
         {
             //Knock Back

@@ -25,15 +25,15 @@ public class E03E2Script : MonoBehaviour
 	int i;
 
 	/// <summary>
-	/// These flags are static, so every instance of this class shares one copy; each Start resets
-	/// them for all.
+	/// enemyDefeated is static, so every instance of this class shares one copy of it and each
+	/// Start resets it for all; the other flags belong to each enemy.
 	/// </summary>
-	public static bool OnRange;
-     public static bool OnAttack;
+	public bool OnRange;
+     public bool OnAttack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 	
 	public GameObject EnemyDefeatParticlesPrefab;
 	public GameObject HitParticlesPrefab;

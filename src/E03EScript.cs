@@ -27,11 +27,11 @@ public class E03EScript : MonoBehaviour
     #region B-OOL VARIABLES
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them; one enemy's attack
-    /// cooldown or knockback state also gates all the others.
+    /// enemyDefeated is static, so every instance of this enemy shares it; one enemy's attack
+    /// cooldown gates only that enemy. The other flags are per enemy too.
     /// </summary>
-    public static bool OnRange, OnAttack, enemyDefeated, 
-        EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
+    public bool OnRange, OnAttack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     #endregion
 
@@ -128,8 +128,7 @@ public class E03EScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the shared OnAttack flag after 2.5 s; with shared static flags, any instance's
-    /// cooldown ending re-enables shooting for all.
+    /// Clears this enemy's OnAttack flag after 2.5 s, so it can shoot again.
     /// </summary>
     IEnumerator CanAttack()
     {
@@ -164,7 +163,7 @@ public class E03EScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        // Each bullet tag maps to its own damage table; hits are ignored while the shared
+        // Each bullet tag maps to its own damage table; hits are ignored while this enemy's
         // EnemyKnockBack flag is set.
         if (col.tag == "Bullet" && EnemyKnockBack == false)
         {

@@ -61,11 +61,12 @@ public class E04V2AScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// Static, so all instances share these flags, including the knockback gate that blocks hits.
+    /// faceLeft and enemyDefeated are static, so all instances share them. The other flags,
+    /// including the knockback gate that blocks hits, belong to each enemy.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated;
+    public static bool faceLeft, enemyDefeated;
 
-    public static bool EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     #endregion
 

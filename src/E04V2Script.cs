@@ -61,11 +61,11 @@ public class E04V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// Shared across all instances; one enemy's knockback also blocks hits on the others.
+    /// Shared across all instances.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated;
+    public static bool faceLeft, enemyDefeated;
 
-    public static bool EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     #endregion
 

@@ -26,12 +26,12 @@ public class E05A1Script : MonoBehaviour
     public float[] RandomDrop;    
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them; a hit on one enemy
-    /// freezes and knocks back all of them.
+    /// faceLeft is static, so every instance of this enemy shares it; a hit on one enemy
+    /// freezes and knocks back only that enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -44,8 +44,8 @@ public class E05A1Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     Transform colPos;

@@ -30,16 +30,16 @@ public class E05AScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by every instance of this enemy, including CanMove and the attack
-    /// cooldown.
+    /// Only faceLeft and enemyDefeated are static and shared by every instance of this enemy; CanMove
+    /// and the attack cooldown belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -149,7 +149,7 @@ public class E05AScript : MonoBehaviour
     }
     void Attacking()
     {
-        // OnRange is static and never set in this class, so this enemy fires only if OnRange is
+        // OnRange is never set in this class, so this enemy fires only if OnRange is
         // set elsewhere.
         if (OnRange && !Attack && PlayerScript.ToEvent == 0)
         {

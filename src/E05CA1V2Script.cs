@@ -40,17 +40,17 @@ public class E05CA1V2Script : MonoBehaviour
     //FaceLeft
     public static bool faceLeft = false;
     //Enemy on range
-    public static bool OnRange = false;
+    public bool OnRange = false;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's knockback
-    /// or attack cooldown also stops the others.
+    /// These flags belong to each instance (only enemyDefeated is static), so one enemy's knockback
+    /// or attack cooldown does not stop the others.
     /// </summary>
-    public static bool Attack = false;
+    public bool Attack = false;
     //Enemy activation
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = false;
 
 
     //TRansform Points

@@ -39,17 +39,16 @@ public class E05CA2V2Script : MonoBehaviour
     //FaceLeft
     public static bool faceLeft = false;
     //Enemy on range
-    public static bool OnRange = false;
+    public bool OnRange = false;
     /// <summary>
-    /// Static and shared by all instances of this class, but separate from those of the other enemy
-    /// class.
+    /// Belongs to each enemy, so every instance of this class keeps its own attack state.
     /// </summary>
-    public static bool Attack = false;
+    public bool Attack = false;
     //Enemy activation
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = false;
 
 
     //TRansform Points

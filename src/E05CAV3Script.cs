@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// Chasing enemy that fires two projectiles when close, takes damage per weapon tag and drops loot
-/// on defeat. The static flags below are shared by every instance of this class, so one enemy's
-/// attack or knockback state is seen by all of them.
+/// on defeat. The static flags below are shared by every instance of this class; the attack and
+/// knockback flags are per instance, so one enemy's attack or knockback state is its own.
 /// </summary>
 public class E05CAV3Script : MonoBehaviour
 {
@@ -40,12 +40,12 @@ public class E05CAV3Script : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     private float inicialSpeed = 2f;
 

@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles half a second apart
-/// when within rangeAttack, and takes fixed damage per weapon tag. Its state flags are static, so
-/// every instance of this class shares them.
+/// when within rangeAttack, and takes fixed damage per weapon tag. Its state flags belong to each
+/// enemy; only faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class E05CCV3Script : MonoBehaviour
 {
@@ -34,14 +34,14 @@ public class E05CCV3Script : MonoBehaviour
 
 	public static bool faceLeft;
 
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
-	public static bool  CanMove;
+	public bool  CanMove;
 
 	public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 	public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

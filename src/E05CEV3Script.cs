@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that chases the player inside rangePersecution, fires two shots per attack, flashes
-/// and pauses on hits, and on defeat grants 35 experience and 45 score. Its state flags are static,
-/// so every instance of this class shares them.
+/// and pauses on hits, and on defeat grants 35 experience and 45 score. Its state flags are per
+/// instance, except the static faceLeft and enemyDefeated.
 /// </summary>
 public class E05CEV3Script : MonoBehaviour
 {
@@ -44,15 +44,15 @@ public class E05CEV3Script : MonoBehaviour
     //------------------//
     public static bool faceLeft;
     /// <summary>
-    /// Static like the flags below, so a hit or attack on one instance of this class also changes
-    /// these values for all the others.
+    /// Per instance like the knockback flags below, so a hit or attack on one instance of this class
+    /// changes these values only for that instance.
     /// </summary>
-    public static bool OnRange; // on range shoot//
-    public static bool Attack;
+    public bool OnRange; // on range shoot//
+    public bool Attack;
     public static bool enemyDefeated; //if enemy is defeated //
-    public static bool EnemyOnKnockBack; //Activates knockback and change enemy //
-    public static bool EnemyKnockBack; // Determines if enemy Can on Knockback //
-    public static bool CanMove;
+    public bool EnemyOnKnockBack; //Activates knockback and change enemy //
+    public bool EnemyKnockBack; // Determines if enemy Can on Knockback //
+    public bool CanMove;
     
     //------------------//
 

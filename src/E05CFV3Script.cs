@@ -44,15 +44,15 @@ public class E05CFV3Script : MonoBehaviour
     //------------------//
     public static bool faceLeft;
     /// <summary>
-    /// Static, so hits and attacks on any instance of this class change these values for every
-    /// instance.
+    /// Per instance, so hits and attacks on one enemy of this class change these values only for
+    /// that enemy; enemyDefeated is the exception, static and shared.
     /// </summary>
-    public static bool OnRange; // on range shoot//
-    public static bool Attack;
+    public bool OnRange; // on range shoot//
+    public bool Attack;
     public static bool enemyDefeated; //if enemy is defeated //
-    public static bool EnemyOnKnockBack; //Activates knockback and change enemy //
-    public static bool EnemyKnockBack; // Determines if enemy Can on Knockback //
-    public static bool CanMove;
+    public bool EnemyOnKnockBack; //Activates knockback and change enemy //
+    public bool EnemyKnockBack; // Determines if enemy Can on Knockback //
+    public bool CanMove;
     
     //------------------//
 

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that scales its health to the player's level, chases the player inside rangePersecution
-/// and fires two projectiles half a second apart when in range. Most state flags are static, so
-/// every live instance of this class shares them.
+/// and fires two projectiles half a second apart when in range. faceLeft and enemyDefeated are
+/// static, so every live instance of this class shares them; the other flags are per enemy.
 /// </summary>
 public class E05CHV3Script : MonoBehaviour {
     private Transform player;
@@ -32,10 +32,11 @@ public class E05CHV3Script : MonoBehaviour {
     public float playerPos;
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static: a knockback or attack started by one instance blocks chasing and
-    /// attacking for all instances of this class until its coroutines clear them.
+    /// These flags belong to each instance: a knockback or attack blocks chasing and attacking for
+    /// that enemy only, until its coroutines clear them.
     /// </summary>
-    public static bool OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;

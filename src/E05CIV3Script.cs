@@ -33,12 +33,12 @@ public class E05CIV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     [Header("Points Spanw y Particuls")]
     public Transform EnDefPartic;
@@ -97,8 +97,8 @@ public class E05CIV3Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so resetting them here also resets them for every other live
-        // instance.
+        // Only enemyDefeated is static, so only it is also reset for every other live instance; the
+        // other flags belong to this enemy.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;

@@ -33,12 +33,12 @@ public class E05CJV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     [Header("Points Spanw y Particuls")]
     public Transform EnDefPartic;
@@ -97,8 +97,8 @@ public class E05CJV3Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so resetting them here also resets them for every other live
-        // instance.
+        // enemyDefeated is static, so resetting it here also resets it for every other live
+        // instance; the other flags are this enemy's own.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;

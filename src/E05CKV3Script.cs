@@ -31,18 +31,18 @@ public class E05CKV3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values.
-    /// Start on any instance resets them all.
+    /// faceLeft is static, so every instance of this class reads and writes the same value.
+    /// OnRange and Attack are per enemy.
     /// </summary>
-    public static bool faceLeft , OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
 
     public static bool enemyDefeated;
     /// <summary>
-    /// Static like the flags above. A hit on one instance starts knockback timing seen by every
-    /// instance.
+    /// Per enemy: a hit on one instance starts knockback timing for that instance only.
     /// </summary>
-    public static bool EnemyOnKnockBack, EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
+    public bool CanMove;
     //--General
     public Transform EnDefPartic, PointImpact, SpawnOrbe ,ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab,HitParticlesPrefab , OrbePrefab, ProjectilPrefab,DropRecoveryPrefab;

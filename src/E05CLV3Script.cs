@@ -31,17 +31,18 @@ public class E05CLV3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static and shared by every instance of this class. Any instance's Start
-    /// resets them for all.
+    /// faceLeft is static and shared by every instance of this class. OnRange and Attack belong to
+    /// each enemy, so Start resets Attack only for itself.
     /// </summary>
-    public static bool faceLeft , OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
 
     public static bool enemyDefeated;
     /// <summary>
-    /// Static, so knockback started by a hit on one instance is seen by all instances.
+    /// Per enemy, so knockback started by a hit on one instance is not seen by the others.
     /// </summary>
-    public static bool EnemyOnKnockBack, EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
+    public bool CanMove;
     //--General
     public Transform EnDefPartic, PointImpact, SpawnOrbe ,ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab,HitParticlesPrefab , OrbePrefab, ProjectilPrefab,DropRecoveryPrefab;

@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Ranged enemy that chases the player, faces them, fires two projectiles per attack, and takes
-/// weapon-dependent damage. Its state flags are static to this class and shared by all its
-/// instances.
+/// weapon-dependent damage. Its state flags belong to each enemy; only faceLeft and
+/// enemyDefeated are static to this class and shared by all its instances.
 /// </summary>
 public class E05CNV3Script : MonoBehaviour
 {
@@ -35,16 +35,16 @@ public class E05CNV3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static and shared by every live instance. A hit or attack on one enemy
-    /// changes knockback, attack and range state for all of them, and each Start resets them.
+    /// faceLeft and enemyDefeated are static and shared by every live instance. A hit or attack on
+    /// one enemy changes only its own knockback, attack and range state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

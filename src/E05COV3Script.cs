@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Chasing enemy that fires a projectile when the player is within rangeAttack. Its flags are
-/// static, so every live instance of this class shares and overwrites them.
+/// Chasing enemy that fires a projectile when the player is within rangeAttack. Only faceLeft and
+/// enemyDefeated are static, so every live instance of this class shares and overwrites them.
 /// </summary>
 public class E05COV3Script : MonoBehaviour
 {
@@ -28,10 +28,11 @@ public class E05COV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// Static: one hit on any instance of this class sets knockback for all of them, and the last
-    /// Start resets them for all.
+    /// faceLeft and enemyDefeated are static and shared by every instance of this class; the other
+    /// flags belong to each enemy, so a hit sets knockback only for the enemy that was hit.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy with fixed damage per weapon. It counts itself in StageTimeScript.NoEnemiesOnField
-/// while alive. Flags are static and shared across instances.
+/// while alive. Only faceLeft and enemyDefeated are static and shared across instances.
 /// </summary>
 public class E05EV3AScript : MonoBehaviour
 {
@@ -23,7 +23,8 @@ public class E05EV3AScript : MonoBehaviour
     public float[] RandomDrop;
     private int i;
     public float rangeClose = 1f, rangeShoot = 1f, rangeAttack = 2.5f, playerPos, rangePersecution = 3.5f;
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public AudioSource audioSource;
@@ -31,7 +32,7 @@ public class E05EV3AScript : MonoBehaviour
     private Transform colPos;
     private float inicialSpeed = 2f, speed = 100;
     public Vector2 EnemyPos, EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
     public float PLD;
     public float PLDamage;
@@ -65,6 +66,7 @@ public class E05EV3AScript : MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
 
         player = GameObject.FindGameObjectWithTag("Player").transform;
         actualState = EnemyHPBarr.fillAmount;
@@ -156,8 +158,8 @@ public class E05EV3AScript : MonoBehaviour
             CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1);
         }
 
-        // EnemyOnMove is static and only set to 1 here, and only Attacking sets it back to 0. The
-        // CanMove and range checks below run later, so they decide the final animator value.
+        // EnemyOnMove is only set to 1 here, and only Attacking sets it back to 0. The CanMove and
+        // range checks below run later, so they decide the final animator value.
         if (EnemyPosMove != EnemyPos)
         {
             EnemyOnMove = 1f;
@@ -478,7 +480,7 @@ public class E05EV3AScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Shared static windows: 0.1 s for most weapons and 0.3 s for the gatling gun.
+    /// Per-enemy windows: 0.1 s for most weapons and 0.3 s for the gatling gun.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

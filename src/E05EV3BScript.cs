@@ -21,12 +21,12 @@ public class E05EV3BScript: MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //particulas objs
     public Transform EnDefPartic;
@@ -46,7 +46,7 @@ public class E05EV3BScript: MonoBehaviour
     public AudioSource audioSource;
     public AudioClip soundDamage;
     public Vector2 EnemyPos, EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     Transform colPos;
@@ -106,6 +106,7 @@ public class E05EV3BScript: MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
         //HP BAr
@@ -201,8 +202,7 @@ public class E05EV3BScript: MonoBehaviour
             faceLeft = false;
             CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1f);
         }
-        // EnemyOnMove is only ever set back to 0 by Attacking. It is static, so every instance of
-        // this class shares it.
+        // EnemyOnMove is only ever set back to 0 by Attacking. Each enemy has its own.
         if (EnemyPosMove != EnemyPos)
         {
             EnemyOnMove = 1;
@@ -244,8 +244,8 @@ public class E05EV3BScript: MonoBehaviour
     }
 
     /// <summary>
-    /// Fires one projectile and then locks itself out through the static Attack flag. That flag is
-    /// shared, so one instance's cooldown blocks all the others.
+    /// Fires one projectile and then locks itself out through its own Attack flag, so one
+    /// instance's cooldown does not block the others.
     /// </summary>
     void Attacking()
     {
@@ -504,7 +504,7 @@ public class E05EV3BScript: MonoBehaviour
         }
     }
     /// <summary>
-    /// These flags are static, so one instance being hit makes every instance of this class ignore
+    /// These flags belong to each instance, so one instance being hit makes only that one ignore
     /// hits and stop moving. If a second coroutine overlaps, it can clear the flags before the
     /// first one's window ends.
     /// </summary>

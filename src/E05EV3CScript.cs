@@ -20,12 +20,12 @@ public class E05EV3CScript: MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //particulas objs
     public Transform EnDefPartic;
@@ -45,7 +45,7 @@ public class E05EV3CScript: MonoBehaviour
     public AudioSource audioSource;
     public AudioClip soundDamage;
     public Vector2 EnemyPos, EnemyPosMove;
-    public static float EnemyOnMove;
+    public float EnemyOnMove;
     public float EnemyOnMovefloat;
 
     Transform colPos;
@@ -105,6 +105,7 @@ public class E05EV3CScript: MonoBehaviour
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
         Attack = false;
+        CanMove = true;
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
         //HP BAr
@@ -200,8 +201,7 @@ public class E05EV3CScript: MonoBehaviour
             faceLeft = false;
             CanvasE.transform.localScale = new Vector3(-0.2f, 0.2f, 1f);
         }
-        // EnemyOnMove is only reset by Attacking. It is static, so it is shared by every instance
-        // of this class.
+        // EnemyOnMove is only reset by Attacking. Each enemy has its own.
         if (EnemyPosMove != EnemyPos)
         {
             EnemyOnMove = 1;
@@ -243,8 +243,7 @@ public class E05EV3CScript: MonoBehaviour
     }
 
     /// <summary>
-    /// Fires one projectile and then locks itself out through the static Attack flag, which is
-    /// shared by every instance.
+    /// Fires one projectile and then locks itself out through its own Attack flag.
     /// </summary>
     void Attacking()
     {
@@ -499,8 +498,8 @@ public class E05EV3CScript: MonoBehaviour
         }
     }
     /// <summary>
-    /// These flags are static, so a hit on one instance freezes and shields every instance of this
-    /// class. An overlapping run can clear the flags early.
+    /// These flags belong to each instance, so a hit freezes and shields only the enemy that was
+    /// hit. An overlapping run can clear the flags early.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Chases the player, fires two projectiles per attack cycle and takes tag-dependent damage. The
-/// flags below are static, so every instance of this class reads and writes the same values.
+/// faceLeft and enemyDefeated flags below are static and shared by every instance of this class.
 /// </summary>
 public class E05EV3DScript : MonoBehaviour
 {
@@ -30,14 +30,14 @@ public class E05EV3DScript : MonoBehaviour
     public float rangePersecution = 5f;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     //prefabs
     public Transform EnDefPartic;
@@ -491,8 +491,8 @@ public class E05EV3DScript : MonoBehaviour
     
 
     /// <summary>
-    /// Both flags are static, so one hit on any instance pauses chasing and hit registration for
-    /// every instance of this class.
+    /// Both flags belong to this enemy, so a hit pauses chasing and hit registration for this
+    /// instance only.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Chases the player, fires two projectiles per attack cycle and takes tag-dependent damage. The
-/// flags below are static, so every instance of this class reads and writes the same values.
+/// Chases the player, fires two projectiles per attack cycle and takes tag-dependent damage. Only
+/// faceLeft and enemyDefeated are static and shared; each instance keeps its own other flags.
 /// </summary>
 public class E05EV3EScript : MonoBehaviour
 {
@@ -30,14 +30,14 @@ public class E05EV3EScript : MonoBehaviour
     public float rangePersecution = 5f;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     //prefabs
     public Transform EnDefPartic;
@@ -487,8 +487,8 @@ public class E05EV3EScript : MonoBehaviour
     
 
     /// <summary>
-    /// Both flags are static, so one hit on any instance pauses chasing and hit registration for
-    /// every instance of this class.
+    /// Both flags are per instance, so one hit pauses chasing and hit registration only for the
+    /// instance that was hit.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

@@ -6,8 +6,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Melee-range shooter that chases the player, fires two shots per attack, takes damage by weapon
-/// tag and drops pickups on death. Its state flags are static, so every instance of this class
-/// shares one set of them.
+/// tag and drops pickups on death. Each instance keeps its own attack and knockback flags.
 /// </summary>
 public class E05EV3FScript : MonoBehaviour
 {
@@ -37,18 +36,18 @@ public class E05EV3FScript : MonoBehaviour
 	public float playerPos;
 
     	/// <summary>
-    	/// These statics are shared by all instances. One enemy's knockback or attack cooldown also
-    	/// pauses movement and firing for every other enemy of this type.
+    	/// faceLeft and enemyDefeated are static and shared by all instances; the other flags are
+    	/// kept per enemy.
     	/// </summary>
     	public static bool faceLeft;
-    	public static bool OnRange;
-    	public static bool Attack;
+    	public bool OnRange;
+    	public bool Attack;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
- 	public static bool CanMove;
+ 	public bool CanMove;
 
 	public Transform EnDefPartic;
 	public Transform PointImpact;

@@ -36,18 +36,18 @@ public class E05EV3GScript : MonoBehaviour
 	public float playerPos;
 
     	/// <summary>
-    	/// Static state is shared by all instances. Knockback or an attack cooldown on one enemy
-    	/// pauses moving and firing for every other enemy of this type.
+    	/// faceLeft and enemyDefeated are static and shared by all instances. Knockback or an attack
+    	/// cooldown on one enemy pauses moving and firing for that enemy only.
     	/// </summary>
     	public static bool faceLeft;
-    	public static bool OnRange;
-    	public static bool Attack;
+    	public bool OnRange;
+    	public bool Attack;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
- 	public static bool CanMove;
+ 	public bool CanMove;
 
 	public Transform EnDefPartic;
 	public Transform PointImpact;

@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles per attack cycle,
-/// and on death awards 22 experience and 40 score. Its state flags are static, so every instance of
-/// this class shares them.
+/// and on death awards 22 experience and 40 score. Its state flags are per instance, except the
+/// static faceLeft and enemyDefeated.
 /// </summary>
 public class E05EV3HScript : MonoBehaviour
 {
@@ -31,16 +31,16 @@ public class E05EV3HScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// Static: a hit on one instance of this class puts every instance into knockback and attack
-    /// cooldown together.
+    /// Per instance, except faceLeft and enemyDefeated: a hit on one enemy puts only that enemy into
+    /// knockback and attack cooldown.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     // Transform
     public Transform EnDefPartic;

@@ -30,15 +30,15 @@ public class E05EV3IScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// Static: shared by every instance of this class, so one hit or attack affects them all.
+    /// Per enemy: one hit or attack affects only that enemy; faceLeft and enemyDefeated are static.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     // Transform
     public Transform EnDefPartic;

@@ -34,24 +34,24 @@ public class E05EV3KScript : MonoBehaviour
     public float rangeAttack = 2.5f;
 
     /// <summary>
-    /// OnRange and Attack are static, so all instances of this class share one attack state.
+    /// OnRange and Attack belong to each instance, so every enemy keeps its own attack state.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float rangePersecution = 5f;
 
     //enemy defeat transfonrms
     public static bool enemyDefeated;
 
     // Knock Back variables
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     /// <summary>
-    /// Static knockback flags are shared by every instance of this class. A hit on one enemy also
-    /// blocks the others' movement and hits for the window.
+    /// The knockback flags belong to each instance. A hit on one enemy blocks only its own
+    /// movement and hits for the window.
     /// </summary>
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     private float inicialSpeed = 2f;
 

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases the player, fires two projectiles per attack and takes damage by bullet tag.
-/// The flags declared static below are shared by every instance of this class, so one enemy's
-/// knockback or attack state is seen by all of them.
+/// The flags declared static below are shared by every instance of this class, but each enemy
+/// keeps its own knockback and attack state.
 /// </summary>
 public class E05EV3LScript : MonoBehaviour
 {
@@ -29,12 +29,12 @@ public class E05EV3LScript : MonoBehaviour
     public float rangeAttack = 2.5f; // Rango del ataque del enemigo.
     public float rangePersecution = 5f;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

@@ -4,7 +4,7 @@ using System.Collections;
 
 /// <summary>
 /// Same behaviour as E05CCV3Script, except damage and maximum HP scale with the player's level
-/// through PLDamage. Its state flags are static and shared by every instance of this class.
+/// through PLDamage. Its state flags are per instance; only faceLeft and enemyDefeated are shared.
 /// </summary>
 public class E05GALTENIA3Script : MonoBehaviour
 {
@@ -33,14 +33,14 @@ public class E05GALTENIA3Script : MonoBehaviour
 
 	public static bool faceLeft;
 
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
-	public static bool  CanMove;
+	public bool  CanMove;
 
 	public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 	public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

@@ -31,11 +31,11 @@ public class E06A10V2Script : MonoBehaviour
     public float rangeClose = 1f;
     public float rangeAttack = 2f;
 
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// Static cooldown flag. While it is true, no instance of this type can fire.
+    /// Per-enemy cooldown flag. While it is true, this enemy cannot fire.
     /// </summary>
-    public static bool Attack;
+    public bool Attack;
     private float inicialSpeed = 2f;
 
     public float actualHP;
@@ -58,13 +58,13 @@ public class E06A10V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     /// <summary>
-    /// Static knockback flags are shared by all instances of this type. A hit on one blocks hits on
-    /// the others for 0.1 seconds.
+    /// enemyDefeated is static and shared by all instances of this type. The knockback flags below
+    /// are per enemy: a hit blocks further hits on that enemy alone for 0.1 seconds.
     /// </summary>
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -191,7 +191,7 @@ public class E06A10V2Script : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        // Hits are ignored while the shared knockback window is open, which limits damage to one
+        // Hits are ignored while this enemy's knockback window is open, which limits damage to one
         // hit per 0.1 s.
         if (col.tag == "BulletGatlingun" && EnemyOnKnockBack == false)
         {

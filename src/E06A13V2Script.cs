@@ -25,12 +25,12 @@ public class E06A13V2Script : MonoBehaviour
     public float rangeClose = 1f;
     public float rangeAttack = 2f;
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same value. One
-    /// enemy's attack cooldown or knockback also holds for the others.
+    /// faceLeft is static, so every instance of this class reads and writes the same value. Each
+    /// enemy keeps its own attack cooldown and knockback.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
 
     //////////////////////////////////////////////////////////
@@ -47,8 +47,8 @@ public class E06A13V2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated; //Para saber si el enemugo se ha derrotdo
-    public static bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
-    public static bool EnemyKnockBack;   
+    public bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
+    public bool EnemyKnockBack;   
 
     public AudioSource audioSource; //Un objete paraa mostrar el audio del sonidoD ddDhh
     public AudioClip soundDamage; //EL clipp del sonido
@@ -154,7 +154,7 @@ public class E06A13V2Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the shared Attack flag before spawning, so no other step can fire again until CanAttack
+    /// Sets the Attack flag before spawning, so no other step can fire again until CanAttack
     /// clears it 2 seconds later.
     /// </summary>
     void Attacking()

@@ -25,12 +25,12 @@ public class E06A14V2Script : MonoBehaviour
     public float rangeClose = 1f;
     public float rangeAttack = 2f;
     /// <summary>
-    /// Static fields are shared by all instances, so the attack cooldown, facing and knockback
-    /// state are common to every enemy of this class.
+    /// Static fields are shared by all instances, so the facing is common to every enemy of this
+    /// class; the attack cooldown and knockback state belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
 
     //////////////////////////////////////////////////////////
@@ -47,8 +47,8 @@ public class E06A14V2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated; //Para saber si el enemugo se ha derrotdo
-    public static bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
-    public static bool EnemyKnockBack;   
+    public bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
+    public bool EnemyKnockBack;   
 
     public AudioSource audioSource; //Un objete paraa mostrar el audio del sonidoD ddDhh
     public AudioClip soundDamage; //EL clipp del sonido

@@ -25,12 +25,12 @@ public class E06A1V2Script : MonoBehaviour
     public float rangeClose = 1f;
     public float rangeAttack = 2f;
     /// <summary>
-    /// Static, so all instances of this class share facing, the attack cooldown and knockback
-    /// state.
+    /// faceLeft is static, so all instances of this class share facing; the attack cooldown and
+    /// knockback state belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
 
     //////////////////////////////////////////////////////////
@@ -47,8 +47,8 @@ public class E06A1V2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated; //Para saber si el enemugo se ha derrotdo
-    public static bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
-    public static bool EnemyKnockBack;   
+    public bool EnemyOnKnockBack; //Acceder vd si seestá recibiendo un golpe
+    public bool EnemyKnockBack;   
 
     public AudioSource audioSource; //Un objete paraa mostrar el audio del sonidoD ddDhh
     public AudioClip soundDamage; //EL clipp del sonido
@@ -155,7 +155,7 @@ public class E06A1V2Script : MonoBehaviour
     void Attacking()
     {
         // The flag goes up before spawning and stays up for 2 seconds, so only one shot per
-        // cooldown is shared across instances.
+        // cooldown is fired.
         Attack = true; //Muestra que estamos atacando
         Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation); //Creamos el proyectil
         StartCoroutine(CanAttack()); //Usamos la coroutine        

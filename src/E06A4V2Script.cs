@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Stationary ranged enemy. Its static flags are shared by every instance of this class, so several
-/// copies in a scene read and write the same faceLeft, Attack and knock-back state.
+/// copies in a scene read and write the same faceLeft and enemyDefeated state.
 /// </summary>
 public class E06A4V2Script : MonoBehaviour
 {
@@ -32,8 +32,8 @@ public class E06A4V2Script : MonoBehaviour
     private float inicialSpeed = 2f; // Velocidad incial del Enemigo por defecta.
     private float speed = 100f; // Velocidad de la barra de vida del Enemigo por defecta.
     public static bool faceLeft; // Si el enemigo mira para la izquerda
-    public static bool OnRange; // El Enemigo esta en rango de Persecución
-    public static bool Attack; // El Enemigo esta atacando
+    public bool OnRange; // El Enemigo esta en rango de Persecución
+    public bool Attack; // El Enemigo esta atacando
     // ------------------------------------------------------------------------------------------Propiedades de la barra de vida del enemigo
     
     /*
@@ -53,8 +53,8 @@ public class E06A4V2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated; // si el enemigo ha sido destruido
-    public static bool EnemyOnKnockBack; // si el enemigo está en efecto knock back
-    public static bool EnemyKnockBack; // si el enemigo está en efecto knock back
+    public bool EnemyOnKnockBack; // si el enemigo está en efecto knock back
+    public bool EnemyKnockBack; // si el enemigo está en efecto knock back
     public AudioSource audioSource; // La fuente del sonido
     public AudioClip soundDamage; // El clip del sonido definido previamente en el Editor
     public float PLD; // Nivel del Player

@@ -21,12 +21,12 @@ public class E06A7V2Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy turning or
-    /// attacking changes the state read by all others.
+    /// faceLeft is static, so every instance of this class shares it; one enemy turning changes the
+    /// state read by all others. OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public float MaxHP;
     public Rigidbody2D rb2D;
@@ -42,8 +42,8 @@ public class E06A7V2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     Transform colPos;

@@ -39,8 +39,8 @@ public class E06A9V2Script : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     #endregion
 
@@ -77,11 +77,10 @@ public class E06A9V2Script : MonoBehaviour
     public static bool enemyDefeated;
 
     /// <summary>
-    /// Static: while one instance is in its 0.1 s hit window, bullets are ignored by every instance
-    /// of this class.
+    /// Per instance: while an enemy is in its 0.1 s hit window, that enemy ignores bullets.
     /// </summary>
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

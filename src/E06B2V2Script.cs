@@ -34,8 +34,8 @@ public class E06B2V2Script : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
     //Variables para saber si el enemigo esta en rango para atacar:
-    public static bool OnRange;
-    public static bool Attack = false;
+    public bool OnRange;
+    public bool Attack = false;
     //Variables para la barra de vida:
     public float actualHP;
     public float MaxHP;
@@ -46,7 +46,8 @@ public class E06B2V2Script : MonoBehaviour
     public GameObject HitParticlesPrefab;
     public GameObject OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     //Variables para saber si el enemigo fue derrotado:
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
     //Variables para saber el sonido:
     public AudioSource audioSource;
     public AudioClip soundDamage;

@@ -29,8 +29,8 @@ public class E06B4V2Script : MonoBehaviour
     /// decides it for all of them.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     private float inicialSpeed = 2;
     public float actualHP;
@@ -49,12 +49,12 @@ public class E06B4V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     /// <summary>
-    /// These flags are static and shared by all instances, so a hit on one enemy blocks hits on
-    /// every other enemy of this class for the same window.
+    /// enemyDefeated is static and shared by all instances; the knockback flags belong to each enemy,
+    /// so a hit on one enemy blocks hits only on it.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

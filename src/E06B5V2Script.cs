@@ -24,8 +24,8 @@ public class E06B5V2Script : MonoBehaviour
     public float rangeAttack = 2;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     private float inicialSpeed = 2;
     public float actualHP;
@@ -44,8 +44,8 @@ public class E06B5V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -150,8 +150,7 @@ public class E06B5V2Script : MonoBehaviour
     }
 
     /// <summary>
-    /// A bullet that arrives within 0.1 s of the previous hit is ignored, for this enemy and for
-    /// every other instance of the class.
+    /// A bullet that arrives within 0.1 s of the previous hit on this enemy is ignored.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col)
     {

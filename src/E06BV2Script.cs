@@ -25,8 +25,8 @@ public class E06BV2Script : MonoBehaviour
     public float rangeAttack = 2;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     private float inicialSpeed = 2;
     public float actualHP;
@@ -45,8 +45,8 @@ public class E06BV2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -150,7 +150,7 @@ public class E06BV2Script : MonoBehaviour
     }
 
     /// <summary>
-    /// The bullet lockout is shared across all instances through the static flag.
+    /// The bullet lockout belongs to each instance, so a hit on one enemy does not block the others.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col)
     {

@@ -23,12 +23,12 @@ public class E06C10V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares one value; a hit or shot on
-    /// one enemy changes them for all.
+    /// faceLeft is static, so every instance of this class shares one value; OnRange and Attack
+    /// belong to each enemy, so a shot changes them for that enemy only.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public float MaxHP;
@@ -51,8 +51,8 @@ public class E06C10V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
 
     public AudioSource audioSource;

@@ -21,11 +21,11 @@ public class E06C1Script : MonoBehaviour
     private int i;
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by every instance of this class.
+    /// faceLeft is static and shared by every instance; OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float rangeVision = 5f;
     public float rangeClose = 1f;
@@ -43,8 +43,8 @@ public class E06C1Script : MonoBehaviour
     public GameObject ProjectilPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -91,7 +91,7 @@ public class E06C1Script : MonoBehaviour
    
    private void Attacking()
    {
-       // OnRange is static and is not set in this class, so firing depends on whatever else writes
+       // OnRange is not set in this class, so firing depends on whatever else writes
        // it; the cooldown is 2.5 s.
        if (OnRange && !Attack && PlayerScript.ToEvent == 0)
        {

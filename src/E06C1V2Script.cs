@@ -23,11 +23,11 @@ public class E06C1V2Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so one value is shared by every instance of this class.
+    /// faceLeft is static, so every instance shares one value; OnRange and Attack are per instance.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public float MaxHP;
@@ -50,8 +50,8 @@ public class E06C1V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
 
     public AudioSource audioSource;

@@ -33,12 +33,12 @@ public class E06C2Script : MonoBehaviour
     public static bool faceLeft;
 
     // ================================== [ VARIABLE ] ==================================
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     private int i;
 
 
@@ -98,8 +98,8 @@ public class E06C2Script : MonoBehaviour
     // ================================== [ ENEMY ATTACK ] ==================================
     void Attacking()
     {
-        // OnRange is static and is never set here, so another script must set it, and every
-        // instance of this class shares the same value.
+        // OnRange is never set here, so another script must set it; each instance of this class
+        // has its own value.
         if(OnRange && !Attack && PlayerScript.ToEvent == 0 )
         {
                 // Set before spawning so a second FixedUpdate in the same frame cannot fire again
@@ -114,8 +114,7 @@ public class E06C2Script : MonoBehaviour
     // ================================== [ ENEMY ATTACK COOLDOWN ] ==================================
     IEnumerator CanAttack()
     {
-        // Attack is static, so this 2.5 second cooldown holds back every instance of this class at
-        // once, not just the one that fired.
+        // Attack is per enemy, so this 2.5 second cooldown holds back only the instance that fired.
         yield return new WaitForSeconds(2.5f);
 
         Attack = false;

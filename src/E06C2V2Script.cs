@@ -37,8 +37,8 @@ public class E06C2V2Script : MonoBehaviour
     // ================================== [ FACE LEFT OR RIGHT ] ==================================
     public static bool faceLeft;
     // ================================== [ ENEMIGO PERSECUCIÓN ] ==================================
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     private int i;
 
     //RECOVERY CHANCE
@@ -60,8 +60,8 @@ public class E06C2V2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

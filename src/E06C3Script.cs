@@ -33,16 +33,16 @@ public class E06C3Script : MonoBehaviour
     public static bool faceLeft;
 
     // ================================== [ VARIABLE ] ==================================
-    public static bool OnRange;
+    public bool OnRange;
     /// <summary>
-    /// Static fields such as Attack and OnRange are shared by every E06C3 instance in the scene but
+    /// Fields such as Attack and OnRange belong to each E06C3 instance in the scene and
     /// are separate from the ones in E06C2Script.
     /// </summary>
-    public static bool Attack;
+    public bool Attack;
     public float actualHP;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     private int i;
 
 
@@ -116,7 +116,7 @@ public class E06C3Script : MonoBehaviour
     // ================================== [ ENEMY ATTACK COOLDOWN ] ==================================
     IEnumerator CanAttack()
     {
-        // The cooldown writes the static Attack flag, so every instance waits together.
+        // The cooldown writes this enemy's Attack flag, so only this instance waits.
         yield return new WaitForSeconds(2.5f);
 
         Attack = false;

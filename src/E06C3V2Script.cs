@@ -26,20 +26,20 @@ public class E06C3V2Script : MonoBehaviour
     private float speed = 100f;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy setting
-    /// Attack or a knockback flag affects all the others.
+    /// faceLeft is static, so every instance of this class shares it; Attack and the knockback
+    /// flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public float MaxHP;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;

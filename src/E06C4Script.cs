@@ -23,11 +23,11 @@ public class E06C4Script : MonoBehaviour
     private int i;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab;
     public AudioSource audioSource;
@@ -54,7 +54,7 @@ public class E06C4Script : MonoBehaviour
     }
     private void Attacking()
     {
-        // OnRange is static and is never set in this class, so attacks depend on something else
+        // OnRange is never set in this class, so attacks depend on something else
         // setting it.
         if(OnRange && !Attack && PlayerScript.ToEvent == 0f)
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Enemy that fires a projectile every 2.5 s while the shared OnRange flag is set, takes fixed
+/// Enemy that fires a projectile every 2.5 s while its OnRange flag is set, takes fixed
 /// level-scaled damage per bullet tag, and awards 105 player experience on defeat.
 /// </summary>
 public class E06C5Script : MonoBehaviour
@@ -27,18 +27,18 @@ public class E06C5Script : MonoBehaviour
     //Movimiento
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy setting
-    /// Attack or EnemyKnockBack affects all the others.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the other
+    /// flags belong to each enemy, so one enemy setting Attack or EnemyKnockBack affects only itself.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //Muerte
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

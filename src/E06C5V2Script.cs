@@ -30,8 +30,8 @@ public class E06C5V2Script : MonoBehaviour
     public float rangeAttack = 2f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //HP
     public float actualHP;
@@ -53,8 +53,8 @@ public class E06C5V2Script : MonoBehaviour
     public AudioClip soundDamage;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     Transform colPos;
     public float PLD;

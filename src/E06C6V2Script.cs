@@ -29,8 +29,8 @@ public class E06C6V2Script : MonoBehaviour
     public float rangeAttack = 2f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //HP
     public float actualHP;
@@ -52,8 +52,8 @@ public class E06C6V2Script : MonoBehaviour
     public AudioClip soundDamage;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     Transform colPos;
     public float PLD;

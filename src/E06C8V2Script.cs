@@ -46,14 +46,14 @@ public class E06C8V2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// faceLeft, Attack and the knockback flags are static, so every instance of this class reads
-    /// and writes the same values.
+    /// faceLeft is static, so every instance of this class reads and writes the same value; Attack and
+    /// the knockback flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     //Enemy status
     public float actualHP; //Para saber si el enemigo ha sido derrotado
@@ -84,9 +84,9 @@ public class E06C8V2Script : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
-    public static bool EnemyKnockBack;
+    public bool EnemyKnockBack;
 
     //Sound
     public AudioSource audioSource;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Stationary shooter that fires on a fixed cooldown while OnRange is set and takes fixed damage
-/// per bullet tag, scaled by player level bands. Every flag below is static, so all instances of
-/// this class share them.
+/// per bullet tag, scaled by player level bands. Only faceLeft and enemyDefeated below are static,
+/// so all instances of this class share them.
 /// </summary>
 public class E06CScript : MonoBehaviour
 {
@@ -29,23 +29,23 @@ public class E06CScript : MonoBehaviour
     /// <summary>
     /// Never set in this class; firing depends on whatever else writes it.
     /// </summary>
-    public static bool OnRange; // If the player is inside the enemy vision 
+    public bool OnRange; // If the player is inside the enemy vision 
     /// <summary>
-    /// Shared across instances, so one enemy firing blocks every other E06C until CanAttack clears
+    /// Per instance, so one enemy firing blocks only its own next shot until CanAttack clears
     /// it.
     /// </summary>
-    public static bool Attack; // Attack with the enemy
+    public bool Attack; // Attack with the enemy
     // Variables for Enemy Defeat
     public static bool enemyDefeated; // If the enemy HP value is equal to 0
     /// <summary>
     /// Only ever cleared here, never set, so the 0.5 s branch in OutOfKnockBack runs only if
     /// another script sets it.
     /// </summary>
-    public static bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
+    public bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
     /// <summary>
     /// Hits are ignored while this is true, but nothing in this class sets it true.
     /// </summary>
-    public static bool EnemyKnockBack; // If the enemy can move
+    public bool EnemyKnockBack; // If the enemy can move
     // Enemy Particles
     public Transform EnDefPartic; // Position of the particles at the moment of the enemy's death
     public Transform PointImpact; // Position of the enemy at the moment of impact

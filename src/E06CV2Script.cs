@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Shooter variant damaged only by BulletGatlingun, whose max HP and damage per hit both come from
-/// the player's level at Start. Flags are static and shared across instances.
+/// the player's level at Start. faceLeft and enemyDefeated are static; other flags are per enemy.
 /// </summary>
 public class E06CV2Script : MonoBehaviour
 {
@@ -26,8 +26,8 @@ public class E06CV2Script : MonoBehaviour
     public float playerPos; // Current player position
     // Variables For Sprite Rotation
     public static bool faceLeft; // Set the way the enemy has to face
-    public static bool OnRange; // If the player is inside the enemy vision 
-    public static bool Attack; // Attack with the enemy
+    public bool OnRange; // If the player is inside the enemy vision 
+    public bool Attack; // Attack with the enemy
     private float inicialSpeed = 2f; // Enemy walking speed
     /// <summary>
     /// Fill rate for MoveTowards; at 100 per second it reaches any target in one step, so the bar
@@ -48,8 +48,8 @@ public class E06CV2Script : MonoBehaviour
     public GameObject ProjectilPrefab; // Enemy projectile
     public GameObject DropRecoveryPrefab; // Healing drop
     public static bool enemyDefeated; // If the enemy HP value is equal to 0
-    public static bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
-    public static bool EnemyKnockBack; // If the enemy can move
+    public bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
+    public bool EnemyKnockBack; // If the enemy can move
     // Sound Managment
     public AudioSource audioSource; // Audio management
     public AudioClip soundDamage; // Enemy damage sound
@@ -285,8 +285,7 @@ public class E06CV2Script : MonoBehaviour
             }
     }
     /// <summary>
-    /// Hits are blocked for 0.1 s, then EnemyKnockBack stays set 0.2 s more, 0.3 s in total. Being
-    /// static, it affects all instances.
+    /// Hits are blocked for 0.1 s, then EnemyKnockBack stays set 0.2 s more, 0.3 s in total.
     /// </summary>
     private IEnumerator OutOfKnockBack()
     {

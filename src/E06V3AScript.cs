@@ -36,14 +36,14 @@ public class E06V3AScript : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
-    public static bool CanMove;
+    public bool CanMove;
 
     //Efectos
     public Transform EnDefPartic;
@@ -196,8 +196,8 @@ public class E06V3AScript : MonoBehaviour
 
     private void Attacking()
     {
-        // Attack, OnRange and CanMove are static and shared by every E06V3AScript, so one
-        // attacking enemy blocks the others.
+        // Attack, OnRange and CanMove belong to each E06V3AScript, so an attacking enemy does not
+        // block the others.
         if(OnRange == true && Attack == false && PlayerScript.ToEvent == 0f)
         {
             Attack = true;
@@ -505,7 +505,7 @@ public class E06V3AScript : MonoBehaviour
 
     /// <summary>
     /// EnemyOnKnockBack blocks movement and most bullet types for 0.1 s, and EnemyKnockBack blocks
-    /// Gatling hits for 0.3 s. Both are static and shared.
+    /// Gatling hits for 0.3 s. Both belong to each enemy.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {    

@@ -29,16 +29,16 @@ public class E06V3BScript : MonoBehaviour
   public float[] RandomDrop;
   public float playerPos;
   /// <summary>
-  /// These flags are static, so every instance of this class shares them; a hit or attack on one
-  /// enemy changes the state seen by all others.
+  /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the other
+  /// flags are per instance, so a hit or attack on one enemy changes only its own state.
   /// </summary>
   public static bool faceLeft;
-  public static bool OnRange;
-  public static bool Attack;
+  public bool OnRange;
+  public bool Attack;
   public static bool enemyDefeated;
-  public static bool EnemyOnKnockBack;
-  public static bool EnemyKnockBack;
-  public static bool CanMove;
+  public bool EnemyOnKnockBack;
+  public bool EnemyKnockBack;
+  public bool CanMove;
   public Transform EnDefPartic;
   public Transform PointImpact;
   public Transform SpawnOrbe;
@@ -414,8 +414,8 @@ public class E06V3BScript : MonoBehaviour
     StageTimeScript.NoEnemiesOnField -= 1;
   }
   /// <summary>
-  /// EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack 0.3 s; both are static, so overlapping hits
-  /// may clear them early for every instance.
+  /// EnemyOnKnockBack lasts 0.1 s and EnemyKnockBack 0.3 s; overlapping hits on this enemy
+  /// may clear them early.
   /// </summary>
   IEnumerator OutOfKnockBack()
   {

@@ -29,16 +29,16 @@ public class E06V3CScript : MonoBehaviour
   public float[] RandomDrop;
   public float playerPos;
   /// <summary>
-  /// Static flags are shared by every instance of this class, so one enemy's hit or attack state
-  /// affects all of them.
+  /// Static flags are shared by every instance of this class, so one enemy's facing or defeat
+  /// state affects all of them. Hit and attack flags are per enemy.
   /// </summary>
   public static bool faceLeft;
-  public static bool OnRange;
-  public static bool Attack;
+  public bool OnRange;
+  public bool Attack;
   public static bool enemyDefeated;
-  public static bool EnemyOnKnockBack;
-  public static bool EnemyKnockBack;
-  public static bool CanMove;
+  public bool EnemyOnKnockBack;
+  public bool EnemyKnockBack;
+  public bool CanMove;
   public Transform EnDefPartic;
   public Transform PointImpact;
   public Transform SpawnOrbe;

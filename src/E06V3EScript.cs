@@ -28,16 +28,16 @@ public class E06V3EScript : MonoBehaviour
     public float rangePersecution = 5f; //Rango de persecucion del enemigo.
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every live instance of this class shares one value; a hit or
-    /// attack on one enemy also freezes or blocks all the others.
+    /// faceLeft and enemyDefeated are static, so every live instance shares one value; the other flags
+    /// belong to each enemy, so a hit or attack on one enemy freezes or blocks only that enemy.
     /// </summary>
     public static bool faceLeft; //Saber si el enemigo esta mirando a la izquierda.
-    public static bool OnRange; //Saber si el enemigo se encuentra en rango de ataque.
-    public static bool Attack; //Saber si el enemigo esta atacando.
+    public bool OnRange; //Saber si el enemigo se encuentra en rango de ataque.
+    public bool Attack; //Saber si el enemigo esta atacando.
     public static bool enemyDefeated; //Saber si el enemigo ha sido derrotado.
-    public static bool EnemyOnKnockBack; //Saber si el enemigo esta en un empujon.
-    public static bool EnemyKnockBack; //Auxiliar para saber si el enemigo esta teniendo un empujon.
-    public static bool CanMove; //Saber si el enemigo se puede mover.
+    public bool EnemyOnKnockBack; //Saber si el enemigo esta en un empujon.
+    public bool EnemyKnockBack; //Auxiliar para saber si el enemigo esta teniendo un empujon.
+    public bool CanMove; //Saber si el enemigo se puede mover.
     public Transform EnDefPartic; //Posicion de la aparicion de la particula de derrota.
     public Transform PointImpact; //Posicion de la aparicion de la particula del impacto.
     public Transform SpawnOrbe; //Posicion de la aparicion de la particula del generador.

@@ -42,21 +42,21 @@ public class E06V3FScript : MonoBehaviour
 
 
     /// <summary>
-    /// Static, so these values are the same for every instance of this class at once.
+    /// faceLeft and enemyDefeated are static, so they are the same for every instance at once.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
     /// <summary>
     /// EnemyOnKnockBack stays true 0.1 s after a hit and gates most weapon tags. EnemyKnockBack
     /// stays true 0.3 s and gates only the gatling tag.
     /// </summary>
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -325,8 +325,7 @@ public class E06V3FScript : MonoBehaviour
         }
       
 
-         // The other weapons use the 0.1 s window. A hit also restarts knockback for every
-         // instance, because the flags are static.
+         // The other weapons use the 0.1 s window.
          if (col.tag == "Bullet" && EnemyOnKnockBack == false)
             {
 

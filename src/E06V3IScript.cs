@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles 0.5 s apart when
 /// within rangeAttack, and takes damage per bullet tag. Its static flags are shared by every
-/// instance of this class, so one enemy's knockback or attack state affects all the others.
+/// instance of this class, but each enemy keeps its own knockback and attack state.
 /// </summary>
 public class E06V3IScript : MonoBehaviour
 {
@@ -34,13 +34,13 @@ public class E06V3IScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

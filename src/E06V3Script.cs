@@ -28,16 +28,16 @@ public class E06V3Script : MonoBehaviour
     [SerializeField] private float inicialSpeed = 2f;
     [SerializeField] private float speed = 100f;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; one enemy's knockback
-    /// or attack state applies to all.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; each
+    /// enemy keeps its own knockback and attack state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

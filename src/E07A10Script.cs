@@ -31,8 +31,8 @@ public class E07A10Script : MonoBehaviour
     public float playerPos; // Current player position
     // Variables For Sprite Rotation
     public static bool faceLeft; // Set the way the enemy has to face
-    public static bool OnRange; // If the player is inside the enemy vision 
-    public static bool Attack; // Attack with the enemy
+    public bool OnRange; // If the player is inside the enemy vision 
+    public bool Attack; // Attack with the enemy
     private float inicialSpeed = 2f; // Enemy walking speed
     private float speed = 100;
     // Variables for Enemy Defeat
@@ -48,8 +48,8 @@ public class E07A10Script : MonoBehaviour
     public GameObject ProjectilPrefab; // Enemy projectile
     public GameObject DropRecoveryPrefab; // Healing drop
     public static bool enemyDefeated; // If the enemy HP value is equal to 0
-    public static bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
-    public static bool EnemyKnockBack; // If the enemy can move
+    public bool EnemyOnKnockBack; // If the enemy can be reached by hits or be pushed back
+    public bool EnemyKnockBack; // If the enemy can move
     // Sound Managment
     public AudioSource audioSource; // Audio management
     public AudioClip soundDamage; // Enemy damage sound

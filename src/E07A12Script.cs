@@ -31,12 +31,12 @@ public class E07A12Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These statics are shared across all instances: one enemy attacking or being knocked back
-    /// changes the gate for every other instance of this class.
+    /// faceLeft is static and shared across all instances; the attack and knockback gates belong
+    /// to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     private float inicialSpeed = 2f;
     private float speed = 100f;
@@ -58,8 +58,8 @@ public class E07A12Script : MonoBehaviour
 
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

@@ -21,11 +21,11 @@ public class E07A13Script : MonoBehaviour
 	public float rangeAttack = 2f;
 
 	/// <summary>
-	/// These flags are static, so every E07A13Script in the scene reads and writes the same values.
+	/// faceLeft is static, so every E07A13Script in the scene reads and writes the same value.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 
 	public float MaxHP = 29f;
 	public float actualHP;
@@ -45,8 +45,8 @@ public class E07A13Script : MonoBehaviour
 	public GameObject DropRecoveryPrefab;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
 	public AudioSource audioSource;
 	public AudioClip soundDamage;

@@ -21,12 +21,12 @@ public class E07A14Script : MonoBehaviour
 	public float rangeAttack = 2f;
 
 	/// <summary>
-	/// These flags are static and shared by every E07A14Script instance, so one enemy's cooldown or
-	/// knockback affects all the others.
+	/// faceLeft is static and shared by every E07A14Script instance; the cooldown and knockback flags
+	/// belong to each enemy.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 
 	public float MaxHP = 29f;
 	public float actualHP;
@@ -46,8 +46,8 @@ public class E07A14Script : MonoBehaviour
 	public GameObject DropRecoveryPrefab;
 	public static bool enemyDefeated;
 
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
 
 	public AudioSource audioSource;
 	public AudioClip soundDamage;

@@ -25,12 +25,12 @@ public class E07A15Script : MonoBehaviour
     public float playerPos;
     private float inicialSpeed = 2f;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them. Start resets them, and
-    /// a hit on one instance blocks hits and attacks on all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them. The other
+    /// flags belong to each enemy: Start resets them, and a hit blocks hits and attacks on it only.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
 
     public float MaxHP = 29f;
     public float actualHP;
@@ -45,8 +45,8 @@ public class E07A15Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

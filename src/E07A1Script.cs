@@ -25,12 +25,12 @@ public class E07A1Script : MonoBehaviour
     public float playerPos;
     private float inicialSpeed = 2f;
     /// <summary>
-    /// These flags are static and shared by every instance of this class. Start resets them, so a
-    /// newly spawned enemy clears the knockback and attack state of the others.
+    /// These flags belong to each instance; faceLeft and enemyDefeated are static. Start resets
+    /// them, so a newly spawned enemy clears only its own knockback and attack state.
     /// </summary>
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
 
     public float MaxHP = 29f;
     public float actualHP;
@@ -45,8 +45,8 @@ public class E07A1Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

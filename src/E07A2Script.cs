@@ -28,8 +28,8 @@ public class E07A2Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -46,8 +46,8 @@ public class E07A2Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -74,8 +74,8 @@ public class E07A2Script : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so they are shared by every instance of this class. Spawning a
-        // new enemy resets them for all enemies already on the field.
+        // enemyDefeated is static, so spawning a new enemy resets it for all enemies already on
+        // the field. The other flags are this enemy's own.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
@@ -106,8 +106,8 @@ public class E07A2Script : MonoBehaviour
         playerPos = Vector2.Distance(player.position, rb2D.position);
         if (playerPos <= rangeAttack)
         {
-            // Attack is static, so while any instance of this class is cooling down, none of them
-            // can fire. Firing also waits until PlayerScript.ToEvent is 0.
+            // Attack is per enemy, so only this instance's own cooldown holds it back. Firing also
+            // waits until PlayerScript.ToEvent is 0.
             if (Attack == false && PlayerScript.ToEvent == 0)
             {
                 Attacking();
@@ -437,8 +437,8 @@ public class E07A2Script : MonoBehaviour
 
     IEnumerator OutOfKnockBack()
     {
-        // EnemyOnKnockBack clears after 0.1 s and EnemyKnockBack after 0.3 s. Both are static, so
-        // a hit on one enemy also blocks hits on other enemies of this class during that window.
+        // EnemyOnKnockBack clears after 0.1 s and EnemyKnockBack after 0.3 s. Both are per enemy,
+        // so a hit on one enemy does not block hits on the others.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
 

@@ -28,8 +28,8 @@ public class E07A3Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -46,8 +46,8 @@ public class E07A3Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;
@@ -74,8 +74,8 @@ public class E07A3Script : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static and shared by every E07A3Script instance. Each spawn resets them
-        // for all enemies already on the field.
+        // enemyDefeated is static and shared by every E07A3Script instance; the other flags belong to
+        // each enemy, so a spawn resets only its own.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
@@ -105,7 +105,7 @@ public class E07A3Script : MonoBehaviour
         playerPos = Vector2.Distance(player.position, rb2D.position);
         if (playerPos <= rangeAttack)
         {
-            // Attack is static, so one instance's cooldown blocks all of them from firing. Firing
+            // Attack belongs to this enemy, so only its own cooldown blocks its firing. Firing
             // also waits until PlayerScript.ToEvent is 0.
             if (Attack == false && PlayerScript.ToEvent == 0)
             {
@@ -426,7 +426,7 @@ public class E07A3Script : MonoBehaviour
 
     IEnumerator OutOfKnockBack()
     {
-        // Static flags: a hit on one instance also blocks hits on the others until they clear at
+        // Per-enemy flags: a hit on this instance blocks further hits on it until they clear at
         // 0.1 s and 0.3 s.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;

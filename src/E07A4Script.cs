@@ -36,11 +36,11 @@ public class E07A4Script : MonoBehaviour
     public static bool faceLeft = false;
 
     /// <summary>
-    /// Static flags are shared by every instance of this class, so one enemy's attack cooldown or
-    /// knockback window also gates all others of the same type.
+    /// These flags belong to each instance of this class, so one enemy's attack cooldown or
+    /// knockback window gates only that enemy.
     /// </summary>
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
 
     [SerializeField] public float actualHP;
 
@@ -63,9 +63,9 @@ public class E07A4Script : MonoBehaviour
 
     public static bool enemyDefeated = false;
     //bool para igonrar el knockback
-    public static bool EnemyOnKnockBack = false;
+    public bool EnemyOnKnockBack = false;
 
-    public static bool EnemyKnockBack = false;
+    public bool EnemyKnockBack = false;
 
     [Header("AudioComponents")]
     public AudioSource audioSource;

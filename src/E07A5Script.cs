@@ -36,11 +36,10 @@ public class E07A5Script : MonoBehaviour
     public static bool faceLeft = false;
 
     /// <summary>
-    /// These statics are shared by all E07A5Script instances, but separate from E07A4Script's
-    /// statics.
+    /// These flags belong to each E07A5Script instance.
     /// </summary>
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
 
     [SerializeField] public float actualHP;
 
@@ -63,9 +62,9 @@ public class E07A5Script : MonoBehaviour
 
     public static bool enemyDefeated = false;
     //bool para igonrar el knockback
-    public static bool EnemyOnKnockBack = false;
+    public bool EnemyOnKnockBack = false;
 
-    public static bool EnemyKnockBack = false;
+    public bool EnemyKnockBack = false;
 
     [Header("AudioComponents")]
     public AudioSource audioSource;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Ranged enemy that fires a projectile when the player is within rangeAttack, takes fixed damage
-/// per bullet tag, and drops rewards on defeat; several state flags are static and so shared by
+/// per bullet tag, and drops rewards on defeat; only faceLeft and enemyDefeated are static, shared by
 /// every instance of this class.
 /// </summary>
 public class E07A6Script : MonoBehaviour
@@ -25,8 +25,8 @@ public class E07A6Script : MonoBehaviour
 
     //BOOLEANOS
     public static bool faceLeft; //si el enemigo mira hacia la izquierda
-    public static bool OnRange; //si el jugador está en el rango de ataque
-    public static bool Attack; //si enemigo está atancado
+    public bool OnRange; //si el jugador está en el rango de ataque
+    public bool Attack; //si enemigo está atancado
     public float actualHP; //hp actual del enemigo
 
     //TRANSFORMES
@@ -46,8 +46,8 @@ public class E07A6Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;  //enemigo derrotado
-    public static bool EnemyOnKnockBack; //El enemigo está en retroceso
-    public static bool EnemyKnockBack; //True de que está siendo recativo
+    public bool EnemyOnKnockBack; //El enemigo está en retroceso
+    public bool EnemyKnockBack; //True de que está siendo recativo
 
     //AUDIO
     public AudioSource audioSource; //fuente del audio

@@ -24,8 +24,8 @@ public class E07A7Script : MonoBehaviour
 
     //BOOLEANOS
     public static bool faceLeft; //si el enemigo mira hacia la izquierda
-    public static bool OnRange; //si el jugador está en el rango de ataque
-    public static bool Attack; //si enemigo está atancado
+    public bool OnRange; //si el jugador está en el rango de ataque
+    public bool Attack; //si enemigo está atancado
     public float actualHP; //hp actual del enemigo
 
     //TRANSFORMES
@@ -45,8 +45,8 @@ public class E07A7Script : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;  //enemigo derrotado
-    public static bool EnemyOnKnockBack; //El enemigo está en retroceso
-    public static bool EnemyKnockBack; //True de que está siendo recativo
+    public bool EnemyOnKnockBack; //El enemigo está en retroceso
+    public bool EnemyKnockBack; //True de que está siendo recativo
 
     //AUDIO
     public AudioSource audioSource; //fuente del audio

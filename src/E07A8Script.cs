@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Stationary enemy that faces the player, fires a projectile on a two-second cooldown, and takes
 /// damage scaled to the player's level. The static flags below are shared by every instance of this
-/// class, so one enemy's cooldown or hit window also affects the others.
+/// class; each enemy keeps its own cooldown and hit window.
 /// </summary>
 public class E07A8Script : MonoBehaviour
 {
@@ -31,8 +31,8 @@ public class E07A8Script : MonoBehaviour
     private Transform player;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -45,8 +45,8 @@ public class E07A8Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

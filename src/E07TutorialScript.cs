@@ -26,12 +26,12 @@ public class E07TutorialScript : MonoBehaviour
     public float MaxHP = 29;
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares one value; a second copy's
-    /// Start resets them for all.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares one value;
+    /// OnRange, Attack and the knockback flags are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -40,7 +40,8 @@ public class E07TutorialScript : MonoBehaviour
 
     //PARTS & OTHER
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;

@@ -19,15 +19,15 @@ public class E08V3BScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static and shared by every E08V3BScript in the scene, not kept per enemy.
+    /// faceLeft and enemyDefeated are static, shared by every E08V3BScript; the rest are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -525,8 +525,8 @@ public class E08V3BScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Both flags are static, so knockback on any instance of this enemy pauses every instance that
-    /// reads them.
+    /// Both flags belong to each instance, so knockback on one enemy of this type pauses only the
+    /// enemy that was hit.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

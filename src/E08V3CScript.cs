@@ -29,16 +29,16 @@ public class E08V3CScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values; a
-    /// hit or attack on one affects the movement and attacks of all of them.
+    /// faceLeft and enemyDefeated are static, so every instance reads and writes the same values; a
+    /// hit or attack on one enemy affects only its own movement and attacks.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Enemy that chases, shoots and takes typed damage. Its static flags are shared by every instance
-/// in the scene, and each instance's Start resets them.
+/// in the scene; the state flags belong to each enemy, and its Start resets them.
 /// </summary>
 public class E08V3EScript : MonoBehaviour
 {
@@ -24,15 +24,15 @@ public class E08V3EScript : MonoBehaviour
     public float rangePersecution = 5f;
     public float playerPos;
     /// <summary>
-    /// These statics are visible to other scripts and to every other copy of this enemy.
+    /// faceLeft and enemyDefeated are static, visible to other scripts and to every other copy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     private float inicialSpeed = 2;
     public Transform EnDefPartic;
     public Transform PointImpact;

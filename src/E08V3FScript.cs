@@ -17,9 +17,10 @@ public class E08V3FScript : MonoBehaviour
     public float enemySpeed = 4.5f, playerPos, rangeVision = 7f, rangeClose = 2f, rangeShoot = 1f, rangeAttack = 1.5f,
                  rangePersecution = 5f;
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values.
+    /// faceLeft and enemyDefeated are static, shared by every instance; the others are per enemy.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
     private float inicialSpeed = 2f, speed = 100.0f;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

@@ -15,16 +15,16 @@ public class E08V3GScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them; a hit, attack or defeat
-    /// on one changes the state that all of them read.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them; the other
+    /// flags belong to each enemy, so a hit or attack on one changes only its own state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     public float enemySpeed = 4.5f;
     public float rangeVision = 7f;
     public float rangeClose = 2f;

@@ -28,16 +28,16 @@ public class E08V3HScript : MonoBehaviour
     public float rangeAttack = 1.5f;
 
     /// <summary>
-    /// These flags are static, so all instances of this enemy share one value: one enemy's attack
-    /// or knockback changes them for every other.
+    /// faceLeft and enemyDefeated are static, so all instances share one value; the attack and
+    /// knockback flags are per instance, so one enemy's attack or knockback changes only its own.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public float rangePersecution = 5f;
     public Transform EnDefPartic;

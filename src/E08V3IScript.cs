@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Enemy that chases the player inside rangePersecution, fires two projectiles half a second apart
 /// when within rangeAttack, and takes a different amount of damage per tag. The check flags are
-/// static, so every instance of this script reads and writes the same Attack, OnRange, knockback
-/// and defeat state.
+/// per enemy, except faceLeft and enemyDefeated: those are static, so every instance of this
+/// script reads and writes the same facing and defeat state.
 /// </summary>
 public class E08V3IScript : MonoBehaviour {
     private Transform player;
@@ -40,12 +40,12 @@ public class E08V3IScript : MonoBehaviour {
 
     [Header("Enemy Checks")]
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     [Header("Enemy Effects")]
     public Transform EnDefPartic;

@@ -33,10 +33,10 @@ public class E08V3JScript : MonoBehaviour
 
     // direccion hacia donde esta mirando // 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool EnemyOnKnockBack, EnemyKnockBack, CanMove;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab; // prefabs de particulas 

@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Audio;
 /// <summary>
-/// Every bool declared static here is shared by all instances of this enemy, so one enemy's attack
-/// or knockback state is seen by the others.
+/// Every bool declared static here is shared by all instances of this enemy; attack and knockback
+/// state are kept per enemy.
 /// </summary>
 public class E09V3AScript : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E09V3AScript : MonoBehaviour
     private float speed = 100f;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange = false;
-    public static bool Attack;
+    public bool OnRange = false;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove;
     public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;
@@ -72,7 +72,7 @@ public class E09V3AScript : MonoBehaviour
         actualHP = MaxHP;
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
-        // These shared flags are reset whenever any instance starts.
+        // Start resets this enemy's flags, and the shared enemyDefeated for every instance.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;

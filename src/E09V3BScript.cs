@@ -37,16 +37,16 @@ public class E09V3BScript : MonoBehaviour
     //Direccion
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values.
+    /// These flags belong to each enemy, so every instance reads and writes its own values.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //Knockback
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Prefabs.
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;

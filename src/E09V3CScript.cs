@@ -20,10 +20,11 @@ public class E09V3CScript : MonoBehaviour
     public float playerPos;
     public static bool faceLeft;
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values. A
-    /// hit, attack or defeat on one instance changes the state all of them see.
+    /// These flags belong to each instance, so a hit or attack on one enemy changes only its own
+    /// state. enemyDefeated stays static and is shared by all of them.
     /// </summary>
-    public static bool OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
 

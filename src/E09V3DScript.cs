@@ -31,12 +31,12 @@ public class E09V3DScript : MonoBehaviour
     //PUBLIC
     public float playerPos; //RANGE
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //PARTICULAS
     public Transform EnDefPartic;

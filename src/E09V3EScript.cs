@@ -38,16 +38,16 @@ public class E09V3EScript : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this enemy reads and writes the same values;
-    /// one enemy's knockback or attack also stops the others.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy reads and writes the
+    /// same values; the other flags belong to each enemy, so its knockback or attack stops only it.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     [SerializeField] private Vector2 enemyPosition;
 

@@ -29,16 +29,16 @@ public class E09V3FScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These statics are shared by every instance of this script, so one enemy's knockback or
-    /// attack state is seen by all of them.
+    /// faceLeft and enemyDefeated are shared by every instance of this script; knockback and
+    /// attack state are per instance, so one enemy's state is not seen by the others.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
 
     public Transform EnDefPartic;

@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Enemy that chases the player and fires two shots when close. Most of its flags are static, so
-/// every instance of this script shares them. Start resets them, which also resets them for any
-/// other instance already alive.
+/// Enemy that chases the player and fires two shots when close. faceLeft and enemyDefeated are
+/// static, so every instance of this script shares them; Start resets enemyDefeated for any
+/// other instance already alive. The other flags are per enemy.
 /// </summary>
 public class E09V3GScript : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class E09V3GScript : MonoBehaviour
     public float playerPos;
     private float speed = 100;
     public static bool faceLeft = false;
-    public static bool OnRange = false;
-    public static bool Attack = false;
+    public bool OnRange = false;
+    public bool Attack = false;
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack = false;
-    public static bool EnemyKnockBack = false;
-    public static bool CanMove = true;
+    public bool EnemyOnKnockBack = false;
+    public bool EnemyKnockBack = false;
+    public bool CanMove = true;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

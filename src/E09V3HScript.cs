@@ -25,16 +25,16 @@ public class E09V3HScript : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them; one enemy being hit,
-    /// attacking or dying changes them for all of its kind.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them; the hit,
+    /// range and attack flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     // Objects, Scripts and Prefabs data
     public Transform EnDefPartic;
     public Transform PointImpact;

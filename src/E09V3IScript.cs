@@ -25,13 +25,13 @@ public class E09V3IScript : MonoBehaviour
     public float rangeVision = 7;
     public float rangeClose = 2;
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares them, and Start on any
-    /// instance resets them for all.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares them; the other
+    /// flags belong to each instance, and Start resets them.
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float rangeShoot = 1;
     public float rangeAttack = 1.5f;
@@ -42,9 +42,9 @@ public class E09V3IScript : MonoBehaviour
 
     float speed = 100;
 
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -87,7 +87,7 @@ public class E09V3IScript : MonoBehaviour
         actualHP = MaxHP;
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
-        // The shared flags are reset here so that a new instance does not start out knocked back,
+        // The flags are reset here so that a new instance does not start out knocked back,
         // attacking or defeated.
         enemyDefeated = false;
         EnemyOnKnockBack = false;

@@ -20,12 +20,12 @@ public class E09V3JScript : MonoBehaviour
     public float rangeVision = 7, rangeClose = 2, rangeShoot = 1, rangeAttack = 1.5f, rangePersecution = 5;
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     [SerializeField]
     Vector2 enemyPosition;
     public Transform EnDefPartic;
@@ -288,8 +288,7 @@ public class E09V3JScript : MonoBehaviour
 
     /// <summary>
     /// Gatling hits are gated by EnemyKnockBack, which stays set for 0.3 s. Other weapons are gated
-    /// by EnemyOnKnockBack, which stays set for 0.1 s. Both flags are static, so they are shared by
-    /// every instance.
+    /// by EnemyOnKnockBack, which stays set for 0.1 s. Both flags belong to each enemy.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col)
     {

@@ -32,10 +32,11 @@ public class ESlimeBAV3Script : MonoBehaviour
     private Vector2 enemyPosition;
 
     /// <summary>
-    /// All state flags are static and shared by every slime in the scene, so one slime's attack or
-    /// knockback also gates the others.
+    /// Only faceLeft and enemyDefeated are static and shared by every slime in the scene; each
+    /// slime has its own attack and knockback flags, so its attack or knockback gates only itself.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack, enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool faceLeft, enemyDefeated;
+    public bool OnRange, Attack, EnemyOnKnockBack, EnemyKnockBack, CanMove;
 
     //ENEMY PARTICLES & POINT OF IMPACT
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;

@@ -32,16 +32,16 @@ public class ESlimeBCV3Script : MonoBehaviour
     public float playerPos;
     
     /// <summary>
-    /// These flags are static, so every instance of this class shares them and each new slime's
-    /// Start resets them.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; the other
+    /// flags belong to each slime, and its own Start resets them.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Ranged slime that chases the player inside rangePersecution, fires two projectiles half a second
 /// apart when inside rangeAttack, and takes fixed damage per weapon tag. Its state flags are
-/// static, so every instance of this class shares them.
+/// per instance, so no other instance of this class shares them.
 /// </summary>
 public class ESlimeBDV3Script : MonoBehaviour
 {
@@ -35,18 +35,18 @@ public class ESlimeBDV3Script : MonoBehaviour
 
 private float inicialSpeed = 2;
     /// <summary>
-    /// Static flags are shared by all live instances: one slime's knockback or attack cooldown also
-    /// freezes or frees every other slime of this type.
+    /// Static flags are shared by all live instances, but one slime's knockback or attack cooldown
+    /// is its own and freezes or frees only that slime.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack; 
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack; 
+    public bool EnemyKnockBack;
     
-    public static bool CanMove;
+    public bool CanMove;
   
 
     public Transform EnDefPartic; 

@@ -38,14 +38,14 @@ private float inicialSpeed = 2;
     /// class.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
 
-    public static bool EnemyOnKnockBack; 
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack; 
+    public bool EnemyKnockBack;
     
-    public static bool CanMove;
+    public bool CanMove;
   
 
     public Transform EnDefPartic; 

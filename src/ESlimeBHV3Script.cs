@@ -47,15 +47,15 @@ public class ESlimeBHV3Script : MonoBehaviour
 	//STATES
 	public static bool faceLeft;
 	/// <summary>
-	/// These state flags are static, so every instance of this class shares them; a hit or attack
-	/// on one slime freezes or unlocks all of them.
+	/// These state flags belong to each slime, so a hit or attack on one slime freezes or unlocks
+	/// only that slime; enemyDefeated stays static and shared.
 	/// </summary>
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
-	public static bool EnemyKnockBack;
-	public static bool CanMove;
+	public bool EnemyOnKnockBack;
+	public bool EnemyKnockBack;
+	public bool CanMove;
 
 	//TRANSFORM
 	public Transform EnDefPartic;

@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Chasing slime that fires two projectiles when the player is within attack range, takes damage by
 /// trigger tag, and on death spawns effects and drops and awards experience and points. The static
-/// flags are shared by every instance of this class, so one slime's knockback or attack state
-/// affects all of them.
+/// flags are shared by every instance of this class; each slime keeps its own knockback and attack
+/// state.
 /// </summary>
 public class ESlimeBJV3Script : MonoBehaviour {
 
@@ -33,16 +33,16 @@ public class ESlimeBJV3Script : MonoBehaviour {
     public float playerPos;
 
     /// <summary>
-    /// Static, so these flags are shared class-wide. Start resets them, and spawning a new slime
-    /// clears the knockback and attack state of any other slime of this type.
+    /// faceLeft and enemyDefeated are static and shared class-wide; the other flags belong to each
+    /// slime, and its Start resets them.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

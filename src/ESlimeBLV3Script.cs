@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Chasing enemy that moves toward the player, fires a two-shot burst in range and takes damage
 /// from several bullet tags. Health and damage scale with PlayerScript.PlayerLevel. The state flags
-/// are static, so every instance of this class shares them.
+/// are per instance, so no other instance of this class shares them.
 /// </summary>
 public class ESlimeBLV3Script : MonoBehaviour
 {   
@@ -32,16 +32,16 @@ public class ESlimeBLV3Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by all slimes of this type. A hit on one slime puts every slime into
-    /// knockback, and one attack locks attacking for all.
+    /// Static flags are shared by all slimes of this type. A hit on one slime puts only that slime
+    /// into knockback, and one attack locks attacking for that slime alone.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-     public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+     public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
      public Transform EnDefPartic;
     public Transform PointImpact;
     public Transform SpawnOrbe;

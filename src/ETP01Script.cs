@@ -22,8 +22,8 @@ public class ETP01Script : MonoBehaviour
     public float rangeVision = 6f;  // Rango de visión del enemigo
     public float rangeClose = 1f;
     public float rangeAttack = 2f; 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float rangePersecution = 7f;
     public float MaxHP = 16f;
     public float actualHP;
@@ -38,8 +38,8 @@ public class ETP01Script : MonoBehaviour
     public GameObject OrbePrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-     public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+     public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;

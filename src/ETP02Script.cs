@@ -20,14 +20,16 @@ public class ETP02Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every ETP02Script instance shares them; one enemy's attack
-    /// cooldown or knockback affects all of them.
+    /// faceLeft is static, so every ETP02Script instance shares it; the attack and knockback flags
+    /// belong to each enemy, so one enemy's attack cooldown or knockback affects only that enemy.
     /// </summary>
-    public static bool faceLeft, OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
     public float actualHP;
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, DropRecoveryPrefab;
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
     private Transform colPos;

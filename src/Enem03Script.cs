@@ -16,16 +16,18 @@ public class Enem03Script : MonoBehaviour
     public float rangeClose = 1f, rangeShoot = 3f, rangeAttack = 5f, MaxHP = 12f;
     public float actualHP;
     /// <summary>
-    /// OnAttack and the knockback flags are static, so every Enem03Script shares one fire cooldown
-    /// and one hit window.
+    /// OnAttack, OnRange and the knockback flag belong to each enemy, so each keeps its own fire
+    /// cooldown and hit window.
     /// </summary>
-    public static bool OnRange, OnAttack;
+    public bool OnAttack;
+    public bool OnRange;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic, PointImpact;
     public GameObject HitParticlesPrefab;
     public Transform ProjectilSpawn;
     public GameObject Enemy03BulletPrefab;
-    public static bool enemyDefeated, EnemyOnKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     private int i = 0;

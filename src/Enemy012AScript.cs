@@ -15,7 +15,8 @@ public class Enemy012AScript : MonoBehaviour
     public Animator animator;
     private int i = 0;
     public float playerPos;
-    public static bool faceLeft, OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic, PointImpact;
@@ -23,10 +24,11 @@ public class Enemy012AScript : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform ProjectilSpawn;
     /// <summary>
-    /// All of these flags are static, so every Enemy012AScript instance shares them; one enemy
-    /// firing stops the movement of all of them for 0.5 seconds.
+    /// enemyDefeated is static, so every Enemy012AScript instance shares it; the other flags belong
+    /// to each enemy, so one enemy firing stops only its own movement for 0.5 seconds.
     /// </summary>
-    public static bool enemyDefeated, EnemyOnKnockBack, EnemyKnockBack, CanMove;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack, EnemyKnockBack, CanMove;
     public float MaxHP = 35f;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;

@@ -23,12 +23,12 @@ public class Enemy012BScript : MonoBehaviour
     public float rangePersecution = 6.5f;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares them; a knockback, attack
-    /// lock or defeat on one enemy applies to all live copies.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares them; a defeat
+    /// on one enemy applies to all live copies. Knockback and attack locks belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     #endregion
 
     #region Vida
@@ -44,9 +44,9 @@ public class Enemy012BScript : MonoBehaviour
 
     #region Estados
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     #endregion
 
     #region Randomizar

@@ -25,8 +25,8 @@ public class Enemy012CScript : MonoBehaviour
     /// Static: every instance of this class shares this flag and the other static state flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     #endregion
 
     #region Vida
@@ -42,9 +42,9 @@ public class Enemy012CScript : MonoBehaviour
 
     #region Estados
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
     #endregion
 
     #region Randomizar

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Chases the player within rangePersecution, faces them, fires one projectile per attack cycle
-/// inside rangeAttack, and takes level-scaled damage from five bullet tags. Most state flags are
-/// static, so every live instance of this class reads and writes the same values.
+/// inside rangeAttack, and takes level-scaled damage from five bullet tags. Each enemy keeps its
+/// own state flags; faceLeft and enemyDefeated are static and shared.
 /// </summary>
 public class Enemy012DScript : MonoBehaviour
 {
@@ -26,8 +26,8 @@ public class Enemy012DScript : MonoBehaviour
 
     public float playerPos;
     public static  bool faceLeft;
-    public static  bool OnRange;
-    public static  bool Attack;
+    public  bool OnRange;
+    public  bool Attack;
     public float actualHP;
 
 
@@ -39,9 +39,9 @@ public class Enemy012DScript : MonoBehaviour
     public Transform ProjectilSpawn;
 
     public static  bool enemyDefeated;
-    public static  bool EnemyOnKnockBack;
-    public static  bool EnemyKnockBack;
-    public static  bool CanMove;
+    public  bool EnemyOnKnockBack;
+    public  bool EnemyKnockBack;
+    public  bool CanMove;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -146,7 +146,7 @@ public class Enemy012DScript : MonoBehaviour
     void Attacking()
     {
         // Attack stays true for 3 seconds after firing (see CanAttack), which limits this to one
-        // projectile per 3 seconds across all instances.
+        // projectile per 3 seconds.
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
             Attack = true;

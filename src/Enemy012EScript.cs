@@ -25,8 +25,8 @@ public class Enemy012EScript : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
 
@@ -38,9 +38,9 @@ public class Enemy012EScript : MonoBehaviour
     public Transform ProjectilSpawn;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -138,8 +138,8 @@ public class Enemy012EScript : MonoBehaviour
 
     void Attacking()
     {
-        // One shot, then the 3 s CanAttack cycle; Attack is static, so every instance of this
-        // class waits on the same cooldown.
+        // One shot, then the 3 s CanAttack cycle; Attack belongs to each instance, so every enemy
+        // of this class waits on its own cooldown.
         if (OnRange == true && Attack == false && PlayerScript.ToEvent == 0)
         {
             Attack = true;

@@ -45,11 +45,11 @@ public class Enemy012Script : MonoBehaviour
     /// Set each physics step from the distance to the player. Attacking() reads it to decide
     /// whether to fire.
     /// </summary>
-    public static bool OnRange ;
+    public bool OnRange ;
     /// <summary>
     /// True during the 2.5 s firing cooldown. While it is true, the enemy stops chasing.
     /// </summary>
-    public static bool Attack ;
+    public bool Attack ;
     #endregion
 
     #region HP and Defeated
@@ -62,7 +62,7 @@ public class Enemy012Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform ProjectilSpawn;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack ;
+    public bool EnemyOnKnockBack ;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     #endregion

@@ -39,11 +39,10 @@ public class Enemy01ABAScript : MonoBehaviour
 
     #region Attack
     /// <summary>
-    /// Static, so one value is shared by every Enemy01ABAScript, and the last instance updated
-    /// wins.
+    /// Per instance, so each Enemy01ABAScript keeps its own range and attack state.
     /// </summary>
-    public static bool OnRange ;
-    public static bool Attack ;
+    public bool OnRange ;
+    public bool Attack ;
     #endregion
 
     #region HP and Defeated
@@ -56,7 +55,7 @@ public class Enemy01ABAScript : MonoBehaviour
     public GameObject ProjectilE01aPrefab;
     public Transform ProjectilSpawn;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack ;
+    public bool EnemyOnKnockBack ;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     #endregion

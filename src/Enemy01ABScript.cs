@@ -39,10 +39,10 @@ public class Enemy01ABScript : MonoBehaviour
 
     #region Attack
     /// <summary>
-    /// Static, so one value is shared by every Enemy01ABScript, and the last instance updated wins.
+    /// Per instance, so each Enemy01ABScript keeps its own value.
     /// </summary>
-    public static bool OnRange ;
-    public static bool Attack ;
+    public bool OnRange ;
+    public bool Attack ;
     #endregion
 
     #region HP and Defeated
@@ -55,7 +55,7 @@ public class Enemy01ABScript : MonoBehaviour
     public GameObject ProjectilE01aPrefab;
     public Transform ProjectilSpawn;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack ;
+    public bool EnemyOnKnockBack ;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     #endregion

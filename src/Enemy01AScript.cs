@@ -4,9 +4,8 @@
 
 /// <summary>
 /// Chases the player inside rangePersecution, stops to fire a projectile within rangeAttack, and
-/// takes level-scaled damage from five bullet tags. The flags below are static, so every instance
-/// of this class shares them: one enemy's knockback or attack cooldown also freezes or frees the
-/// others.
+/// takes level-scaled damage from five bullet tags. Each instance keeps its own knockback and
+/// attack cooldown flags.
 /// </summary>
 public class Enemy01AScript : MonoBehaviour
 {
@@ -27,8 +26,8 @@ public class Enemy01AScript : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public Animator animator;
 
     public float MaxHP = 15f;
@@ -42,7 +41,7 @@ public class Enemy01AScript : MonoBehaviour
     public Transform ProjectilSpawn;
 
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
 
@@ -56,8 +55,8 @@ public class Enemy01AScript : MonoBehaviour
         actualHP = MaxHP;
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
-        // Resets the shared statics, so a newly spawned enemy clears the knockback or cooldown
-        // state of any enemy already alive.
+        // Resets this enemy's knockback and cooldown state. enemyDefeated is static, so it is also
+        // cleared for any enemy already alive.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         Attack = false;

@@ -21,8 +21,8 @@ public class Enemy01AStaticScript : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public Animator animator;
 
     /// <summary>
@@ -40,7 +40,7 @@ public class Enemy01AStaticScript : MonoBehaviour
     public Transform ProjectilSpawn;
 
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
 

@@ -26,8 +26,8 @@ public class Enemy01Script : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public static bool faceLeft;
 
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public Animator animator;
     public Collider2D colaider;
 
@@ -40,7 +40,7 @@ public class Enemy01Script : MonoBehaviour
     public GameObject HitParticlesPrefab;
 
     public static bool enemyDefeated = false;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
 

@@ -22,12 +22,12 @@ public class Enemy02AScript : MonoBehaviour
 
     //Variables de Control
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Variables de Instanciaci√≥n
     public Transform EnDefPartic;
@@ -93,8 +93,8 @@ public class Enemy02AScript : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static, so each new enemy of this type resets them for every live
-        // instance. One enemy's knockback or attack state is shared by all the others.
+        // enemyDefeated is static, so each new enemy of this type resets it for every live
+        // instance. The knockback and attack flags belong to this enemy only.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
@@ -498,8 +498,7 @@ public class Enemy02AScript : MonoBehaviour
 
     private IEnumerator OutOfKnockBack() //Corutina de Retroceso Virtual (afecta a la actualizacion de velocidad).
     {
-        // Both flags are static, so a hit on one enemy also pauses movement and blocks hits on
-        // every other enemy of this type.
+        // Both flags are per enemy, so a hit pauses movement and blocks hits only on this one.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);

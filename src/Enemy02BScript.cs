@@ -21,12 +21,12 @@ public class Enemy02BScript : MonoBehaviour
 
     //Variables de Control
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     //Variables de Instanciaci√≥n
     public Transform EnDefPartic;
@@ -87,8 +87,8 @@ public class Enemy02BScript : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These flags are static and shared by every instance of this class. Spawning one enemy
-        // resets attack and knockback for all of them.
+        // Attack and knockback belong to each instance, so spawning one enemy resets them for that
+        // enemy only; the static enemyDefeated is shared by every instance of this class.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         EnemyKnockBack = false;
@@ -490,8 +490,8 @@ public class Enemy02BScript : MonoBehaviour
 
     private IEnumerator OutOfKnockBack() //Corutina de Retroceso Virtual (afecta a la actualizacion de velocidad).
     {
-        // These static flags affect every instance. A hit on one enemy halts the movement of all
-        // of them and gates their hits.
+        // These flags belong to this instance. A hit on one enemy halts only its own movement
+        // and gates only its own hits.
         EnemyOnKnockBack = true;
         EnemyKnockBack = true;
         yield return new WaitForSeconds(0.1f);

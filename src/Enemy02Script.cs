@@ -23,12 +23,12 @@ public class Enemy02Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this class reads and writes the same values,
-    /// and the last one to run sets them.
+    /// faceLeft is static, so every instance of this class reads and writes the same value, and the
+    /// last one to run sets it. OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -38,7 +38,7 @@ public class Enemy02Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform ProjectilSpawn;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     //Droped object
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -61,8 +61,8 @@ public class Enemy02Script : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // These statics are reset here because they outlive instances; a new spawn clears
-        // knockback and attack state left by a defeated one.
+        // enemyDefeated is static and outlives instances, so a new spawn clears it here; knockback
+        // and attack state are this enemy's own and start cleared.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         Attack = false;

@@ -23,12 +23,12 @@ public class Enemy02Stage2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so all instances of this class share them, but they are separate
-    /// from Enemy02Script's flags.
+    /// faceLeft is static, so all instances of this class share it, but it is separate from
+    /// Enemy02Script's; OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -38,7 +38,7 @@ public class Enemy02Stage2Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform ProjectilSpawn;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     //Droped object
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -57,7 +57,7 @@ public class Enemy02Stage2Script : MonoBehaviour
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // The statics are reset on each spawn because they outlive any single instance.
+        // Each spawn resets its own flags, and also the static enemyDefeated.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
         Attack = false;

@@ -21,11 +21,11 @@ public class Enemy03AScript : MonoBehaviour
 
     public float actualHP;
     /// <summary>
-    /// These statics are shared by all instances of this class; OnAttack works as a class-wide
+    /// These flags belong to each instance of this class; OnAttack works as the enemy's own
     /// firing cooldown.
     /// </summary>
-    public static bool OnRange;
-    public static bool OnAttack;
+    public bool OnRange;
+    public bool OnAttack;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -33,7 +33,7 @@ public class Enemy03AScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject Enemy03BulletPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     //Droped object
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -46,11 +46,11 @@ public class Enemy03AScript : MonoBehaviour
     private void Start()
     {
         // This changes the global collision matrix. Unlike the Enemy02 scripts, Start does not
-        // reset the static knockback or attack flags here.
+        // reset the attack flag here.
         Physics2D.IgnoreLayerCollision(9, 10, true);
 
-        // Only HP is reset on spawn, so if a previous instance was destroyed mid-knockback or
-        // mid-cooldown, those flags can stay set.
+        // Only HP is reset on spawn; each enemy has its own flags, so none are left over from an
+        // instance that was destroyed mid-knockback or mid-cooldown.
         actualHP = MaxHP;
     }
 

@@ -20,11 +20,11 @@ public class Enemy03AUpScript : MonoBehaviour
 	public Transform player;
 	public float actualHP;
 	/// <summary>
-	/// These flags are static, so every instance of this class shares them, including the attack
-	/// cooldown and the immunity.
+	/// Only enemyDefeated is static and shared by every instance of this class. OnRange, the attack
+	/// cooldown (OnAttack) and the immunity (EnemyOnKnockBack) are per enemy.
 	/// </summary>
-	public static bool OnRange;
-	public static bool OnAttack;
+	public bool OnRange;
+	public bool OnAttack;
 	public float MaxHP = 9f;
 	// Morir y sacar particula
 	public GameObject EnemyDefeatParticlesPrefab;
@@ -35,7 +35,7 @@ public class Enemy03AUpScript : MonoBehaviour
 	public Transform ProjectilSpawn;
 	public GameObject Enemy03BulletPrefab;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 	// Orbe de nivel
 	public GameObject OrbePrefab;
 	public Transform SpawnOrbe;

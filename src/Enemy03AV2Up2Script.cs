@@ -27,8 +27,8 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 	public float rangeVision = 6f;
 	public float rangeClose = 1f;
 	public float rangeAttack = 2f;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public float MaxHP = 25f;
 	public float actualHP;
 	// Particula de muerte y generador de particula
@@ -46,11 +46,11 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 	// Prefab de curacion
 	public GameObject DropRecoveryPrefab;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 	/// <summary>
 	/// EnemyKnockBack stays true 0.2 s longer than the 0.1 s immunity in EnemyOnKnockBack.
 	/// </summary>
-	public static bool EnemyKnockBack;
+	public bool EnemyKnockBack;
 	// Sonido de daño
 	public AudioSource audioSource;
 	public AudioClip soundDamage;
@@ -304,7 +304,7 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 
 	private IEnumerator OutOfKnockBack()
 	{
-		// These flags are static, so this immunity covers every instance of this class at once.
+		// These flags belong to this enemy, so this immunity covers only this instance.
 		EnemyOnKnockBack = true;
 		EnemyKnockBack = true;
 		yield return new WaitForSeconds(0.1f);

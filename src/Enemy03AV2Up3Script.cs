@@ -31,12 +31,12 @@ public class Enemy03AV2Up3Script : MonoBehaviour
 
     public float playerPos;
     /// <summary>
-    /// These statics are shared by every instance of this class, so one enemy's attack, knockback
-    /// or defeat state applies to all of them.
+    /// faceLeft and enemyDefeated are shared by every instance of this class, so one enemy's defeat
+    /// state applies to all of them; attack and knockback state is kept per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
     public Transform EnDefPartic;
@@ -51,8 +51,8 @@ public class Enemy03AV2Up3Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject DropRecoveryPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

@@ -19,11 +19,11 @@ public class Enemy03BScript : MonoBehaviour
     public Transform player;
     public float actualHP;
     /// <summary>
-    /// These statics are shared by every instance of this class, so one enemy's cooldown or
-    /// knockback blocks the others.
+    /// OnAttack, OnRange and the knockback flag belong to each enemy, so one enemy's cooldown does
+    /// not block the others.
     /// </summary>
-    public static bool OnRange;
-    public static bool OnAttack;
+    public bool OnRange;
+    public bool OnAttack;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
     public Transform PointImpact;
@@ -31,7 +31,7 @@ public class Enemy03BScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject Enemy03BulletPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     int i = 0;

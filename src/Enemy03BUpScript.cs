@@ -19,11 +19,11 @@ public class Enemy03BUpScript : MonoBehaviour
     private Transform player;
     public float actualHP;
     /// <summary>
-    /// These flags are static, so every instance of this class shares one attack cooldown, one
-    /// knockback window and one defeated flag.
+    /// enemyDefeated is static, so every instance of this class shares one defeated flag; each
+    /// enemy keeps its own attack cooldown and knockback window.
     /// </summary>
-    public static bool OnRange ;
-    public static bool OnAttack;
+    public bool OnRange ;
+    public bool OnAttack;
     public float MaxHP = 9;
     //Particulas muerte
     public GameObject EnemyDefeatParticlesPrefab;
@@ -35,7 +35,7 @@ public class Enemy03BUpScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject Enemy03BulletPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     // Drops 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -82,8 +82,8 @@ public class Enemy03BUpScript : MonoBehaviour
     }
     IEnumerator CanAttack()
     {
-        // Cooldown between shots. Because OnAttack is static, one instance firing also blocks the
-        // others until this runs out.
+        // Cooldown between shots. OnAttack belongs to each enemy, so firing blocks only this
+        // instance until the wait runs out.
         yield return new WaitForSeconds(2.5f);
         OnAttack = false;
 
@@ -110,7 +110,7 @@ public class Enemy03BUpScript : MonoBehaviour
         }
     }
     /// <summary>
-    /// Every bullet branch is gated on the shared knockback flag, so only the first bullet in a 1 s
+    /// Every bullet branch is gated on the knockback flag, so only the first bullet in a 1 s
     /// window does damage; contact with the player sets PlayerScript.cgType to 4 when OnHG is 0.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Same behaviour as Enemy03BUpScript: fires within rangeShoot on a 2.5 s cooldown and gives 40
-/// experience on defeat. Its static flags are separate from the other class's.
+/// experience on defeat. Its static enemyDefeated is separate from the other class's.
 /// </summary>
 public class Enemy03UpScript : MonoBehaviour
 {
@@ -18,11 +18,11 @@ public class Enemy03UpScript : MonoBehaviour
     private Transform player;
     public float actualHP;
     /// <summary>
-    /// Static fields are shared by every instance of this class: one cooldown, one knockback
-    /// window.
+    /// These flags are per instance: each enemy has its own cooldown and knockback window; only
+    /// the static enemyDefeated is shared by every instance of this class.
     /// </summary>
-    public static bool OnRange ;
-    public static bool OnAttack;
+    public bool OnRange ;
+    public bool OnAttack;
     public float MaxHP = 9;
     //Particulas muerte
     public GameObject EnemyDefeatParticlesPrefab;
@@ -34,7 +34,7 @@ public class Enemy03UpScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject Enemy03BulletPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     // Drops 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -74,7 +74,7 @@ public class Enemy03UpScript : MonoBehaviour
     }
     IEnumerator CanAttack()
     {
-        // 2.5 s cooldown shared by all instances through the static OnAttack.
+        // 2.5 s cooldown, kept per instance in OnAttack.
         yield return new WaitForSeconds(2.5f);
         OnAttack = false;
 

@@ -27,8 +27,8 @@ public class Enemy04AScript : MonoBehaviour
     /// positions are equal it keeps its previous value.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public float MaxHP = 9;
     //Particulas muerte
@@ -41,7 +41,7 @@ public class Enemy04AScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject HitParticlesPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     // Drops 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -90,8 +90,8 @@ public class Enemy04AScript : MonoBehaviour
     }
     IEnumerator CanAttack()
     {
-        // A longer cooldown than the type 03 enemies (3 s against 2.5 s), also shared across
-        // instances through the static Attack flag.
+        // A longer cooldown than the type 03 enemies (3 s against 2.5 s), kept per enemy in the
+        // Attack flag.
         yield return new WaitForSeconds(3f);
         Attack = false;
 

@@ -29,11 +29,11 @@ public class Enemy04BScript : MonoBehaviour
 	// BOOLEAN //
 	public 	static	bool faceLeft;
 	/// <summary>
-	/// Static flags are shared by every instance of this class, so one enemy's attack cooldown or
-	/// knockback blocks all the others.
+	/// These flags belong to each enemy, so one enemy's attack cooldown or knockback does not block
+	/// the others.
 	/// </summary>
-	public	static	bool OnRange;
-	public	static bool Attack;
+	public	bool OnRange;
+	public	bool Attack;
 	
 	// ENEMY HEALTH //
 	public	float MaxHP=9f;
@@ -51,7 +51,7 @@ public class Enemy04BScript : MonoBehaviour
 
 	//BOOLEANS//
 	public 	static bool enemyDefeated;
-	public	static bool EnemyOnKnockBack;
+	public	bool EnemyOnKnockBack;
 
 	// ORBE //
 	public	GameObject OrbePrefab;

@@ -28,12 +28,12 @@ public class Enemy04Script : MonoBehaviour
 
 	// BOOLEAN //
 	public 	static	bool faceLeft;
-	public	static	bool OnRange;
+	public	bool OnRange;
 	/// <summary>
-	/// These statics are shared with every other Enemy04Script instance, so one firing or being
-	/// knocked back affects all of them.
+	/// These flags belong to each Enemy04Script instance, so one firing or being knocked back
+	/// affects only itself.
 	/// </summary>
-	public	static bool Attack;
+	public	bool Attack;
 	
 	// ENEMY HEALTH //
 	public	float MaxHP=9f;
@@ -51,7 +51,7 @@ public class Enemy04Script : MonoBehaviour
 
 	//BOOLEANS//
 	public 	static bool enemyDefeated;
-	public	static bool EnemyOnKnockBack;
+	public	bool EnemyOnKnockBack;
 
 	// ORBE //
 	public	GameObject OrbePrefab;
@@ -286,7 +286,7 @@ public class Enemy04Script : MonoBehaviour
 
 		/// <summary>
 		/// Knockback clears only if it was active when the coroutine started, and the 1-second
-		/// timer is shared by all instances.
+		/// timer applies to this instance only.
 		/// </summary>
 		private IEnumerator OutOfKnockBack(){ 
 		if (EnemyOnKnockBack == true){

@@ -28,11 +28,11 @@ public class Enemy05AScript : MonoBehaviour
 
 	// BOOLEAN //
 	public 	static	bool faceLeft;
-	public	static	bool OnRange;
+	public	bool OnRange;
 	/// <summary>
-	/// Static, so the shot cooldown is shared by every Enemy05AScript in the scene.
+	/// Per instance, so each Enemy05AScript in the scene has its own shot cooldown.
 	/// </summary>
-	public	static bool Attack;
+	public	bool Attack;
 	
 	// ENEMY HEALTH //
 	public	float MaxHP=10f;
@@ -46,7 +46,7 @@ public class Enemy05AScript : MonoBehaviour
 
 	//BOOLEANS//
 	public 	static bool enemyDefeated;
-	public	static bool EnemyOnKnockBack;
+	public	bool EnemyOnKnockBack;
 
 	// ORBE //
 	public	GameObject OrbePrefab;

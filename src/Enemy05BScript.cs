@@ -18,10 +18,11 @@ public class Enemy05BScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every Enemy05BScript instance in the scene reads and writes the
-    /// same values.
+    /// faceLeft is static, so every Enemy05BScript instance in the scene reads and writes the
+    /// same value; OnRange and Attack belong to each enemy.
     /// </summary>
-    public static bool faceLeft,OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
     
     public float actualHP; 
     
@@ -33,7 +34,8 @@ public class Enemy05BScript : MonoBehaviour
 
     public GameObject ProjectilPrefab;
     public Transform SpawnProjectil;
-    public static bool enemyDefeated, EnemyOnKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack;
 
     
     public GameObject OrbePrefab;

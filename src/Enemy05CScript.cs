@@ -18,10 +18,11 @@ public class Enemy05CScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static and shared by all Enemy05CScript instances, separately from the
-    /// Enemy05BScript flags.
+    /// faceLeft is static and shared by all Enemy05CScript instances, separately from the
+    /// Enemy05BScript one; OnRange and Attack belong to each enemy.
     /// </summary>
-    public static bool faceLeft,OnRange, Attack;
+    public static bool faceLeft;
+    public bool OnRange, Attack;
     
     public float actualHP; 
     
@@ -33,7 +34,8 @@ public class Enemy05CScript : MonoBehaviour
 
     public GameObject ProjectilPrefab;
     public Transform SpawnProjectil;
-    public static bool enemyDefeated, EnemyOnKnockBack;
+    public static bool enemyDefeated;
+    public bool EnemyOnKnockBack;
 
     
     public GameObject OrbePrefab;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Chasing, firing and facing enemy with 10 HP. Its state flags are static, so every instance
-/// shares knockback, attack cooldown, facing and defeat state.
+/// Chasing, firing and facing enemy with 10 HP. Its facing and defeat flags are static, so every
+/// instance shares them; knockback and attack cooldown belong to each enemy.
 /// </summary>
 public class Enemy05Script : MonoBehaviour
 {
@@ -31,9 +31,9 @@ public class Enemy05Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float MaxHP = 10f;
     public float actualHP;
@@ -47,7 +47,7 @@ public class Enemy05Script : MonoBehaviour
     public Transform SpawnProjectil;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -185,7 +185,7 @@ public class Enemy05Script : MonoBehaviour
         if (col.tag == "Bullet")
         {
             // Hits are ignored while in knockback, which gives about 1 second of immunity after
-            // each hit. The flag is shared across instances.
+            // each hit. The flag belongs to this instance.
             if(EnemyOnKnockBack == false)
             {
                 Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);            

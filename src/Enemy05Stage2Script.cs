@@ -31,9 +31,9 @@ public class Enemy05Stage2Script : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float MaxHP = 20f;
     public float actualHP;
@@ -47,7 +47,7 @@ public class Enemy05Stage2Script : MonoBehaviour
     public Transform SpawnProjectil;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -178,8 +178,7 @@ public class Enemy05Stage2Script : MonoBehaviour
     {
         if (col.tag == "Bullet")
         {
-            // Knockback is static, so one enemy being hit makes the others ignore hits for 1
-            // second.
+            // Knockback makes only the enemy that was hit ignore further hits for 1 second.
             if(EnemyOnKnockBack == false)
             {
                 Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);            

@@ -29,9 +29,9 @@ public class Enemy06BScript : MonoBehaviour
 
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float MaxHP = 26f;
     public float actualHP;
@@ -45,7 +45,7 @@ public class Enemy06BScript : MonoBehaviour
 
     public GameObject HitParticlesPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -137,7 +137,7 @@ public class Enemy06BScript : MonoBehaviour
     {
         if (col.tag == "Bullet")
         {
-            // Static knockback gives about 1 second of immunity shared across instances.
+            // Knockback gives this enemy about 1 second of immunity.
             if(EnemyOnKnockBack == false)
             {
                 Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);            

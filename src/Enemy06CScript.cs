@@ -21,12 +21,12 @@ public class Enemy06CScript : MonoBehaviour
 	private int i;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every instance of this class shares one value; knockback or
-    /// attack cooldown on one enemy blocks the others.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares one value;
+    /// knockback or attack cooldown on one enemy does not block the others.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -35,7 +35,7 @@ public class Enemy06CScript : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject HitParticlesPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
 	public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -51,8 +51,8 @@ public class Enemy06CScript : MonoBehaviour
         // Rebuilding the position from x and y through a Vector2 sets z to 0.
         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y);
         Enemy06CScript.enemyDefeated = false;
-        Enemy06CScript.EnemyOnKnockBack = false;
-        Enemy06CScript.Attack = false;
+        this.EnemyOnKnockBack = false;
+        this.Attack = false;
         // Throws if no object is tagged "Player" when this enemy starts.
         this.player = GameObject.FindGameObjectWithTag("Player").transform;
     }
@@ -62,7 +62,7 @@ public class Enemy06CScript : MonoBehaviour
         this.playerPos = Vector2.Distance(this.player.position, this.rb2D.position);
         // Strict less-than here, while the other enemies use less-or-equal; firing also waits
         // until PlayerScript.ToEvent is exactly zero.
-        if (this.playerPos < this.rangeAttack && !Enemy06CScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.playerPos < this.rangeAttack && !this.Attack && PlayerScript.ToEvent == 0f)
         {
             this.Attacking();
         }
@@ -86,12 +86,12 @@ public class Enemy06CScript : MonoBehaviour
     }
 
 	/// <summary>
-	/// Sets the shared Attack flag before spawning so FixedUpdate cannot fire again until CanAttack
+	/// Sets this enemy's Attack flag before spawning so FixedUpdate cannot fire again until CanAttack
 	/// clears it.
 	/// </summary>
 	private void Attacking()
 	{
-        Enemy06CScript.Attack = true;
+        this.Attack = true;
         UnityEngine.Object.Instantiate(this.ProjectilPrefab, this.ProjectilSpawn.position, this.ProjectilSpawn.rotation);
         base.StartCoroutine(this.CanAttack());
     }
@@ -102,7 +102,7 @@ public class Enemy06CScript : MonoBehaviour
 	private IEnumerator CanAttack()
 	{
         yield return new WaitForSeconds(3f);
-        Enemy06CScript.Attack = false;
+        this.Attack = false;
         yield break;
     }
 
@@ -137,7 +137,7 @@ public class Enemy06CScript : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-        if (col.tag == "Bullet" && !Enemy06CScript.EnemyOnKnockBack)
+        if (col.tag == "Bullet" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHP();
@@ -146,7 +146,7 @@ public class Enemy06CScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletB" && !Enemy06CScript.EnemyOnKnockBack)
+        if (col.tag == "BulletB" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPb();
@@ -155,7 +155,7 @@ public class Enemy06CScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletC" && !Enemy06CScript.EnemyOnKnockBack)
+        if (col.tag == "BulletC" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPc();
@@ -164,7 +164,7 @@ public class Enemy06CScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletD" && !Enemy06CScript.EnemyOnKnockBack)
+        if (col.tag == "BulletD" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPd();
@@ -173,7 +173,7 @@ public class Enemy06CScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletE" && !Enemy06CScript.EnemyOnKnockBack)
+        if (col.tag == "BulletE" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPe();
@@ -329,22 +329,22 @@ public class Enemy06CScript : MonoBehaviour
 
 	private void EnemyKnocbak()
 	{
-        if (!Enemy06CScript.enemyDefeated && !Enemy06CScript.EnemyOnKnockBack)
+        if (!Enemy06CScript.enemyDefeated && !this.EnemyOnKnockBack)
         {
-            Enemy06CScript.EnemyOnKnockBack = true;
+            this.EnemyOnKnockBack = true;
         }
     }
 
 	/// <summary>
-	/// Clears the shared knockback flag after one second, ending the window in which hits are
+	/// Clears this enemy's knockback flag after one second, ending the window in which hits are
 	/// ignored.
 	/// </summary>
 	private IEnumerator OutOfKnockBack()
 	{
-        if (Enemy06CScript.EnemyOnKnockBack)
+        if (this.EnemyOnKnockBack)
         {
             yield return new WaitForSeconds(1f);
-            Enemy06CScript.EnemyOnKnockBack = false;
+            this.EnemyOnKnockBack = false;
         }
         yield break;
     }

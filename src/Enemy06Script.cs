@@ -24,8 +24,8 @@ public class Enemy06Script : MonoBehaviour
     /// Static, so shared by all instances of this class but separate from the other enemy classes.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -34,7 +34,7 @@ public class Enemy06Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform SpawnProjectil;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
 	public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -51,15 +51,15 @@ public class Enemy06Script : MonoBehaviour
         this.rb2D = base.GetComponent<Rigidbody2D>();
         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y);
         Enemy06Script.enemyDefeated = false;
-        Enemy06Script.EnemyOnKnockBack = false;
-        Enemy06Script.Attack = false;
+        this.EnemyOnKnockBack = false;
+        this.Attack = false;
     }
 
 	private void FixedUpdate()
 	{
         this.playerPos = Vector2.Distance(this.player.position, this.rb2D.position);
         // Fires at exactly rangeAttack as well, since the check is less-or-equal.
-        if (this.playerPos <= this.rangeAttack && !Enemy06Script.Attack && PlayerScript.ToEvent == 0f)
+        if (this.playerPos <= this.rangeAttack && !this.Attack && PlayerScript.ToEvent == 0f)
         {
             this.Attacking();
         }
@@ -80,7 +80,7 @@ public class Enemy06Script : MonoBehaviour
 
 	private void Attacking()
 	{
-        Enemy06Script.Attack = true;
+        this.Attack = true;
         // The trigger name must match a parameter in the Animator controller.
         this.animator.SetTrigger("E06aTrigger");
         UnityEngine.Object.Instantiate(this.ProjectilPrefab, this.SpawnProjectil.position, this.SpawnProjectil.rotation);
@@ -91,7 +91,7 @@ public class Enemy06Script : MonoBehaviour
 	{
         // Two seconds must pass before the next shot.
         yield return new WaitForSeconds(2f);
-        Enemy06Script.Attack = false;
+        this.Attack = false;
         yield break;
     }
 
@@ -129,9 +129,9 @@ public class Enemy06Script : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-        // After the first matching tag sets the shared knockback flag, the remaining tag checks in
+        // After the first matching tag sets this enemy's knockback flag, the remaining tag checks in
         // this call and any hit in the next second are skipped.
-        if (col.tag == "Bullet" && !Enemy06Script.EnemyOnKnockBack)
+        if (col.tag == "Bullet" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHP();
@@ -140,7 +140,7 @@ public class Enemy06Script : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletB" && !Enemy06Script.EnemyOnKnockBack)
+        if (col.tag == "BulletB" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPb();
@@ -149,7 +149,7 @@ public class Enemy06Script : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletC" && !Enemy06Script.EnemyOnKnockBack)
+        if (col.tag == "BulletC" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPc();
@@ -158,7 +158,7 @@ public class Enemy06Script : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletD" && !Enemy06Script.EnemyOnKnockBack)
+        if (col.tag == "BulletD" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPd();
@@ -167,7 +167,7 @@ public class Enemy06Script : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletE" && !Enemy06Script.EnemyOnKnockBack)
+        if (col.tag == "BulletE" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPe();
@@ -322,21 +322,21 @@ public class Enemy06Script : MonoBehaviour
 
 	private void EnemyKnocbak()
 	{
-        if (!Enemy06Script.enemyDefeated && !Enemy06Script.EnemyOnKnockBack)
+        if (!Enemy06Script.enemyDefeated && !this.EnemyOnKnockBack)
         {
-            Enemy06Script.EnemyOnKnockBack = true;
+            this.EnemyOnKnockBack = true;
         }
     }
 
 	/// <summary>
-	/// Ends the shared one-second window during which bullet hits are ignored.
+	/// Ends this enemy's one-second window during which bullet hits are ignored.
 	/// </summary>
 	private IEnumerator OutOfKnockBack()
 	{
-        if (Enemy06Script.EnemyOnKnockBack)
+        if (this.EnemyOnKnockBack)
         {
             yield return new WaitForSeconds(1f);
-            Enemy06Script.EnemyOnKnockBack = false;
+            this.EnemyOnKnockBack = false;
         }
         yield break;
     }

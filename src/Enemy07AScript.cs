@@ -26,8 +26,8 @@ public class Enemy07AScript : MonoBehaviour
     /// Shared by every instance of this class through the static modifier.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -36,7 +36,7 @@ public class Enemy07AScript : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform SpawnProjectil;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
 	public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -50,14 +50,14 @@ public class Enemy07AScript : MonoBehaviour
         this.rb2D = base.GetComponent<Rigidbody2D>();
         base.transform.position = new Vector2(base.transform.position.x, base.transform.position.y);
         Enemy07AScript.enemyDefeated = false;
-        Enemy07AScript.EnemyOnKnockBack = false;
-        Enemy07AScript.Attack = false;
+        this.EnemyOnKnockBack = false;
+        this.Attack = false;
     }
 
 	private void FixedUpdate()
 	{
         this.playerPos = Vector2.Distance(this.player.position, this.rb2D.position);
-        if (this.playerPos <= this.rangeAttack && !Enemy07AScript.Attack && PlayerScript.ToEvent == 0f)
+        if (this.playerPos <= this.rangeAttack && !this.Attack && PlayerScript.ToEvent == 0f)
         {
             this.Attacking();
         }
@@ -76,7 +76,7 @@ public class Enemy07AScript : MonoBehaviour
 
 	private void Attacking()
 	{
-        Enemy07AScript.Attack = true;
+        this.Attack = true;
         // Trigger name must exist in the Animator controller or the animation does not play.
         this.animator.SetTrigger("E07ATrigger");
         UnityEngine.Object.Instantiate(this.ProjectilPrefab, this.SpawnProjectil.position, this.SpawnProjectil.rotation);
@@ -87,7 +87,7 @@ public class Enemy07AScript : MonoBehaviour
 	{
         // Two-second cooldown before this enemy can shoot again.
         yield return new WaitForSeconds(2f);
-        Enemy07AScript.Attack = false;
+        this.Attack = false;
         yield break;
     }
 
@@ -127,7 +127,7 @@ public class Enemy07AScript : MonoBehaviour
 	{
         // The first matching tag sets the knockback flag, so later tag checks in the same call and
         // hits in the next second do nothing.
-        if (col.tag == "Bullet" && !Enemy07AScript.EnemyOnKnockBack)
+        if (col.tag == "Bullet" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHP();
@@ -136,7 +136,7 @@ public class Enemy07AScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletB" && !Enemy07AScript.EnemyOnKnockBack)
+        if (col.tag == "BulletB" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPb();
@@ -145,7 +145,7 @@ public class Enemy07AScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletC" && !Enemy07AScript.EnemyOnKnockBack)
+        if (col.tag == "BulletC" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPc();
@@ -154,7 +154,7 @@ public class Enemy07AScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletD" && !Enemy07AScript.EnemyOnKnockBack)
+        if (col.tag == "BulletD" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPd();
@@ -163,7 +163,7 @@ public class Enemy07AScript : MonoBehaviour
             base.StartCoroutine(this.OutOfKnockBack());
             base.StartCoroutine(this.ChangeColorEnemy());
         }
-        if (col.tag == "BulletE" && !Enemy07AScript.EnemyOnKnockBack)
+        if (col.tag == "BulletE" && !this.EnemyOnKnockBack)
         {
             UnityEngine.Object.Instantiate(this.HitParticlesPrefab, this.PointImpact.position, this.PointImpact.rotation);
             this.DownHPe();
@@ -316,21 +316,21 @@ public class Enemy07AScript : MonoBehaviour
 
 	private void EnemyKnocbak()
 	{
-        if (!Enemy07AScript.enemyDefeated && !Enemy07AScript.EnemyOnKnockBack)
+        if (!Enemy07AScript.enemyDefeated && !this.EnemyOnKnockBack)
         {
-            Enemy07AScript.EnemyOnKnockBack = true;
+            this.EnemyOnKnockBack = true;
         }
     }
 
 	/// <summary>
-	/// Shared flag clears after one second, reopening the enemy to hits.
+	/// The flag clears after one second, reopening the enemy to hits.
 	/// </summary>
 	private IEnumerator OutOfKnockBack()
 	{
-        if (Enemy07AScript.EnemyOnKnockBack)
+        if (this.EnemyOnKnockBack)
         {
             yield return new WaitForSeconds(1f);
-            Enemy07AScript.EnemyOnKnockBack = false;
+            this.EnemyOnKnockBack = false;
         }
         yield break;
     }

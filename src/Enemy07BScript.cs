@@ -24,8 +24,8 @@ public class Enemy07BScript : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     public GameObject EnemyDefeatParticlesPrefab;
@@ -38,15 +38,15 @@ public class Enemy07BScript : MonoBehaviour
     public Transform SpawnProjectil;
 
     /// <summary>
-    /// Static, so every instance of this class shares it; the same holds for faceLeft, OnRange and
-    /// Attack.
+    /// Static, so every instance of this class shares it; the same holds for faceLeft, but not for
+    /// OnRange and Attack.
     /// </summary>
     public static bool enemyDefeated;
     /// <summary>
-    /// Static and shared: a hit on one instance blocks bullet damage to every instance of this
-    /// class for one second.
+    /// Per instance: a hit on one enemy blocks bullet damage to that enemy only, for one
+    /// second.
     /// </summary>
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -77,8 +77,8 @@ public class Enemy07BScript : MonoBehaviour
         // rangeClose are only drawn as gizmos.
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Attack is static, so while one instance waits out its cooldown, no other instance of
-        // this class can fire either.
+        // Attack is per instance, so one instance waiting out its cooldown does not stop the
+        // others of this class from firing.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0)
         {
             Attacking();

@@ -27,8 +27,8 @@ public class Enemy07CScript : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     public GameObject EnemyDefeatParticlesPrefab;
@@ -41,11 +41,11 @@ public class Enemy07CScript : MonoBehaviour
     public Transform SpawnProjectil;
 
     /// <summary>
-    /// Static, so all instances of this class share defeat and knockback state. A hit on one
-    /// instance blocks bullet damage to every other one for a second.
+    /// enemyDefeated is static, so all instances of this class share defeat state. Knockback is per
+    /// instance: a hit blocks bullet damage to that enemy only, for a second.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -78,8 +78,7 @@ public class Enemy07CScript : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Attack is static, so the two-second cooldown of one instance stops every instance of
-        // this class from firing.
+        // Attack is per enemy, so one instance's two-second cooldown stops only its own firing.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0)
         {
             Attacking();

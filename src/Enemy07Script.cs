@@ -27,8 +27,8 @@ public class Enemy07Script : MonoBehaviour
 
     public float playerPos;
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
 
     public GameObject EnemyDefeatParticlesPrefab;
@@ -41,11 +41,11 @@ public class Enemy07Script : MonoBehaviour
     public Transform SpawnProjectil;
 
     /// <summary>
-    /// Static, so shared by all instances of this class. Knockback on one instance makes the others
-    /// ignore bullets for a second.
+    /// enemyDefeated is static, so shared by all instances of this class. EnemyOnKnockBack belongs
+    /// to each instance, so knockback on one does not make the others ignore bullets.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -73,8 +73,8 @@ public class Enemy07Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Fires only within rangeAttack, when PlayerScript.ToEvent is 0, and while the static
-        // Attack flag is clear for the whole class.
+        // Fires only within rangeAttack, when PlayerScript.ToEvent is 0, and while this enemy's
+        // Attack flag is clear.
         if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0)
         {
             Attacking();

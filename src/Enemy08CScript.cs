@@ -21,12 +21,12 @@ public class Enemy08CScript : MonoBehaviour
     int i;
     public float playerPos;
     /// <summary>
-    /// Static flags are shared by every instance of this class, so one enemy's attack, knockback or
-    /// defeat state is seen by all others of the same type.
+    /// Static flags are shared by every instance of this class, so one enemy's defeat state is seen
+    /// by all others of the same type; attack and knockback flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     /// <summary>
     /// With the lowest damage of 2 per hit, 25 HP takes 13 hits, and knockback spaces those hits at
     /// least one second apart.
@@ -41,7 +41,7 @@ public class Enemy08CScript : MonoBehaviour
     public GameObject ProjectilPrefab;
     public GameObject ProjectilRightPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -282,7 +282,7 @@ public class Enemy08CScript : MonoBehaviour
         if (playerPos <= rangeAttack && PlayerScript.ToEvent == 0 && !Attack) 
         {
 
-            // The static Attack flag gates this call, so a shot cannot repeat until CanAttack
+            // The Attack flag gates this call, so a shot cannot repeat until CanAttack
             // clears it 2.5 seconds later.
             Attacking();
 
@@ -411,8 +411,7 @@ public class Enemy08CScript : MonoBehaviour
     IEnumerator CanAttack()
     {
 
-        // Attack is static, so this 2.5 second wait holds back shots from every enemy of this
-        // class, not just this one.
+        // Attack belongs to this enemy, so this 2.5 second wait holds back only its own shots.
         yield return new WaitForSeconds(2.5f);
 
         // Enemy is allowed to attack again

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Chases the player within rangePersecution, fires a left or right projectile within rangeAttack
-/// with a 2 s cooldown, and takes level-scaled damage per bullet tag. State flags are static, so
-/// every instance of this class shares them.
+/// with a 2 s cooldown, and takes level-scaled damage per bullet tag. State flags are per instance,
+/// so no other instance of this class shares them.
 /// </summary>
 public class Enemy09CScript : MonoBehaviour
 {
@@ -25,8 +25,8 @@ public class Enemy09CScript : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 26f;
     public float actualHP;
 
@@ -41,7 +41,7 @@ public class Enemy09CScript : MonoBehaviour
     public GameObject ProjectilRightPrefab;
     public Transform SpawnProjectil;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -62,8 +62,8 @@ public class Enemy09CScript : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // Static flags are reset by each new instance, so spawning one clears knockback and attack
-        // for any that are still alive.
+        // Each new instance resets its own knockback and attack flags; only the static
+        // enemyDefeated is cleared for any that are still alive.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
 
@@ -184,7 +184,7 @@ public class Enemy09CScript : MonoBehaviour
         }    
 
 
-        // Attack is set inside Attacking, so only one shot fires per 2 s cooldown, shared by every
+        // Attack is set inside Attacking, so only one shot fires per 2 s cooldown of this
         // instance.
         if(playerPos <= rangeAttack && PlayerScript.ToEvent == 0f && !Attack)
         {
@@ -308,7 +308,7 @@ public class Enemy09CScript : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D col)
     {
-        // Hits are ignored while the static knockback flag is set. One hit therefore makes every
+        // Hits are ignored while this enemy's knockback flag is set. One hit therefore makes this
         // instance immune for 1 s.
         if(col.tag == "Bullet" && !EnemyOnKnockBack)
         {

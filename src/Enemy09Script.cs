@@ -24,8 +24,8 @@ public class Enemy09Script : MonoBehaviour
     public float playerPos;
 
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 18f;
     public float actualHP;
 
@@ -40,7 +40,7 @@ public class Enemy09Script : MonoBehaviour
     public GameObject ProjectilRightPrefab;
     public Transform SpawnProjectil;
 
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -60,7 +60,7 @@ public class Enemy09Script : MonoBehaviour
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
-        // Each spawn resets the shared static flags for all instances of this class.
+        // Each spawn resets the static enemyDefeated for all instances, and its own other flags.
         enemyDefeated = false;
         EnemyOnKnockBack = false;
 
@@ -182,7 +182,7 @@ public class Enemy09Script : MonoBehaviour
         }    
 
 
-        // Attack is shared by every instance, so one shooter blocks the others for 2 s.
+        // Attack is per enemy, so a shooter blocks only itself for 2 s.
         if(playerPos <= rangeAttack && PlayerScript.ToEvent == 0f && !Attack)
         {
             Attacking();
@@ -296,7 +296,7 @@ public class Enemy09Script : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D col)
     {
-        // While knockback is set, all instances ignore bullets for 1 s.
+        // While knockback is set, this enemy ignores bullets for 1 s.
         if(col.tag == "Bullet" && !EnemyOnKnockBack)
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);

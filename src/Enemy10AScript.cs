@@ -26,12 +26,12 @@ public class Enemy10AScript : MonoBehaviour
     public float rangePersecution = 5f;
     [SerializeField] Vector2 enemyPosition;
     /// <summary>
-    /// These flags are static, so every instance of this class shares one value; a hit or attack on
-    /// one enemy changes them for all.
+    /// faceLeft and enemyDefeated are static, so every instance of this class shares one value; a
+    /// hit or attack on one enemy changes only that enemy's own flags.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 15f;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -41,7 +41,7 @@ public class Enemy10AScript : MonoBehaviour
     public Transform SpawnProjectil;
     public GameObject ProjectilPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     
@@ -244,7 +244,7 @@ public class Enemy10AScript : MonoBehaviour
 
     }
     /// <summary>
-    /// Clears Attack after three seconds; being static, it re-enables firing for every instance.
+    /// Clears Attack after three seconds, which re-enables firing for this instance.
     /// </summary>
     IEnumerator CanAttack()
     {

@@ -26,12 +26,12 @@ public class Enemy10BScript : MonoBehaviour
     public float rangePersecution = 5f;
     [SerializeField] Vector2 enemyPosition;
     /// <summary>
-    /// These flags are static, so every instance of this class shares one value; a hit or attack on
-    /// one enemy changes them for all.
+    /// faceLeft is static, so every instance of this class shares one value; OnRange and Attack
+    /// belong to each enemy, so a hit or attack on one enemy changes only its own.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 15f;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -41,7 +41,7 @@ public class Enemy10BScript : MonoBehaviour
     public Transform SpawnProjectil;
     public GameObject ProjectilPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
 

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Enemy behaviour that chases the player inside rangePersecution, stops at rangeAttack and fires
-/// on a 3 second cooldown. Its state flags are static, so every instance of this script shares
-/// them.
+/// on a 3 second cooldown. Its state flags belong to each enemy; only faceLeft and enemyDefeated
+/// are static and shared by every instance of this script.
 /// </summary>
 public class Enemy10Script : MonoBehaviour
 {
@@ -27,9 +27,9 @@ public class Enemy10Script : MonoBehaviour
     /// </summary>
     public static bool faceLeft;
 
-    public static bool OnRange;
+    public bool OnRange;
 
-    public static bool Attack;
+    public bool Attack;
 
     public float MaxHP = 15f;
     public float actualHP;
@@ -45,11 +45,10 @@ public class Enemy10Script : MonoBehaviour
     public GameObject ProjectilPrefab;
 
     /// <summary>
-    /// Static like the flags below; a hit or attack on one instance affects every Enemy10Script in
-    /// the scene.
+    /// Static, unlike the knockback flag below, so every Enemy10Script in the scene shares it.
     /// </summary>
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
@@ -210,7 +209,7 @@ public class Enemy10Script : MonoBehaviour
 
 
         // Attack is set inside Attacking and cleared 3 s later, so at most one shot fires per 3 s
-        // across all instances.
+        // for each enemy.
         if (playerPos <= rangeAttack && PlayerScript.ToEvent == 0 && !Attack)
         {
             Attacking();

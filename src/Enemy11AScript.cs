@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Ranged enemy that chases the player within rangePersecution and fires while inside rangeAttack,
-/// with a 2.5 s cooldown. Its state flags are static and shared by all instances.
+/// with a 2.5 s cooldown. Only its facing and defeat flags are static and shared by all instances.
 /// </summary>
 public class Enemy11AScript : MonoBehaviour
 {
@@ -25,9 +25,9 @@ public class Enemy11AScript : MonoBehaviour
 
 	public static bool faceLeft;
 
-	public static bool OnRange;
+	public bool OnRange;
 
-	public static bool Attack;
+	public bool Attack;
 
 	public float MaxHP = 14f;
 	public float actualHP;
@@ -43,7 +43,7 @@ public class Enemy11AScript : MonoBehaviour
 	public Transform ProjectilSpawn;
 
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 
 	public GameObject OrbePrefab;
 	public Transform SpawnOrbe;

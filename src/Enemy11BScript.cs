@@ -20,12 +20,12 @@ public class Enemy11BScript : MonoBehaviour{
 	int i;
 	public float playerPos;
 	/// <summary>
-	/// These flags are static, so every instance of this class shares them. A hit or attack on one
-	/// enemy pauses or blocks the others, and Start on any instance resets all of them.
+	/// faceLeft and enemyDefeated are static, so every instance shares them. The other flags belong
+	/// to each enemy, so a hit or attack pauses or blocks only that enemy.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public float actualHP;
 	public GameObject EnemyDefeatParticlesPrefab;
 	public Transform EnDefPartic;
@@ -34,7 +34,7 @@ public class Enemy11BScript : MonoBehaviour{
 	public GameObject ProjectilPrefab;
 	public Transform ProjectilSpawn;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 	public GameObject OrbePrefab;
 	public Transform SpawnOrbe;
 	public AudioSource audioSource;
@@ -138,8 +138,7 @@ public class Enemy11BScript : MonoBehaviour{
 	}
 
 	void OnTriggerEnter2D(Collider2D col) {
-		// Hits are ignored while knocked back. This gives 1 s of invulnerability after each hit,
-		// shared across all instances.
+		// Hits are ignored while knocked back. This gives 1 s of invulnerability after each hit.
 		if(col.tag=="Bullet" && EnemyOnKnockBack == false) {
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHP();

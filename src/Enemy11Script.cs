@@ -19,12 +19,12 @@ public class Enemy11Script : MonoBehaviour{
 	int i;
 	public float playerPos;
 	/// <summary>
-	/// These static flags are shared with every Enemy11Script instance, though not with
-	/// Enemy11BScript. Start on any instance resets them for all.
+	/// faceLeft and enemyDefeated are static and shared with every Enemy11Script instance, though not
+	/// with Enemy11BScript. The other flags belong to each enemy, and its own Start resets them.
 	/// </summary>
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	public float actualHP;
 	public GameObject EnemyDefeatParticlesPrefab;
 	public Transform EnDefPartic;
@@ -33,7 +33,7 @@ public class Enemy11Script : MonoBehaviour{
 	public GameObject ProjectilPrefab;
 	public Transform ProjectilSpawn;
 	public static bool enemyDefeated;
-	public static bool EnemyOnKnockBack;
+	public bool EnemyOnKnockBack;
 	public GameObject OrbePrefab;
 	public Transform SpawnOrbe;
 	public AudioSource audioSource;
@@ -130,8 +130,7 @@ public class Enemy11Script : MonoBehaviour{
 	}
 
 	void OnTriggerEnter2D(Collider2D col) {
-		// Hits are ignored while knocked back, which gives 1 s of invulnerability shared by all
-		// instances.
+		// Hits are ignored while knocked back, which gives this enemy 1 s of invulnerability.
 		if(col.tag=="Bullet" && EnemyOnKnockBack == false) {
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHP();

@@ -35,10 +35,10 @@ public class Enemy13Script : MonoBehaviour
     public static bool faceLeft;
     /// <summary>
     /// Static members are one value for the whole class, so every instance writes the same
-    /// faceLeft, Attack and NextAttack.
+    /// faceLeft; OnRange, Attack and NextAttack are per enemy.
     /// </summary>
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     //Enemy Stats
     public float MaxHP = 23f;
@@ -56,7 +56,7 @@ public class Enemy13Script : MonoBehaviour
 
     //Conditions to the Game
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     //Drops
     public GameObject OrbePrefab;
@@ -67,7 +67,7 @@ public class Enemy13Script : MonoBehaviour
     public Transform ZonePointB;
     public float OnRangeA;
     public float OnRangeB;
-    public static bool NextAttack;
+    public bool NextAttack;
 
     //Inicializar
     void Start()
@@ -150,7 +150,7 @@ public class Enemy13Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Attack stays true for 3.5 s, so at most one projectile per 3.5 s per shared flag.
+    /// Attack stays true for 3.5 s, so at most one projectile per 3.5 s per enemy.
     /// </summary>
     IEnumerator CanAttack()
     {

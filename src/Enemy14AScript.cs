@@ -36,12 +36,12 @@ public class Enemy14AScript : MonoBehaviour {
     public float playerPos;
 
 	public static bool faceLeft;
-	public static bool OnRange;
-	public static bool Attack;
+	public bool OnRange;
+	public bool Attack;
 	
 	//Conditions to the Game
 	public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
 
     //Drops
     public GameObject OrbePrefab;
@@ -119,7 +119,7 @@ public class Enemy14AScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Attack is a static flag, so one 2 s cooldown covers every instance of this class.
+    /// Attack belongs to each enemy, so this 2 s cooldown covers only this instance.
     /// </summary>
     IEnumerator CanAttack()
     {

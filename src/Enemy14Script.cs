@@ -17,12 +17,12 @@ public class Enemy14Script : MonoBehaviour
     public float rangeVision = 6f, rangeClose = 1f, rangeAttack = 2f;
     public float playerPos;
     /// <summary>
-    /// These flags are static, so every Enemy14Script in the scene shares them; one instance's
-    /// attack cooldown or knockback also gates all others.
+    /// faceLeft is static, so every Enemy14Script in the scene shares it; the attack and knockback
+    /// flags belong to each instance and gate only that enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 20;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -32,7 +32,7 @@ public class Enemy14Script : MonoBehaviour
     public GameObject ProjectilPrefab;
     public Transform SpawnProjectil;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -342,7 +342,7 @@ public class Enemy14Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the shared knockback flag 1 second after the hit.
+    /// Clears this enemy's knockback flag 1 second after the hit.
     /// </summary>
     IEnumerator OutOfKnockBack()
     {

@@ -17,11 +17,11 @@ public class Enemy15Script : MonoBehaviour
     public float rangeVision = 5f, rangeClose = 2f, rangeAttack = 2f;
     public float playerPos;
     /// <summary>
-    /// Static, so these flags are shared across every Enemy15Script instance.
+    /// faceLeft is shared across every Enemy15Script instance; OnRange and Attack are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 25;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -31,7 +31,7 @@ public class Enemy15Script : MonoBehaviour
     public Transform ProjectilSpawn;
     public GameObject HitParticlesPrefab;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public AudioSource audioSource;
@@ -115,8 +115,7 @@ public class Enemy15Script : MonoBehaviour
     }
 
     /// <summary>
-    /// While the static knockback flag is set, every bullet is ignored, including hits on other
-    /// instances.
+    /// While this enemy's knockback flag is set, every bullet hitting it is ignored.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)
     {

@@ -17,11 +17,11 @@ public class EnemyBossBAScript : MonoBehaviour
     public float rangeVision = 6, rangeClose = 1f, rangeAttack = 2f;
     public float playerPos;
     /// <summary>
-    /// Shared static state for all instances of this class.
+    /// faceLeft is shared static state for all instances of this class.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float MaxHP = 15;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
@@ -33,7 +33,7 @@ public class EnemyBossBAScript : MonoBehaviour
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
 
@@ -100,7 +100,7 @@ public class EnemyBossBAScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Hits are ignored while the static knockback flag is true. There is no "Player" contact
+    /// Hits are ignored while this enemy's knockback flag is true. There is no "Player" contact
     /// branch here.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)

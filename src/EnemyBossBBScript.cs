@@ -22,12 +22,12 @@ public class EnemyBossBBScript : MonoBehaviour
     int i;
     public float playerPos;
     /// <summary>
-    /// The static flags are shared by every instance of this class, so one boss's attack or
-    /// knockback state applies to all of them.
+    /// The static flags are shared by every instance of this class; each boss keeps its own attack
+    /// and knockback state.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -38,7 +38,7 @@ public class EnemyBossBBScript : MonoBehaviour
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
 

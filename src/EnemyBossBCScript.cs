@@ -22,12 +22,12 @@ public class EnemyBossBCScript : MonoBehaviour
     int i;
     public float playerPos;
     /// <summary>
-    /// The static flags are shared by every instance of this class, so attack and knockback state
-    /// is common to all of them.
+    /// The static flags are shared by every instance of this class, but attack and knockback state
+    /// belong to each one.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -38,7 +38,7 @@ public class EnemyBossBCScript : MonoBehaviour
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
 

@@ -22,12 +22,12 @@ public class EnemyBossBDScript : MonoBehaviour
     int i;
     public float playerPos;
     /// <summary>
-    /// The static flags are shared across all instances of this class, so one boss's attack and
-    /// knockback state affects the others.
+    /// The static flags are shared across all instances of this class; attack and knockback state
+    /// are per instance, so one boss's state does not affect the others.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public float actualHP;
     public GameObject EnemyDefeatParticlesPrefab;
     public Transform EnDefPartic;
@@ -38,7 +38,7 @@ public class EnemyBossBDScript : MonoBehaviour
     public GameObject OrbePrefab;
     public Transform SpawnOrbe;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
+    public bool EnemyOnKnockBack;
     public AudioSource audioSource;
     public AudioClip soundDamage;
 

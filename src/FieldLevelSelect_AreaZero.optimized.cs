@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// Ranged enemy that chases the player, fires two projectiles per attack, shows an HP bar and
-/// grants experience and points on defeat. Most flags are static, so every live instance of this
-/// class reads and writes the same state.
+/// grants experience and points on defeat. faceLeft and enemyDefeated are static, so every live
+/// instance of this class reads and writes the same facing and defeat state.
 /// </summary>
 public class E02A1Script : MonoBehaviour
 {
@@ -33,16 +33,16 @@ public class E02A1Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These statics are shared by all instances: a hit on one enemy sets knockback for every other
-    /// enemy of this class, and one attack blocks the others' attacks until Attack clears.
+    /// faceLeft and enemyDefeated are static and shared by all instances; the attack, range,
+    /// knockback and move flags are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;
@@ -605,12 +605,12 @@ public class E02A2Script : MonoBehaviour
     /// These statics are shared by all E02A2Script instances only, not with E02A1Script.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public Transform EnDefPartic, PointImpact, SpawnOrbe, ProjectilSpawn, SpawnDropRecovery;
     public GameObject EnemyDefeatParticlesPrefab, HitParticlesPrefab, OrbePrefab, ProjectilPrefab, DropRecoveryPrefab;

@@ -38,12 +38,12 @@ public class NewBehaviourScript : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static, so every instance of this enemy shares one value; one enemy's
-    /// knockback or attack cooldown affects all of them.
+    /// faceLeft and enemyDefeated are static, so every instance of this enemy shares one value; the
+    /// knockback and attack cooldown flags belong to each enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
 
     public float actualHP;
 
@@ -61,9 +61,9 @@ public class NewBehaviourScript : MonoBehaviour
     public GameObject DropRecoveryPrefab;
 
     public static bool enemyDefeated;
-    public static bool EnemyOnKnockBack;
-    public static bool EnemyKnockBack;
-    public static bool CanMove;
+    public bool EnemyOnKnockBack;
+    public bool EnemyKnockBack;
+    public bool CanMove;
 
     public AudioSource audioSource;
     public AudioClip soundDamage;

@@ -27,11 +27,11 @@ public class SlimeBossV2Script : MonoBehaviour
     private int i;
 
     public float playerPos;
-    public static bool Attack; // Estado de atacando
+    public bool Attack; // Estado de atacando
     public float actualHP; // Vida actual - HP
     public float MaxHP; // Vida máxima - HP
     public static bool enemyDefeated; // Enemigo derrotado
-    public static bool EnemyOnKnockBack; // Estado de knockback del enemigo
+    public bool EnemyOnKnockBack; // Estado de knockback del enemigo
     public AudioSource audioSource;
     public AudioClip soundDamage;
 
@@ -65,7 +65,7 @@ public class SlimeBossV2Script : MonoBehaviour
 
     public GameObject BossDropPrefab;
     public static bool CanAttack;
-    public static bool CanMove;
+    public bool CanMove;
 
     public float[] SelectSpawn;
     public int RandomSpawn;
@@ -88,8 +88,8 @@ public class SlimeBossV2Script : MonoBehaviour
     public float SpawnCooldownfloat;
     public float DropRecovery;
     public float[] RandomDrop;
-    public static bool OnRange;
-    public static bool EnemyKnockBack;
+    public bool OnRange;
+    public bool EnemyKnockBack;
 
     // ATRIBUTOS PROYECTILES
     public Transform EnDefPartic,

@@ -24,9 +24,9 @@ public class ZoneCwHPV2Script : MonoBehaviour
     float speed = 100f;
 
     /// <summary>
-    /// Static, so a hit on one enemy of this type blocks hits on all of them for 0.1 seconds.
+    /// Per enemy, so a hit on one enemy of this type blocks hits on that enemy alone for 0.1 s.
     /// </summary>
-    private static bool EnemyZoneOnKnockBack;
+    private bool EnemyZoneOnKnockBack;
     private Transform player;
     public SpriteRenderer spriteRenderer;
 
@@ -42,14 +42,14 @@ public class ZoneCwHPV2Script : MonoBehaviour
     public float playerPos;
 
     /// <summary>
-    /// These flags are static and shared by every instance; the last enemy to update wins.
+    /// The static ones are shared by every instance; the other flags here are per enemy.
     /// </summary>
     public static bool faceLeft;
-    public static bool OnRange;
-    public static bool Attack;
+    public bool OnRange;
+    public bool Attack;
     public static bool enemyDefeated;
-    public static bool EnemyZoneKnockBack;
-    public static bool CanMove;
+    public bool EnemyZoneKnockBack;
+    public bool CanMove;
 
     // for spaw of particles
     public Transform EnDefPartic;

@@ -18,10 +18,10 @@ public class ZoneTPlantwHPScript : MonoBehaviour
     public float EnemyMaxHP = 3f;
 
     /// <summary>
-    /// Static, so a hit on one plant also blocks hits on every other plant of this class until its
-    /// recovery ends.
+    /// Per plant, so a hit on one plant blocks hits on that plant only, not on the other plants of
+    /// this class, until its recovery ends.
     /// </summary>
-    private static bool EnemyZoneOnKnockBack = false;
+    private bool EnemyZoneOnKnockBack = false;
 
     public Transform EnDefPartic;
     public Transform PointImpact;

@@ -360,13 +360,12 @@ public class EChasersTests : SceneTest
     public void ZoneChaserTakesGatlingHitsAndFlagsThePlayerBetweenItsZonePoints()
     {
         Statics(level: 3f);
-        E0131V2Script.NextAttack = false;
         Player(20f);
         E0131V2Script enemy = Enemy<E0131V2Script>();
         enemy.ZonePointA.position = new Vector3(19f, 0f, 0f);
         enemy.ZonePointB.position = new Vector3(-30f, 0f, 0f);
         Run(0.04f);
-        Assert.True(E0131V2Script.NextAttack);
+        Assert.True(enemy.NextAttack);
 
         Shoot(enemy, "Bullet");
         Assert.Equal(106f, enemy.actualHP);
@@ -376,7 +375,7 @@ public class EChasersTests : SceneTest
 
         player.transform.position = new Vector3(3f, 0f, 0f);
         Run(0.3f);
-        Assert.False(E0131V2Script.NextAttack);
+        Assert.False(enemy.NextAttack);
         Assert.Equal(1, Copies("ProjectilPrefab"));
     }
 

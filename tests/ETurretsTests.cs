@@ -113,14 +113,14 @@ public class ETurretsTests : SceneTest
         Enemy<E07A7Script>();
         Enemy<E03A1Script>().MaxHP = 50;
         Enemy<E03CScript>();
-        Enemy<E015V2Script>();
+        E015V2Script delayed = Enemy<E015V2Script>();
         E016ASpawnScript spawner = Make<E016ASpawnScript>("E016ASpawn");
         spawner.E016Prefab.SetActive(false);
 
         Run(1f);
         Assert.Equal(0, Spawned("ProjectilPrefab"));
         Assert.Equal(0, Spawned("Enemy03CBulletPrefab"));
-        Assert.False(E015V2Script.Attack);
+        Assert.False(delayed.Attack);
         Assert.Equal(0, Spawned("E016Prefab"));
         Assert.True(spawner != null);
 
@@ -128,7 +128,7 @@ public class ETurretsTests : SceneTest
         Run(0.02f);
         Assert.Equal(2, Spawned("ProjectilPrefab"));
         Assert.Equal(1, Spawned("Enemy03CBulletPrefab"));
-        Assert.True(E015V2Script.Attack);
+        Assert.True(delayed.Attack);
         Assert.Equal(1, Spawned("E016Prefab"));
         Assert.Empty(Engine.Errors);
     }
@@ -188,10 +188,10 @@ public class ETurretsTests : SceneTest
         Run(0.02f);
         Assert.Equal(1, StageTimeScript.NoEnemiesOnField);
         Assert.Equal(1, Spawned("ProjectilPrefab"));
-        Assert.False(E03A1Script.CanMove);
+        Assert.False(turret.CanMove);
         Run(0.5f);
         Assert.Equal(2, Spawned("ProjectilPrefab"));
-        Assert.True(E03A1Script.CanMove);
+        Assert.True(turret.CanMove);
         Run(2.46f);
         Assert.Equal(2, Spawned("ProjectilPrefab"));
         Run(0.04f);
@@ -234,14 +234,14 @@ public class ETurretsTests : SceneTest
         E015V2Script turret = Enemy<E015V2Script>();
 
         Run(0.02f);
-        Assert.True(E015V2Script.Attack);
-        Assert.False(E015V2Script.CanMove);
+        Assert.True(turret.Attack);
+        Assert.False(turret.CanMove);
         Run(0.5f);
-        Assert.True(E015V2Script.CanMove);
+        Assert.True(turret.CanMove);
         Run(2.48f);
-        Assert.False(E015V2Script.Attack);
+        Assert.False(turret.Attack);
         Run(0.02f);
-        Assert.False(E015V2Script.CanMove);
+        Assert.False(turret.CanMove);
 
         Hit(turret, "BulletGatlingun");
         Assert.Equal(52 - 50.5f, turret.actualHP);
@@ -258,15 +258,14 @@ public class ETurretsTests : SceneTest
     public void DelayedShotTurretBEntersTheAttackCycleLikeItsSiblings()
     {
         Player(level: 1);
-        E015BV2Script.Attack = false;
         PlayerAt(2);
-        Enemy<E015BV2Script>();
+        E015BV2Script turret = Enemy<E015BV2Script>();
 
         Run(0.02f);
-        Assert.True(E015BV2Script.Attack);
-        Assert.False(E015BV2Script.CanMove);
+        Assert.True(turret.Attack);
+        Assert.False(turret.CanMove);
         Run(0.5f);
-        Assert.True(E015BV2Script.CanMove);
+        Assert.True(turret.CanMove);
     }
 
     [Fact]
@@ -274,11 +273,11 @@ public class ETurretsTests : SceneTest
     {
         Player(level: 1);
         PlayerAt(2.6f);
-        Enemy<E015V2Script>();
+        E015V2Script turret = Enemy<E015V2Script>();
 
         Run(1f);
-        Assert.False(E015V2Script.Attack);
-        Assert.True(E015V2Script.CanMove);
+        Assert.False(turret.Attack);
+        Assert.True(turret.CanMove);
     }
 
     // E14: old turrets without HP bar.
@@ -384,7 +383,7 @@ public class ETurretsTests : SceneTest
 
         Run(0.02f);
         Assert.Equal(-1, dummy.transform.localScale.x);
-        Assert.True(ETP01Script.Attack);
+        Assert.True(dummy.Attack);
         player.transform.position = new Vector3(-1, 0, 0);
         Run(0.02f);
         Assert.Equal(1, dummy.transform.localScale.x);

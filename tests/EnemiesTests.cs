@@ -182,8 +182,6 @@ public class EnemiesTests : SceneTest
     [Fact]
     public void TurretFiresAStraightBulletAtAPlayerInRangeThatEndsAfterOneSecond()
     {
-        Enem03Script.OnAttack = false;
-        Enem03Script.EnemyOnKnockBack = false;
         Player(-2.5f);
         var turret = Enemy<Enem03Script>(0f);
         Enemy03BulletScript bullet = Prefab<Enemy03BulletScript>("TurretBullet");
