@@ -85,6 +85,24 @@ public class EChasersTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
+    // E1: each chaser keeps its own attack and knockback state.
+    [Fact]
+    public void StandardChasersFireAndTakeHitsEachOnItsOwn()
+    {
+        Statics(level: 3f);
+        Player(2f);
+        E011BV3Script first = Enemy<E011BV3Script>();
+        E011BV3Script second = Enemy<E011BV3Script>(4f);
+
+        Run(0.04f);
+        Assert.Equal(2, Engine.Objects.Count(o => o.name == "ProjectilPrefab") - 2);
+
+        Shoot(first, "Bullet");
+        Shoot(second, "Bullet");
+        Assert.Equal(15.5f, first.actualHP);
+        Assert.Equal(15.5f, second.actualHP);
+    }
+
     // E1: damage by level and tag, the bar, and death with particles, orb and reward.
     [Fact]
     public void StandardChaserLosesLevelScaledHpShowsItAndDiesWithItsDropAndReward()
@@ -269,6 +287,20 @@ public class EChasersTests : SceneTest
         Assert.Equal(1, Copies("ProjectilPrefab"));
         Run(1f);
         Assert.InRange(enemy.transform.position.x, 0.99f, 1.01f);
+    }
+
+    [Fact]
+    public void CountingStopAndShootWalkerWalksUpToAPlayerBeyondItsAttackRange()
+    {
+        Statics();
+        Player(4f);
+        E013V3AScript enemy = Enemy<E013V3AScript>();
+
+        Run(0.5f);
+        Assert.InRange(enemy.transform.position.x, 1.2f, 1.3f);
+        Assert.Equal(0, Copies("ProjectilPrefab"));
+        Run(0.2f);
+        Assert.Equal(1, Copies("ProjectilPrefab"));
     }
 
     [Fact]

@@ -257,6 +257,13 @@ public class EnemiesTests : SceneTest
         Assert.Single(Live("BossParticles"));
         Assert.Equal(300f, PlayerScript.LevelExp);
         Assert.Equal(1700f, PlayerScript.LevelPoints);
+
+        // Shots that still reach the defeated boss give no second defeat.
+        Run(0.3f);
+        Hit(boss, "BulletGatlingun");
+        Run(0.2f);
+        Assert.Equal(0f, StageBossCV2Script.CanSpawnBoss);
+        Assert.Equal(300f, PlayerScript.LevelExp);
     }
 
     // N7: bonus-stage boss
@@ -386,6 +393,18 @@ public class EnemiesTests : SceneTest
         Assert.True(shot == null);
         Run(0.5f);
         Assert.Empty(Live("SlimeSplash"));
+    }
+
+    [Fact]
+    public void SlimeShotsFiredASecondApartEachRiseTheirOwnTwoSeconds()
+    {
+        Player(10f);
+        Make<BossSlimeProjectilAScript>("SlimeBall");
+        Run(1f);
+        var second = Make<BossSlimeProjectilAScript>("SlimeBall");
+
+        Run(1.5f);
+        Assert.Equal(7.5f, second.transform.position.y, 1);
     }
 
     // N9
