@@ -350,8 +350,8 @@ public class E01V3HScript : MonoBehaviour
         RefreshHP(actualHP / MaxHP);
     }
     /// <summary>
-    /// Every hit that takes HP to 0 or below schedules another EnemyDefeat after 0.1 s, so rewards
-    /// can repeat if more hits arrive before destruction.
+    /// The first hit that takes HP to 0 or below schedules EnemyDefeat after 0.1 s; this enemy's
+    /// own knockback flags keep later hits out until then, so it is not scheduled again.
     /// </summary>
     public void CheckHP()                                                       
     {
