@@ -517,8 +517,8 @@ public class E023CV3Script : MonoBehaviour
     }
 
     /// <summary>
-    /// Each hit at or below 0 HP schedules another defeat call 0.1 s later, so several hits in that
-    /// window schedule several calls.
+    /// The first hit at or below 0 HP schedules the defeat call 0.1 s later; this enemy's own
+    /// knockback flags keep further hits in that window out, so they schedule nothing more.
     /// </summary>
     public void CheckHP()
     {
