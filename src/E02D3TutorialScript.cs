@@ -284,8 +284,8 @@ public class E02D3TutorialScript : MonoBehaviour
             UnityEngine.Object.Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
         }
 
-        // A level of exactly 25 matches neither branch and awards nothing.
-        if (PlayerScript.PlayerLevel > 25f)
+        // A level of 25 or above takes the higher award.
+        if (PlayerScript.PlayerLevel >= 25f)
         {
             PlayerScript.LevelExp += 25f;
             PlayerScript.LevelPoints += 29f;
