@@ -273,8 +273,8 @@ public class E02ETutorialScript : MonoBehaviour
             UnityEngine.Object.Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
         }
 
-        // A level of exactly 25 matches neither branch and awards nothing.
-        if (PlayerScript.PlayerLevel > 25f)
+        // A level of 25 or above takes the higher award.
+        if (PlayerScript.PlayerLevel >= 25f)
         {
             PlayerScript.LevelExp += 25f;
             PlayerScript.LevelPoints += 29f;
