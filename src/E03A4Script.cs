@@ -394,8 +394,8 @@ public class E03A4Script : MonoBehaviour
     }
 
     /// <summary>
-    /// A hit that ends HP below zero still schedules the defeat, 0.1 s later. Further hits in that
-    /// gap can schedule it again.
+    /// A hit that ends HP below zero still schedules the defeat, 0.1 s later. This enemy's own
+    /// knockback flags keep further hits in that gap out, so they do not schedule it again.
     /// </summary>
     public void CheckHP()
     {
