@@ -344,8 +344,8 @@ public class E03CV3CScript : MonoBehaviour
         enemyDefeated = false;
         if (actualHP <= 0) {
             // The delayed call lets the hit particles spawn before the object is destroyed. A
-            // further hit in that 0.1 s could queue a second EnemyDefeat, and the counter and
-            // rewards would then be applied twice.
+            // further hit in that 0.1 s is kept out by this enemy's own knockback flags, so it
+            // queues no second EnemyDefeat.
             Invoke ("EnemyDefeat", 0.1f);
         }
         else
