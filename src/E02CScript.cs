@@ -357,8 +357,8 @@ public class E02CScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Below zero the enemy is destroyed 0.1 s later; further hits in that window can call Invoke
-    /// again and queue another EnemyDefeat.
+    /// Below zero the enemy is destroyed 0.1 s later; further hits in that window do not queue
+    /// another EnemyDefeat.
     /// </summary>
     public void CheckHP()
     {
@@ -366,7 +366,8 @@ public class E02CScript : MonoBehaviour
 
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }  //provera da li je enemy mrtav
         else
         {

@@ -306,6 +306,8 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float time) { invokes.Add((owner, method, GameTime + time)); }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(i => i.owner == (object)owner && i.method == method); }
+
         static bool Due(double due) { return GameTime >= due - 1e-6; }
 
         static void RunTimers()
