@@ -435,7 +435,8 @@ public class E014C1Script : MonoBehaviour
         enemyDefeated = false;
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat",0.1f);
+            if(!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat",0.1f);
         }
 
         else

@@ -430,8 +430,8 @@ public class E014C2Script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Defeat is delayed by 0.1 s; hits landing in that window lower HP again and queue one more
-	/// EnemyDefeat call each.
+	/// Defeat is delayed by 0.1 s; hits landing in that window lower HP again but queue no
+	/// second EnemyDefeat call.
 	/// </summary>
 	public void CheckHP()
 	{
@@ -439,7 +439,8 @@ public class E014C2Script : MonoBehaviour
 
 		if (actualHP <= 0)
 		{
-			Invoke("EnemyDefeat", 0.1f);
+			if (!IsInvoking("EnemyDefeat"))
+				Invoke("EnemyDefeat", 0.1f);
 		}
 		else
 		{

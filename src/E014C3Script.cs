@@ -414,8 +414,8 @@ public class E014C3Script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Defeat is delayed by 0.1 s; hits landing in that window queue one more EnemyDefeat call
-	/// each.
+	/// Defeat is delayed by 0.1 s; hits landing in that window queue no second EnemyDefeat
+	/// call.
 	/// </summary>
 	public void CheckHP()
 	{
@@ -423,7 +423,8 @@ public class E014C3Script : MonoBehaviour
 
 		if (actualHP <= 0)
 		{
-			Invoke("EnemyDefeat", 0.1f);
+			if (!IsInvoking("EnemyDefeat"))
+				Invoke("EnemyDefeat", 0.1f);
 		}
 		else
 		{

@@ -376,7 +376,7 @@ public class E014CScript : MonoBehaviour
 		}
     }
     /// <summary>
-    /// Death runs 0.1 s later through Invoke, so more hits may land in that gap and schedule
+    /// Death runs 0.1 s later through Invoke; more hits may land in that gap but do not schedule
     /// EnemyDefeat again.
     /// </summary>
     public void CheckHP()
@@ -384,7 +384,8 @@ public class E014CScript : MonoBehaviour
         enemyDefeated = false;
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if(!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
             return;
         }
         audioSource.clip = soundDamage;

@@ -350,7 +350,8 @@ public class E01AC1Script : MonoBehaviour
         {
             // Defeat runs 0.1 s later; while EnemyKnockBack is true no further hit can schedule it
             // again.
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

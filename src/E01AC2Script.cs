@@ -342,7 +342,8 @@ public class E01AC2Script : MonoBehaviour
         // survives.
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

@@ -323,11 +323,12 @@ public class E01ACScript : MonoBehaviour
 	//Check EnemyHP
 	public void CheckHP()
 	{
-		// Death is delayed 0.1 s. A second hit in that window can queue another EnemyDefeat call.
+		// Death is delayed 0.1 s. A second hit in that window queues no second EnemyDefeat call.
 		enemyDefeated					=	false;
 		if(actualHP							<=	0)
 		{
-			Invoke("EnemyDefeat",0.1f);
+			if(!IsInvoking("EnemyDefeat"))
+				Invoke("EnemyDefeat",0.1f);
 		}
 		else
 		{

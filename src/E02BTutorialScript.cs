@@ -245,8 +245,8 @@ public class E02BTutorialScript : MonoBehaviour
         Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
         Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
 
-        // A PlayerLevel of exactly 25 matches neither branch and grants nothing.
-        if(PlayerScript.PlayerLevel > 25f)
+        // A PlayerLevel of 25 or above takes the higher award.
+        if(PlayerScript.PlayerLevel >= 25f)
         {
             // Gives 25 experience and 29 points.
             PlayerScript.LevelExp += 30 - 5;

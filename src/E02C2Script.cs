@@ -272,7 +272,8 @@ public class E02C2Script : MonoBehaviour
 
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

@@ -373,8 +373,9 @@ public class E02C3Script : MonoBehaviour
 
         if (actualHP <= 0)
         {
-            // Defeat is delayed 0.1 s. A second hit in that window schedules EnemyDefeat again.
-            Invoke("EnemyDefeat", 0.1f);
+            // Defeat is delayed 0.1 s. A second hit in that window does not schedule EnemyDefeat again.
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         } //Enemigo vencido
 
         else //Recibe daño

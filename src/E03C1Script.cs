@@ -358,9 +358,10 @@ public class E03C1Script : MonoBehaviour
 
         if (actualHP <= 0)
         {
-            // The defeat is delayed 0.1 s, and repeated hits in that time schedule it again.
+            // The defeat is delayed 0.1 s; repeated hits in that time do not schedule it again.
             // Nothing clamps HP below zero here.
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
     }
     public void EnemyDefeat()

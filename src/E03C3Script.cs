@@ -265,11 +265,12 @@ public class E03C3Script : MonoBehaviour
     }
     public void CheckHP()
     {
-        // Defeat runs 0.1 s later, so more hits in that window can schedule it again.
+        // Defeat runs 0.1 s later, and more hits in that window do not schedule it again.
         enemyDefeated = false;
         if (actualHP <= 0)
         {
-            Invoke("EnemyDefeat", .1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", .1f);
         }
     }
     public void EnemyDefeat()

@@ -351,8 +351,9 @@ public class E03E1Script : MonoBehaviour
         // defeated.
         if(actualHP == 0 || actualHP < 0)
         {
-            // Each further hit inside the 0.1 s delay queues another EnemyDefeat call.
-            Invoke("EnemyDefeat",0.1f);
+            // A further hit inside the 0.1 s delay queues no second EnemyDefeat call.
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat",0.1f);
         }
         
     }

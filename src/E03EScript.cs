@@ -348,7 +348,7 @@ public class E03EScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The defeat is delayed 0.1 s; further hits inside that delay can schedule EnemyDefeat again.
+    /// The defeat is delayed 0.1 s; further hits inside that delay do not schedule EnemyDefeat again.
     /// </summary>
     public void CheckHP()
     {
@@ -360,7 +360,8 @@ public class E03EScript : MonoBehaviour
         {
             // Invocamos a la función mencionada para insertar una
             // latencia entre la Derrota del Enemigo y su desaparición
-            Invoke("EnemyDefeat", .1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", .1f);
         }
     }
 

@@ -274,9 +274,9 @@ public class E06A12V2Script : MonoBehaviour
         {
             Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
         }
-        // Above 25 the player gets 25 exp and 29 points. Below 25 the player gets 18 exp and 15
+        // From 25 the player gets 25 exp and 29 points. Below 25 the player gets 18 exp and 15
         // points.
-        if (PlayerScript.PlayerLevel > 25)
+        if (PlayerScript.PlayerLevel >= 25)
         {
             PlayerScript.LevelExp += 25;
             PlayerScript.LevelPoints += 15 + 14;

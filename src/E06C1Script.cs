@@ -376,7 +376,8 @@ public class E06C1Script : MonoBehaviour
         if(actualHP <= 0)
         {
             // Looked up by name, so EnemyDefeat must keep this exact name.
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
 
         else

@@ -322,11 +322,12 @@ public class E06C2Script : MonoBehaviour
         // Cleared on every hit and never set to true here, so it does not report a defeat.
         enemyDefeated = false;
 
-        // The defeat is delayed 0.1 seconds, and later hits in that gap can Invoke EnemyDefeat
-        // again. The Invoke is canceled when Destroy runs.
+        // The defeat is delayed 0.1 seconds; later hits in that gap do not Invoke EnemyDefeat
+        // again.
         if(actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if(!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

@@ -324,11 +324,12 @@ public class E06C3Script : MonoBehaviour
     {
         enemyDefeated = false;
 
-        // The defeat is delayed 0.1 seconds, and extra hits in between can Invoke EnemyDefeat more
-        // than once before the object is destroyed.
+        // The defeat is delayed 0.1 seconds, and extra hits in between do not Invoke
+        // EnemyDefeat again before the object is destroyed.
         if(actualHP <= 0)
         {
-            Invoke("EnemyDefeat", 0.1f);
+            if(!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

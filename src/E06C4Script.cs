@@ -264,8 +264,9 @@ public class E06C4Script : MonoBehaviour
         enemyDefeated = false;
         if(actualHP <= 0)
         {
-            // Delay before defeat; a second lethal hit in this window calls EnemyDefeat twice.
-            Invoke("EnemyDefeat", 0.1f);
+            // Delay before defeat; a second lethal hit in this window does not call EnemyDefeat again.
+            if(!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
            
         }
         else

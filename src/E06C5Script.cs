@@ -295,8 +295,9 @@ public class E06C5Script : MonoBehaviour
         enemyDefeated = false;
         if (actualHP <= 0)
         {
-            // Delayed by 0.1 s; further hits in that window can queue EnemyDefeat more than once.
-            Invoke("EnemyDefeat", 0.1f);
+            // Delayed by 0.1 s; further hits in that window do not queue EnemyDefeat again.
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         } else
         {
             audioSource.clip = soundDamage;

@@ -291,14 +291,15 @@ public class E06CScript : MonoBehaviour
     }
     /// <summary>
     /// Death is delayed 0.1 s via Invoke by string, so renaming EnemyDefeat breaks it silently.
-    /// Another lethal hit within that delay queues a second call.
+    /// Another lethal hit within that delay queues no second call.
     /// </summary>
     public void CheckHP ()
     {
         enemyDefeated = false; // Check the current HP of the enemy
         if (actualHP <= 0) // The enemy has been killed
          {
-            Invoke("EnemyDefeat", .1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", .1f);
          }
             else
         {

@@ -281,8 +281,8 @@ public class E07TutorialScript : MonoBehaviour
             Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
         }
 
-        // Level exactly 25 matches neither branch and awards nothing.
-        if(PlayerScript.PlayerLevel > 25f)
+        // Level 25 or above takes the higher award.
+        if(PlayerScript.PlayerLevel >= 25f)
         {
             PlayerScript.LevelExp += 25;
             PlayerScript.LevelPoints += 29;

@@ -246,7 +246,8 @@ public class Enemy012AScript : MonoBehaviour
             // enemyDefeated is shared by all instances, so one enemy dying sets it for every
             // Enemy012AScript.
             enemyDefeated = true;
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
             enemyDefeated = false;

@@ -399,9 +399,9 @@ public class Enemy012BScript : MonoBehaviour
         if (actualHP <= 0)
         {
             enemyDefeated = true;
-            // Further hits during the 0.1 s delay call CheckHP again and queue more Invoke calls,
-            // but destroying the object cancels its pending invokes.
-            Invoke("EnemyDefeat", 0.1f);
+            // Further hits during the 0.1 s delay call CheckHP again but queue no second Invoke.
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         } else
         {
             enemyDefeated = false;

@@ -379,9 +379,9 @@ public class Enemy012CScript : MonoBehaviour
         if (actualHP <= 0)
         {
             enemyDefeated = true;
-            // Repeated hits before the 0.1 s delay queue extra invokes; destroying the object
-            // cancels them.
-            Invoke("EnemyDefeat", 0.1f);
+            // Repeated hits before the 0.1 s delay queue no extra invoke.
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         } else
         {
             enemyDefeated = false;

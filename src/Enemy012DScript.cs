@@ -347,12 +347,13 @@ public class Enemy012DScript : MonoBehaviour
 
     public void CheckHP()
     {
-        // At zero or below, defeat is delayed by 0.1 s; further hits in that window can schedule
-        // EnemyDefeat again.
+        // At zero or below, defeat is delayed by 0.1 s; further hits in that window do not
+        // schedule EnemyDefeat again.
         if(actualHP <= 0)
         {
             enemyDefeated = true;
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {

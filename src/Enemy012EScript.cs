@@ -340,7 +340,8 @@ public class Enemy012EScript : MonoBehaviour
         if (actualHP <= 0)
         {
             enemyDefeated = true;
-            Invoke("EnemyDefeat", 0.1f);
+            if (!IsInvoking("EnemyDefeat"))
+                Invoke("EnemyDefeat", 0.1f);
         }
         else
         {
@@ -362,8 +363,7 @@ public class Enemy012EScript : MonoBehaviour
         }
 
 
-        // Each defeat grants 45 experience; scheduling EnemyDefeat more than once grants it more
-        // than once.
+        // Each defeat grants 45 experience.
         PlayerScript.PlayerExp = PlayerScript.PlayerExp + 45;
     }
 
