@@ -385,6 +385,18 @@ public class EChasersTests : SceneTest
         Assert.Equal(173f, enemy.actualHP);
         Shoot(enemy, "Player");
         Assert.Equal(1f, PlayerScript.cgType);
+
+        // The three shots of a BulletD volley land in one step: one defeat, one reward.
+        enemy.actualHP = 1f;
+        for (int n = 0; n < 3; n++)
+        {
+            var shot = new GameObject("Shot") { tag = "BulletD" };
+            shot.AddComponent<BoxCollider2D>();
+            shot.transform.position = enemy.transform.position;
+        }
+        Run(0.2f);
+        Assert.True(enemy == null);
+        Assert.Equal(135f, PlayerScript.PlayerExp);
     }
 
     // E6: the zone chaser: gatling hits only, HP by level band, its zone flag.

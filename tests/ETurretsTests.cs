@@ -155,6 +155,16 @@ public class ETurretsTests : SceneTest
         Assert.Equal(1, Stage0Script.E02AInStage);
         Assert.Equal(18, PlayerScript.LevelExp);
         Assert.Equal(15, PlayerScript.LevelPoints);
+
+        // Level 25, the top level a player reaches, takes the higher award.
+        Player(level: 25);
+        E02ETutorialScript top = Enemy<E02ETutorialScript>();
+        Run(0.02f);
+        Hit(top, "BulletGatlingun");
+        Run(0.1f);
+        Assert.True(top == null);
+        Assert.Equal(25, PlayerScript.LevelExp);
+        Assert.Equal(29, PlayerScript.LevelPoints);
         Assert.Empty(Engine.Errors);
     }
 
