@@ -348,8 +348,8 @@ public class E01AC1Script : MonoBehaviour
 
         if (actualHP <= 0f)
         {
-            // Defeat runs 0.1 s later; while EnemyKnockBack is true no further hit can schedule it
-            // again.
+            // Defeat runs 0.1 s later; a further hit in that window finds it pending and does not
+            // schedule it again.
             if (!IsInvoking("EnemyDefeat"))
                 Invoke("EnemyDefeat", 0.1f);
         }
