@@ -114,9 +114,8 @@ public class E06A11V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Uses faceLeft from the previous step, because facing is updated below. The player must
-        // also be strictly inside rangeAttack and no event may be running.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft)
+        // Fires only at a player on its left, strictly inside rangeAttack, with no event running.
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < this.transform.position.x)
         {
             Attacking();
         }

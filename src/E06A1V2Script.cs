@@ -107,7 +107,7 @@ public class E06A1V2Script : MonoBehaviour
         if (playerPos < rangeAttack && Attack == false)
         {
             //Es falso empieza a atacar comprobando que esa viendo izquierda
-            if (PlayerScript.ToEvent == 0 && faceLeft == true)
+            if (PlayerScript.ToEvent == 0 && player.position.x < this.transform.position.x)
             {
                 Attacking();
 

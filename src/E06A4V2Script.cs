@@ -97,7 +97,7 @@ public class E06A4V2Script : MonoBehaviour
 
         // Fires only while the player is inside rangeAttack, no event is running (ToEvent 0) and
         // the enemy faces left. Attack stays true for 2 s and blocks further shots.
-        if ((playerPos < rangeAttack) && Attack == false && PlayerScript.ToEvent == 0 && faceLeft==true)
+        if ((playerPos < rangeAttack) && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
 

@@ -21,8 +21,8 @@ public class E06A6V2Script : MonoBehaviour
     public float[] RandomDrop;
     public float playerPos;
     /// <summary>
-    /// faceLeft is static, so every instance of this class shares it; one enemy turning changes the
-    /// state read by all others. OnRange and Attack belong to each enemy.
+    /// faceLeft is static, so every instance of this class shares it; one enemy turning changes it
+    /// for all others. OnRange and Attack belong to each enemy.
     /// </summary>
     public static bool faceLeft;
     public bool OnRange;
@@ -77,9 +77,8 @@ public class E06A6V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
-        // The shot needs faceLeft, which is set further down using last step's position, so the
-        // enemy only fires while the player is on its left.
-        if(playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0f && faceLeft == true)
+        // The enemy only fires while the player is on its left.
+        if(playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0f && player.position.x < transform.position.x)
         {
             //Attacking
         Attacking();

@@ -137,10 +137,9 @@ public class E06A8V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Reads faceLeft before this tick updates it, so the attack uses the facing from the
-        // previous tick. Attack stays true for 2 s after firing, which limits the rate to one shot
-        // per 2 s.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft)
+        // Fires only at a player on its left. Attack stays true for 2 s after firing, which limits
+        // the rate to one shot per 2 s.
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

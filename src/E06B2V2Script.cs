@@ -83,10 +83,9 @@ public class E06B2V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position,rb2D.position);
-        // faceLeft is read here before it is updated below, so firing uses the side found on the
-        // previous physics step. Attack stays true for 2 s after each shot, so at most one
-        // projectile leaves every 2 s.
-        if(playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        // Fires only at a player on its left. Attack stays true for 2 s after each shot, so at most
+        // one projectile leaves every 2 s.
+        if(playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

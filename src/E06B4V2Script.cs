@@ -94,9 +94,9 @@ public class E06B4V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Fires only while faceLeft is true, so a player standing to the right inside rangeAttack
+        // Fires only at a player on its left, so a player standing to the right inside rangeAttack
         // is never shot at.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

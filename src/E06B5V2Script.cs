@@ -83,9 +83,8 @@ public class E06B5V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Attacks only when the player is to the left, because the same faceLeft flag is set just
-        // below.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        // Attacks only when the player is to the left.
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

@@ -85,7 +85,7 @@ public class E06BV2Script : MonoBehaviour
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
         // Like the other variants, it only shoots at a player standing to its left.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

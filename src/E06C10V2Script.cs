@@ -116,7 +116,7 @@ public class E06C10V2Script : MonoBehaviour
 
         // The enemy only fires when the player is on its left, within rangeAttack and with no
         // event running; Attack stays true for the 2 s cooldown.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

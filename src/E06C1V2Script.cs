@@ -112,7 +112,7 @@ public class E06C1V2Script : MonoBehaviour
 
         // Fires only with the player to its left, within rangeAttack, with no event running and
         // the 2 s cooldown over.
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true)
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

@@ -105,9 +105,8 @@ public class E06C2V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
-        // Fires only when faceLeft is true. faceLeft is static and is updated below, so it holds
-        // the value from the previous step, which may belong to another instance.
-        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && faceLeft == true )
+        // Fires only when the player is on its left.
+        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && this.player.position.x < this.transform.position.x )
         {
             Attacking();
         }

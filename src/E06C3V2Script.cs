@@ -72,9 +72,8 @@ public class E06C3V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
-        // Fires only while the player is to the left, because faceLeft is tested here but not
-        // recomputed until the lines below, so it holds last step's value.
-        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0f && faceLeft)
+        // Fires only while the player is to the left.
+        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0f && player.position.x < transform.position.x)
         {
             Attacking();
         }

@@ -65,9 +65,8 @@ public class E06C4V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
-        // faceLeft here still holds last step's value, because it is updated only after this
-        // check.
-        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0f && faceLeft)
+        // Fires only while the player is to the left.
+        if(playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0f && player.position.x < transform.position.x)
         {
             Attacking();
         }

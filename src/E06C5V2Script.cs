@@ -86,9 +86,8 @@ public class E06C5V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, rb2D.position); //Toma la distancia entre el personaje y el enemigo
-        // Shoots only while the player was to the left on the previous step, since faceLeft is
-        // updated below this check.
-        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && faceLeft == true)
+        // Shoots only while the player is to the left.
+        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

@@ -86,9 +86,8 @@ public class E06C6V2Script : MonoBehaviour
     void FixedUpdate()
     {
         playerPos = Vector2.Distance(player.position, rb2D.position); //Toma la distancia entre el personaje y el enemigo
-        // Uses faceLeft from the previous step; it is static and shared across instances of this
-        // class.
-        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && faceLeft == true)
+        // Shoots only while the player is to the left.
+        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

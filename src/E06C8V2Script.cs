@@ -139,9 +139,9 @@ public class E06C8V2Script : MonoBehaviour
     {
         playerPos = Vector2.Distance(player.position, rb2D.position);
         // Fires only while the player is within rangeAttack, no cooldown is running,
-        // PlayerScript.ToEvent is 0 and faceLeft is set, so a player to the right is never shot
-        // at.
-        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && faceLeft)
+        // PlayerScript.ToEvent is 0 and the player is on its left, so a player to the right is
+        // never shot at.
+        if (playerPos < rangeAttack && !Attack && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x)
         {
             Attacking();
         }

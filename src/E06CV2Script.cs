@@ -87,17 +87,13 @@ public class E06CV2Script : MonoBehaviour
         // Set the player transform as origin to be able to face the enemy to the target
         player = GameObject.FindGameObjectWithTag("Player").transform;
     }
-    /// <summary>
-    /// faceLeft is read in the attack test before this step updates it, so the attack uses last
-    /// step's facing. Since it is static, another instance can have set it.
-    /// </summary>
     void FixedUpdate()
     {
         // Get the direction between player and enemy
         playerPos = Vector2.Distance(player.position, rb2D.position);
 
         // Attack
-        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && faceLeft == true) 
+        if (playerPos < rangeAttack && Attack == false && PlayerScript.ToEvent == 0 && player.position.x < transform.position.x) 
         {
             Attacking();
         }
