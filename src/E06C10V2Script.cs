@@ -85,6 +85,7 @@ public class E06C10V2Script : MonoBehaviour
         // object.
         Physics2D.IgnoreLayerCollision(9,10, true);
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
         enemyDefeated = false;

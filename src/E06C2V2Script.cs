@@ -91,6 +91,7 @@ public class E06C2V2Script : MonoBehaviour
 
         Physics2D.IgnoreLayerCollision(9,10,true);
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         this.transform.position = new Vector2(transform.position.x, transform.position.y);
 

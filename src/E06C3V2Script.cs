@@ -62,6 +62,7 @@ public class E06C3V2Script : MonoBehaviour
         // this object.
         Physics2D.IgnoreLayerCollision(9,10, true);
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2 (transform.position.x, transform.position.y);
         enemyDefeated = false;

@@ -55,6 +55,7 @@ public class E06C4V2Script : MonoBehaviour
         // Turns off collisions between physics layers 9 and 10 for the whole scene.
         Physics2D.IgnoreLayerCollision(9,10, true);
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2 (transform.position.x, transform.position.y);
         enemyDefeated = false;

@@ -75,6 +75,7 @@ public class E06C6V2Script : MonoBehaviour
         // Turns off collisions between layers 9 and 10 for the whole physics world.
         Physics2D.IgnoreLayerCollision(9, 10, true);
         actualHP = MaxHP;
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
         enemyDefeated = false;

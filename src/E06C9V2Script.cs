@@ -124,6 +124,7 @@ public class E06C9V2Script : MonoBehaviour
         EnemyMaxHP();
         Physics2D.IgnoreLayerCollision(9, 10, true); //Se utiliza para ignorar la colisión de determinados Layers
         actualHP = MaxHP; //La vida actual es igual a la vida máxima
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>(); //Para no reasignar el rigidbody2D en todo el script
         transform.position = new Vector2(transform.position.x, transform.position.y);
         //Se utiliza para inicializar variables por fuera del FixedUpdate

@@ -79,6 +79,7 @@ public class E06CV2Script : MonoBehaviour
         // Layer managment
         Physics2D.IgnoreLayerCollision(9, 10);
         actualHP = MaxHP; // Refresh the actual HP instantly
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>(); // Set the Rigidbody of the enemy
         transform.position = new Vector2(transform.position.x, transform.position.y); // Set the position of the enemy
         enemyDefeated = false; // The enemy doesn't start defeated
