@@ -235,6 +235,21 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void TwoLeftOnlyTurretsEachFireByTheirOwnSideAndShowAFullBar()
+    {
+        Player(level: 1);
+        PlayerAt(0);
+        E06CV2Script right = Enemy<E06CV2Script>(1.5f);
+        E06CV2Script left = Enemy<E06CV2Script>(-1.5f);
+
+        Run(1f);
+        Assert.True(right.Attack);
+        Assert.False(left.Attack);
+        Assert.Equal(1f, left.EnemyHPBarr.fillAmount);
+        Assert.Empty(Engine.Errors);
+    }
+
     // E13: delayed-shot turret.
     [Fact]
     public void DelayedShotTurretHoldsStillHalfASecondAndAttacksEveryThreeSeconds()
