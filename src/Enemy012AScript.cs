@@ -113,8 +113,8 @@ public class Enemy012AScript : MonoBehaviour
         CanMove = true;
         yield return new WaitForSeconds(2.5f);
         Attack = false;
-        // This clears the "E012" parameter, while Attacking sets "E02A".
-        animator.SetBool("E012", false);
+        // This clears the "E02A" parameter that Attacking sets.
+        animator.SetBool("E02A", false);
     }
 
     IEnumerator RandomizeDrop()
