@@ -178,7 +178,7 @@ public class Enemy012CScript : MonoBehaviour
         CanMove = true;
         yield return new WaitForSeconds(2.5f);
         Attack = false;
-        animator.SetBool("E012", false);
+        animator.SetBool("E02A", false);
     }
     IEnumerator RandomizeDrop()
     {
