@@ -168,7 +168,7 @@ public class Enemy012DScript : MonoBehaviour
         CanMove = true;
         yield return new WaitForSeconds(2.5f);
         Attack = false;
-        animator.SetBool("E012", false);
+        animator.SetBool("E02A", false);
     }
 
 
