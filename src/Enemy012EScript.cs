@@ -157,7 +157,7 @@ public class Enemy012EScript : MonoBehaviour
         CanMove = true;
         yield return new WaitForSeconds(2.5f);
         Attack = false;
-        animator.SetBool("E012", false);
+        animator.SetBool("E02A", false);
     }
 
 
