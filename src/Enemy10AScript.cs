@@ -305,7 +305,7 @@ void CheckMoving()
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
-            DownHP();
+            DownHPb();
             CheckHP();
             EnemyKnocbak();
             StartCoroutine(OutOfKnockBack());
@@ -316,7 +316,7 @@ void CheckMoving()
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
-            DownHP();
+            DownHPc();
             CheckHP();
             EnemyKnocbak();
             StartCoroutine(OutOfKnockBack());
