@@ -29,6 +29,7 @@ public class IntroSceneScript : MonoBehaviour
     public Image Transition;
     public GameObject TransitionG;
     public float NextTextCooldown;
+    private Coroutine cooldownRoutine;
     public GameObject PanelCharacterA;
     public GameObject PanelCharacterB;
     public float ChangeSceneFloat;
@@ -139,11 +140,10 @@ public class IntroSceneScript : MonoBehaviour
             Invoke("ChangeScene",0.2f);
         }
 
-        // Once a line is fully typed, a 1.5 s timer sets NextTextCooldown to 2; a new timer also
-        // starts on each step while the line stays complete.
-        if (zoneText.text == lines[index])
+        // Once a line is fully typed, a single 1.5 s timer per line sets NextTextCooldown to 2.
+        if (zoneText.text == lines[index] && cooldownRoutine == null)
         {
-            StartCoroutine(NextTextCooldownVoid());
+            cooldownRoutine = StartCoroutine(NextTextCooldownVoid());
         }
 
         // While a line is still typing, the cooldown stays 0, so a timer that fires mid-line is
@@ -196,6 +196,11 @@ public class IntroSceneScript : MonoBehaviour
         {
 
             index++;
+            if (cooldownRoutine != null)
+            {
+                StopCoroutine(cooldownRoutine);
+                cooldownRoutine = null;
+            }
             zoneText.text = string.Empty;
             StartCoroutine(WriteText());
         }

@@ -304,6 +304,8 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == (object)owner); }
 
+        internal static void StopCoroutine(Coroutine coroutine) { coroutines.Remove(coroutine); }
+
         internal static void Invoke(MonoBehaviour owner, string method, float time) { invokes.Add((owner, method, GameTime + time)); }
 
         internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(i => i.owner == (object)owner && i.method == method); }
