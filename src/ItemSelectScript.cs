@@ -191,7 +191,8 @@ public class ItemSelectScript : MonoBehaviour
 
     /// <summary>
     /// Picking places the item's object at the next slot and marks it as chosen. Once five picks
-    /// are made, a further pick does nothing visible, but it clears this item's flag. Nothing stops
+    /// are made, a further pick does nothing visible, and it clears this item's flag only when the
+    /// item is not already shown as chosen. Nothing stops
     /// the same item from being picked twice, and each extra pick uses up a slot and moves the
     /// object to the new slot.
     /// </summary>
@@ -208,9 +209,10 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            // Only the flag is reset here. The marker and the object placed by an earlier pick
-            // stay active, so the screen can show an item that will not be recorded.
-            GameStatusScript.ItemASelected = 0;
+            // The flag is reset only when no earlier pick of this item is shown, so a marker and
+            // placed object that stay active always match a recorded pick.
+            if (!ItemASelected.activeSelf)
+                GameStatusScript.ItemASelected = 0;
         }
     }
 
@@ -226,7 +228,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemBSelected = 0;
+            if (!ItemBSelected.activeSelf)
+                GameStatusScript.ItemBSelected = 0;
         }
     }
 
@@ -242,7 +245,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemCSelected = 0;
+            if (!ItemCSelected.activeSelf)
+                GameStatusScript.ItemCSelected = 0;
         }
     }
 
@@ -258,7 +262,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemDSelected = 0;
+            if (!ItemDSelected.activeSelf)
+                GameStatusScript.ItemDSelected = 0;
         }
     }
 
@@ -274,7 +279,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemESelected = 0;
+            if (!ItemESelected.activeSelf)
+                GameStatusScript.ItemESelected = 0;
         }
     }
 
@@ -290,7 +296,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemFSelected = 0;
+            if (!ItemFSelected.activeSelf)
+                GameStatusScript.ItemFSelected = 0;
         }
     }
 
@@ -306,7 +313,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemGSelected = 0;
+            if (!ItemGSelected.activeSelf)
+                GameStatusScript.ItemGSelected = 0;
         }
     }
 
@@ -322,7 +330,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemHSelected = 0;
+            if (!ItemHSelected.activeSelf)
+                GameStatusScript.ItemHSelected = 0;
         }
     }
 
@@ -338,7 +347,8 @@ public class ItemSelectScript : MonoBehaviour
         }
         else
         {
-            GameStatusScript.ItemISelected = 0;
+            if (!ItemISelected.activeSelf)
+                GameStatusScript.ItemISelected = 0;
         }
     }
 
