@@ -234,9 +234,15 @@ public class PlayerAScript : MonoBehaviour
 	public static float NewGame;
 	public static float ShieldActive;
 	public float ShieldActivefloat;
+	private bool selectMunitionPressed;
 	
 void Awake () {
 		
+	}
+	void Update ()
+	{
+		if (Input.GetKeyDown("c"))
+		{selectMunitionPressed = true;}
 	}
 	// Use this for initialization
 	void Start () 
@@ -1127,8 +1133,8 @@ void Awake () {
 	void MoveDiagonal()
 	{
 				// The left pair and the right pair are checked separately. With left+up held, the
-				// right check still reaches its else branch and calls RestoreSpeeds, which undoes
-				// the halving done just above it.
+				// right check reaches its else branch but skips RestoreSpeeds, so the halving done
+				// just above it stays.
 				if(Input.GetKey("left") && Input.GetKey("up") && ToEvent == 0)
 				{speedStandard = speedStandard / 2;
 				animator.SetBool ("LeftDiagonalMove" ,true);}
@@ -1149,7 +1155,8 @@ void Awake () {
 				animator.SetBool ("RightDiagonalMove" , true);}
 
 				else{animator.SetBool("RightDiagonalMove", false); 
-				RestoreSpeeds();}
+				if(!(Input.GetKey("left") && (Input.GetKey("up") || Input.GetKey("down")) && ToEvent == 0))
+				{RestoreSpeeds();}}
 	}
  	/// <summary>
  	/// Each axis is set independently. The vertical block writes y and keeps x; the horizontal
@@ -1298,13 +1305,16 @@ void Awake () {
 		MoveDiagonal();
 	}//FIN DEL MOVE
 	/// <summary>
-	/// Maps PlayerLevel to its speed tier. Exact matches 5, 10 and 15 come first, then "&gt;= 20".
+	/// While OnZone is 1 this sets ZoneSpeed. Otherwise it maps PlayerLevel to its speed tier.
+	/// Exact matches 5, 10 and 15 come first, then "&gt;= 20".
 	/// Any level of 20 or above, including 25 and higher, stops at the speedLv20 branch. Levels
 	/// outside these, such as 1 or 7, fall back to playerSpeed.
 	/// </summary>
 	void RestoreSpeeds()
 	{
-		if(PlayerLevel == 5)
+		if(OnZone == 1)
+				{speedStandard = ZoneSpeed;}
+				else if(PlayerLevel == 5)
 				{speedStandard = speedLv5;}
 				else if(PlayerLevel == 10)
 				{speedStandard = speedLv10;}
@@ -1750,13 +1760,14 @@ void Awake () {
 		LevelPoints = LevelPoints + 25;
 	}
 	/// <summary>
-	/// Combining GetKey with GetKeyDown advances the type once per press, not every step the key is
+	/// A press latched in Update advances the type once per press, not every step the key is
 	/// held. The type cycles 0 to 4 and then returns to 0.
 	/// </summary>
 	void SelectMunition()
 	{
-		if (Input.GetKey("c") && Input.GetKeyDown("c"))
+		if (selectMunitionPressed)
 		{
+			selectMunitionPressed = false;
 			SetMunition++;
 			audioSource.clip = soundSelectMunition;
 			audioSource.Play();
