@@ -628,7 +628,10 @@ public class PlayerBScript : MonoBehaviour
         {
             OnAim = false;
             Cstatic = 0;
-            RestoreSpeeds();
+            if (OnZone == 0)
+            {
+                RestoreSpeeds();
+            }
         }
 
         if (Input.GetKeyUp("c"))
@@ -809,8 +812,9 @@ public class PlayerBScript : MonoBehaviour
         // Munition is read after the one-second wait, so it reflects shots fired during the wait.
         // The same amount leaves the stage stock, so the total of the magazine and the stock is
         // conserved: 120 + 180 loaded and 2000 - 180 left.
-        MunitionActive = MunitionActive + Munition;
-        StageMunitionfloat = StageMunitionfloat - Munition;
+        float loadAmount = Mathf.Min(Munition, StageMunitionfloat);
+        MunitionActive = MunitionActive + loadAmount;
+        StageMunitionfloat = StageMunitionfloat - loadAmount;
         RefreshMunitionMount(MunitionActive / MaxMunitionActive);
         yield return new WaitForSeconds(0.1f);
         ReLoad = false;
