@@ -224,6 +224,7 @@ public class PlayerCScript : MonoBehaviour
     public static bool ClearedLevel { get { return PlayerScript.ClearedLevel; } set { PlayerScript.ClearedLevel = value; } }
     public static bool Defeated { get { return PlayerScript.Defeated; } set { PlayerScript.Defeated = value; } }
     private float ammoState = 1.0f;
+    private bool scorePassed;
 
     public static float LevelPoints { get { return PlayerScript.LevelPoints; } set { PlayerScript.LevelPoints = value; } }
     public static float LevelExp { get { return PlayerScript.LevelExp; } set { PlayerScript.LevelExp = value; } }
@@ -473,6 +474,7 @@ public class PlayerCScript : MonoBehaviour
         }
         else{
             ClearedLevel = false;
+            scorePassed = false;
         }
         
         PlayerExpfloat = PlayerExp;
@@ -605,7 +607,9 @@ public class PlayerCScript : MonoBehaviour
         else{
             OnAim = false;
             Cstatic = 0;
-            RestoreSpeeds();
+            if(OnZone == 0){
+                RestoreSpeeds();
+            }
         }
         
         if(Input.GetKeyUp("c")){
@@ -623,7 +627,7 @@ public class PlayerCScript : MonoBehaviour
             }
         }
 
-        if(ClearLevel == 1){
+        if(ClearLevel == 1 && scorePassed == false){
             PassScore();
         }
 
@@ -2307,7 +2311,8 @@ public class PlayerCScript : MonoBehaviour
 
     /// <summary>
     /// Shows the knockback portrait for 0.5 seconds and keeps the damage gate (OnKnockBack) shut
-    /// for one second in total. With Costume equal to 1 nothing runs, so both flags stay set.
+    /// for one second in total. With Costume equal to 1 the portrait is left as it is and only the
+    /// flags clear.
     /// </summary>
     IEnumerator KnockBack(){
         if(Costume != 1){
@@ -2338,6 +2343,12 @@ public class PlayerCScript : MonoBehaviour
                 yield return new WaitForSeconds(0.5f);
                 OnKnockBack = false;
             }
+        }
+        else{
+            yield return new WaitForSeconds(0.5f);
+            PlayerKnockBack = false;
+            yield return new WaitForSeconds(0.5f);
+            OnKnockBack = false;
         }
     }
 
@@ -2710,6 +2721,7 @@ public class PlayerCScript : MonoBehaviour
         SumaLevelExp = 0;
         ToEvent = 1;
         ClearLevel = 1;
+        scorePassed = true;
         Invoke("DebugHPVoid", 0.5f);
     }
 
