@@ -194,6 +194,8 @@ public class SavePointSpriteVersion2Script: MonoBehaviour
         zoneText.text = string.Empty;
         PlayerScript.ToEvent = 0f;
         OnText = 0f;
+        CancelInvoke("ClearText");
+        Picked = 0f;
 
 
 

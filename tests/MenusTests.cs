@@ -538,7 +538,7 @@ public class MenusTests : SceneTest
     }
 
     [Fact]
-    public void SavePointTypesItsLineOnceThenClears()
+    public void SavePointTypesItsLineThenClearsAndOpensAgain()
     {
         SavePointSpriteVersion2Script.Picked = 0;
         PlayerScript.ToEvent = 0;
@@ -559,7 +559,8 @@ public class MenusTests : SceneTest
         Assert.Equal(0, PlayerScript.ToEvent);
         Hold("x", 0.02f);
         Run(0.3f);
-        Assert.Equal("", point.zoneText.text);
+        Assert.Equal("Saved.", point.zoneText.text);
+        Assert.Equal(1, PlayerScript.ToEvent);
     }
 
     // M12 Fades

@@ -310,6 +310,8 @@ namespace UnityEngine
 
         internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(i => i.owner == (object)owner && i.method == method); }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && i.method == method); }
+
         static bool Due(double due) { return GameTime >= due - 1e-6; }
 
         static void RunTimers()

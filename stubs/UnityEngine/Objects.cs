@@ -133,6 +133,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
     }
