@@ -186,8 +186,8 @@ public class SlimeBossV2Script : MonoBehaviour
             MovingB();
             Attacking();
         }
-        // A new RandomizeDrop coroutine starts every physics tick, and each one writes the same
-        // field i that MovingB uses as its waypoint index.
+        // A new RandomizeDrop coroutine starts every physics tick, and each one keeps its own
+        // local index, separate from the field i that MovingB uses as its waypoint index.
         StartCoroutine(RandomizeDrop());
         int random = Random.Range(0, RandomDrop.Length);
 
@@ -381,6 +381,7 @@ public class SlimeBossV2Script : MonoBehaviour
 
     private IEnumerator RandomizeDrop()
     {
+        int i = 0;
         if (i == 0)
         {
             yield return new WaitForSeconds(1f);
