@@ -196,37 +196,37 @@ public class Stage0Script : MonoBehaviour
         {
             // TextA[index] uses the main-dialogue index and not indexA, so it matches only while
             // both point to the same entry.
-            if(zoneText.text == TextA[index])
+            if(zoneText.text == TextA[index] && !IsInvoking("ClearTextA"))
             {
-                // This check runs on every physics tick while the condition holds, so many
-                // ClearTextA calls can be queued, each 1.5s later.
+                // This check runs on every physics tick while the condition holds, but only one
+                // ClearTextA call is queued at a time, 1.5s later.
                 Invoke("ClearTextA",1.5f);
             }    
         }       
         if(indexB == TextB.Length - 1)
         {
-            if(zoneText.text == TextB[index])
+            if(zoneText.text == TextB[index] && !IsInvoking("ClearTextB"))
             {
                 Invoke("ClearTextB",1.5f);
             }    
         }
         if(indexC == TextC.Length - 1)
         {
-            if(zoneText.text == TextC[index])
+            if(zoneText.text == TextC[index] && !IsInvoking("ClearTextC"))
             {
                 Invoke("ClearTextC",1.5f);
             }    
         }
         if(indexD == TextD.Length - 1)
         {
-            if(zoneText.text == TextD[index])
+            if(zoneText.text == TextD[index] && !IsInvoking("ClearTextD"))
             {
                 Invoke("ClearTextD",1.5f);
             }    
         }
         if(indexE == TextE.Length - 1)
         {
-            if(zoneText.text == TextE[index])
+            if(zoneText.text == TextE[index] && !IsInvoking("ClearTextE"))
             {
                 Invoke("ClearTextE",1.5f);
             }    
