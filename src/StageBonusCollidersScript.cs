@@ -42,11 +42,11 @@ public class StageBonusCollidersScript : MonoBehaviour
         Pickedfloat = Picked;
         OnTextfloat = OnText;
 
-        // Once the last line has fully typed, ClearText is queued 1.5s later; this happens on
-        // every tick while the condition holds, so several calls can stack up.
+        // Once the last line has fully typed, ClearText is queued 1.5s later; only one call
+        // is queued at a time while the condition holds.
         if(index == lines.Length - 1)
         {
-            if(zoneText.text == lines[index])
+            if(zoneText.text == lines[index] && !IsInvoking("ClearText"))
             {
                 Invoke("ClearText",1.5f);
             }
@@ -61,6 +61,8 @@ public class StageBonusCollidersScript : MonoBehaviour
 //Dialogos
     public void StartDialogue()
     {
+        CancelInvoke("ClearText");
+        StopAllCoroutines();
         zoneText.text = string.Empty;
         index = 0;
         StartCoroutine(WriteText());
