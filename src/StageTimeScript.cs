@@ -23,6 +23,7 @@ public class StageTimeScript : MonoBehaviour
     public static float NoEnemiesOnField;
     public float NoEnemiesOnFieldfloat;
     public static bool NoEnemiesOnFieldBool;
+    private bool levelCleared;
 
     // Use this for initialization
     void Start()
@@ -100,6 +101,8 @@ public class StageTimeScript : MonoBehaviour
     /// </summary>
     void ClearLevel()
     {
+        if (levelCleared) return;
+        levelCleared = true;
         TransitionScript.ClearLevel = 1;
         PlayerAScript.ToEvent = 1;
         PlayerBScript.ToEvent = 1;
