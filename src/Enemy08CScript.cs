@@ -509,7 +509,7 @@ public class Enemy08CScript : MonoBehaviour
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
             // damaging the enemy
-            DownHP();
+            DownHPb();
 
             //check if the enemy should be Defeated
             CheckHP();
@@ -532,7 +532,7 @@ public class Enemy08CScript : MonoBehaviour
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
             // damaging the enemy
-            DownHP();
+            DownHPc();
 
             //check if the enemy should be Defeated
             CheckHP();
@@ -626,10 +626,6 @@ public class Enemy08CScript : MonoBehaviour
 
     }
     
-    /// <summary>
-    /// DownHPb and DownHPc are not called by the trigger handler here; BulletB and BulletC hits use
-    /// DownHP.
-    /// </summary>
     public void DownHPb()
     {
 

@@ -508,7 +508,7 @@ public class Enemy08Script : MonoBehaviour
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
             // damaging the enemy
-            DownHP();
+            DownHPb();
 
             //check if the enemy should be Defeated
             CheckHP();
@@ -531,7 +531,7 @@ public class Enemy08Script : MonoBehaviour
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
             // damaging the enemy
-            DownHP();
+            DownHPc();
 
             //check if the enemy should be Defeated
             CheckHP();
@@ -625,10 +625,6 @@ public class Enemy08Script : MonoBehaviour
 
     }
     
-    /// <summary>
-    /// DownHPb and DownHPc are not called by the trigger handler here; BulletB and BulletC hits use
-    /// DownHP.
-    /// </summary>
     public void DownHPb()
     {
 

@@ -299,7 +299,7 @@ public class Enemy10BScript : MonoBehaviour
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
-            DownHP();
+            DownHPb();
             CheckHP();
             EnemyKnocbak();
             StartCoroutine(OutOfKnockBack());
@@ -310,7 +310,7 @@ public class Enemy10BScript : MonoBehaviour
         {
             Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 
-            DownHP();
+            DownHPc();
             CheckHP();
             EnemyKnocbak();
             StartCoroutine(OutOfKnockBack());

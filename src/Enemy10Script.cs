@@ -357,14 +357,12 @@ public class Enemy10Script : MonoBehaviour
 
 
         }
-        // BulletB and BulletC call DownHP here, so they deal the same damage as Bullet in this
-        // enemy.
         if (col.tag == "BulletB")
         {
             if (!EnemyOnKnockBack)
             {
                 Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
-                DownHP();
+                DownHPb();
 
                 CheckHP();
                 EnemyKnocbak();
@@ -379,7 +377,7 @@ public class Enemy10Script : MonoBehaviour
             if (!EnemyOnKnockBack)
             {
                 Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
-                DownHP();
+                DownHPc();
 
 
                 CheckHP();
