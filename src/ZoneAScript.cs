@@ -47,9 +47,9 @@ public class ZoneAScript : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // This stays true for every physics step until ClearText empties the text, so several
-        // ClearText calls queue up, all harmless. With an empty lines array, lines[index] throws.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // This stays true for every physics step until ClearText empties the text; only one
+        // ClearText call is queued at a time. With an empty lines array, lines[index] throws.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -40,9 +40,9 @@ public class ZoneAStage2Script : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Polled every physics step; once the last line is fully typed, repeated Invoke calls
-        // queue until ClearText runs. Throws if lines is empty.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // Polled every physics step; once the last line is fully typed, one Invoke call is
+        // queued until ClearText runs. Throws if lines is empty.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -43,9 +43,9 @@ public class ZoneAStage3Script : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Repeats every physics step once the last line is fully shown, so several ClearText calls
-        // may queue up. An empty lines array throws here.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // Repeats every physics step once the last line is fully shown, but only one ClearText
+        // call is queued at a time. An empty lines array throws here.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -44,9 +44,9 @@ public class ZoneAStageBonusScript : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // True on every physics step until the text is cleared, so ClearText may be queued several
-        // times. Throws on an empty lines array.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // True on every physics step until the text is cleared; ClearText is queued once at a
+        // time. Throws on an empty lines array.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -43,9 +43,9 @@ public class ZoneAStageExtraScript : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Stays true until ClearText empties the text, so Invoke may be queued repeatedly. Throws
+        // Stays true until ClearText empties the text; Invoke is queued once at a time. Throws
         // on an empty lines array.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

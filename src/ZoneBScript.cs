@@ -42,9 +42,9 @@ public class ZoneBScript : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Repeats every physics step once the last line is done, queuing several ClearText calls.
-        // Throws if lines is empty.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // Repeats every physics step once the last line is done, queuing one ClearText call at a
+        // time. Throws if lines is empty.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

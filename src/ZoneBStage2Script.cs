@@ -43,9 +43,9 @@ public class ZoneBStage2Script : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Polled every physics step; after the last line completes, ClearText is queued repeatedly
-        // until the text is empty. Throws on an empty lines array.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // Polled every physics step; after the last line completes, ClearText is queued once at a
+        // time until the text is empty. Throws on an empty lines array.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

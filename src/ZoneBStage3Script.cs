@@ -42,9 +42,9 @@ public class ZoneBStage3Script : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // Queues ClearText on each physics step until the text is cleared. Throws when lines is
+        // Queues ClearText, one call at a time, until the text is cleared. Throws when lines is
         // empty.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -42,9 +42,9 @@ public class ZoneBStageBonusScript : MonoBehaviour
     private void FixedUpdate()
     {
 
-        // True every physics step until the text is cleared, so several ClearText calls may queue.
-        // Throws on an empty lines array.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        // True every physics step until the text is cleared; one ClearText call is queued at a
+        // time. Throws on an empty lines array.
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -30,7 +30,7 @@ public class ZoneBStageExtraScript : MonoBehaviour
     {
         // Only the last line ends the dialogue; with an empty lines array, lines[index] throws
         // here every physics step.
-        if(index == lines.Length - 1 && zoneText.text == lines[index])
+        if(index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             // Runs every step while the last line stays full, so ClearText may be scheduled more
             // than once; repeat calls only clear again.

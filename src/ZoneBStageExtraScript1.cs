@@ -46,7 +46,7 @@ public class ZoneBStageExtraScript1 : MonoBehaviour
             }
         }
         // Skipping through to the last line also triggers the 0.5 second clear.
-        if(index == lines.Length - 1 && zoneText.text == lines[index])
+        if(index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

@@ -29,7 +29,7 @@ public class ZoneBossStageBonusScript : MonoBehaviour
     {
         // Only the last line, once fully typed, schedules the clear; an empty lines array throws
         // here.
-        if(index == lines.Length - 1 && zoneText.text == lines[index])
+        if(index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

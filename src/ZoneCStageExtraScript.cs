@@ -28,7 +28,7 @@ public class ZoneCStageExtraScript : MonoBehaviour
     private void FixedUpdate()
     {
         // Only a fully typed last line schedules the clear; an empty lines array throws here.
-        if(index == lines.Length - 1 && zoneText.text == lines[index])
+        if(index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             Invoke("ClearText", 0.5f);
         }

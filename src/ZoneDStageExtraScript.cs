@@ -34,7 +34,7 @@ public class ZoneDStageExtraScript : MonoBehaviour
     {
         // Fires only once the last line is fully typed. With an empty lines array the index never
         // equals -1, so nothing is cleared.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             // Waits 0.5 s so the finished line stays on screen before the player is released.
             Invoke("ClearText", 0.5f);

@@ -34,7 +34,7 @@ public class ZoneEScript : MonoBehaviour
     {
         // Matches only when the last line has been typed in full. An empty lines array never
         // matches.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             // The 0.5 s delay keeps the finished line readable before ClearText releases the
             // player.

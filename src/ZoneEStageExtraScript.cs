@@ -34,7 +34,7 @@ public class ZoneEStageExtraScript : MonoBehaviour
     {
         // True only after the last line is fully typed. With an empty lines array, -1 never
         // matches the index.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             // ClearText runs 0.5 s later so the final line stays visible before ToEvent returns to
             // 0.

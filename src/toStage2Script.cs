@@ -35,7 +35,7 @@ public class toStage2Script : MonoBehaviour
     {
         // True only after the last line is fully typed. With an empty lines array, -1 never
         // matches.
-        if (index == lines.Length - 1 && zoneText.text == lines[index])
+        if (index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
             // ClearText runs 0.5 s later, leaving the final line visible before the player is
             // released.
