@@ -474,10 +474,8 @@ void Awake () {
 		{speedStandard = ZoneSpeed;}
 		else if(OnZone == 0)
 		{
-		// This is a standalone if, and the else-if chain starts at level 10. For level 5 the
-		// chain's final else runs as well and sets playerSpeed after speedLv5 was assigned.
 		if(PlayerLevel == 5){speedStandard = speedLv5;}
-		if(PlayerLevel == 10){speedStandard = speedLv10;}
+		else if(PlayerLevel == 10){speedStandard = speedLv10;}
 		else if(PlayerLevel == 15){speedStandard = speedLv15;}
 		else if(PlayerLevel == 20){speedStandard = speedLv20;}
 		else if(PlayerLevel == 25){speedStandard = speedLv25;}
