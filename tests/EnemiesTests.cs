@@ -176,6 +176,10 @@ public class EnemiesTests : SceneTest
         Run(2.3f);
         Assert.Single(Live("ShotLeft"));
         Assert.True(enemy.animator.GetBool("MoveLeft"));
+
+        float hp = enemy.actualHP;
+        Hit(enemy, "BulletB");
+        Assert.Equal(hp - 3f, enemy.actualHP);
     }
 
     // N5 and N8's constant-velocity bullet
@@ -322,6 +326,14 @@ public class EnemiesTests : SceneTest
         Assert.Equal(1f, GameStatusScript.UnlockGalleryV2);
         Assert.Equal(1f, PlayerScript.ClearLevel);
         Assert.Equal(15f, PlayerScript.LevelExp);
+
+        Engine.Reset();
+        Player(10f);
+        boss = Enemy<SlimeBossV2Script>(0f);
+        boss.moveWayPointB = new[] { 3f, 6f }.Select(y => new GameObject("Way") { transform = { position = new Vector3(0f, y, 0f) } }.transform).ToArray();
+        Run(3.5f);
+        Assert.Equal(3f, boss.transform.position.y, 2);
+        Assert.Empty(Engine.Errors);
     }
 
     // N7: boss A's defeat animation

@@ -43,6 +43,12 @@ public class MenusTests : SceneTest
         Run(40f);
         Assert.Equal("Stage0", Engine.ActiveScene);
         Assert.Equal(1, GameStatusScript.MoveStages);
+
+        Engine.Reset();
+        intro = Make<IntroSceneScript>("IntroScene");
+        intro.lines = new[] { LineA, "Hi", LineB };
+        Run(7f);
+        Assert.Equal("Hi", intro.zoneText.text);
     }
 
     string SceneAfterSkip(float canLoad)
@@ -355,6 +361,7 @@ public class MenusTests : SceneTest
         loadout.ChooseItemD();
         loadout.ChooseItemE();
         loadout.ChooseItemF();
+        loadout.ChooseItemA();
         Assert.Equal(1, GameStatusScript.ItemASelected);
         Assert.Equal(1, GameStatusScript.ItemESelected);
         Assert.Equal(0, GameStatusScript.ItemFSelected);

@@ -59,6 +59,7 @@ public class PlayersTests : SceneTest
         PlayerCScript.Bullet = 0;
         PlayerCScript.ShieldActive = 0;
         PlayerCScript.speedLv5 = 3f;
+        PlayerCScript.Costume = 0;
     }
 
     static PlayerAScript PlayerA()
@@ -112,6 +113,30 @@ public class PlayersTests : SceneTest
         Run(1f);
         Assert.Equal(0, Count("Bullet"));
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PlayersSlowInAZoneAndPlayerAHalvesOnTheDiagonal()
+    {
+        Statics(1);
+        PlayerAScript a = PlayerA();
+        Input.Press("left");
+        Input.Press("up");
+        Run(1f);
+        Assert.InRange(a.transform.position.x, -2.6f, -2.4f);
+        Assert.InRange(a.transform.position.y, 2.4f, 2.6f);
+        Input.Release("up");
+        Tagged("Zone06", a.transform.position.x, a.transform.position.y);
+        Run(1f);
+        Assert.InRange(a.transform.position.x, -3.7f, -3.5f);
+
+        Engine.Reset();
+        Statics(2);
+        PlayerBScript b = PlayerB();
+        Tagged("Zone06");
+        Input.Press("left");
+        Run(1f);
+        Assert.InRange(b.transform.position.x, -1.3f, -1f);
     }
 
     [Fact]
@@ -258,6 +283,18 @@ public class PlayersTests : SceneTest
         Assert.Equal(300, PlayerBScript.MunitionActive);
         Assert.Equal(2000 - shots, b.StageMunitionfloat);
         Assert.Equal((2000 - shots).ToString(), b.StageMunitionText.text);
+
+        Input.Release("s");
+        Input.Press("z");
+        Run(0.3f);
+        Input.Release("z");
+        b.StageMunitionfloat = 0;
+        float magazine = PlayerBScript.MunitionActive;
+        Input.Press("s");
+        Run(1.2f);
+        Assert.True(magazine < 300);
+        Assert.Equal(magazine, PlayerBScript.MunitionActive);
+        Assert.Equal(0, b.StageMunitionfloat);
     }
 
     [Fact]
@@ -316,16 +353,34 @@ public class PlayersTests : SceneTest
     {
         Statics(3);
         GameStatusScript.playerScore = 50;
-        PlayerC();
-        Run(0.02f);
         GameStatusScript.ClearLevelScore = 30;
         GameStatusScript.ClearLevelExp = 12;
+        PlayerC();
+        Run(0.02f);
         Tagged("LevelClear");
-        Run(0.04f);
+        Run(0.5f);
         Assert.Equal(80, PlayerScript.Score);
         Assert.Equal(12, PlayerScript.PlayerExp);
         Assert.Equal(80, GameStatusScript.playerScore);
         Assert.True(PlayerScript.ClearedLevel);
+    }
+
+    [Fact]
+    public void PlayerCInCostumeTakesTheNextHitAfterTheKnockBack()
+    {
+        Statics(3);
+        PlayerCScript.Costume = 1;
+        PlayerCScript c = PlayerC();
+        GameObject enemy = Tagged("Enemy");
+        Run(0.04f);
+        float hp = c.playerHP;
+        Assert.True(hp < c.playermaxHP);
+
+        enemy.transform.position = new Vector3(5, 0, 0);
+        Run(1.1f);
+        enemy.transform.position = Vector3.zero;
+        Run(0.04f);
+        Assert.True(c.playerHP < hp);
     }
 
     [Fact]
