@@ -80,12 +80,12 @@ public class SavePointSpriteVersion2Script: MonoBehaviour
         }
 
 
-        // This holds on every physics step once the last line is fully typed, so ClearText is
-        // queued each step until the text empties. With a single line, index 0 is already the last
+        // This holds on every physics step once the last line is fully typed, but only one
+        // ClearText call is queued at a time. With a single line, index 0 is already the last
         // line.
         if (index == lines.Length - 1)
         {
-            if (zoneText.text == lines[index])
+            if (zoneText.text == lines[index] && !IsInvoking("ClearText"))
             {
                 Invoke("ClearText", 1.5f);
             }
@@ -194,7 +194,6 @@ public class SavePointSpriteVersion2Script: MonoBehaviour
         zoneText.text = string.Empty;
         PlayerScript.ToEvent = 0f;
         OnText = 0f;
-        CancelInvoke("ClearText");
         Picked = 0f;
 
 
