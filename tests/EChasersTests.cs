@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs E1–E9: the E-family chasers, one representative a behaviour.</summary>
+/// <summary>The E-family chasers, one representative a behaviour.</summary>
 public class EChasersTests : SceneTest
 {
     GameObject player;
@@ -56,7 +56,7 @@ public class EChasersTests : SceneTest
     /// <summary>Copies made of the placeholder prefab named so (the placeholder itself left out).</summary>
     static int Copies(string prefab) { return Engine.Objects.Count(o => o.name == prefab) - 1; }
 
-    // E1: the standard chaser-shooter.
+    // The standard chaser-shooter.
     [Fact]
     public void StandardChaserChasesInRangeAndFiresTwiceACooldown()
     {
@@ -85,7 +85,7 @@ public class EChasersTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E1: each chaser keeps its own attack and knockback state.
+    // Each chaser keeps its own attack and knockback state.
     [Fact]
     public void StandardChasersFireAndTakeHitsEachOnItsOwn()
     {
@@ -103,7 +103,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(15.5f, second.actualHP);
     }
 
-    // E1: damage by level and tag, the bar, and death with particles, orb and reward.
+    // Damage by level and tag, the bar, and death with particles, orb and reward.
     [Fact]
     public void StandardChaserLosesLevelScaledHpShowsItAndDiesWithItsDropAndReward()
     {
@@ -233,7 +233,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(12f, PlayerScript.LevelPoints);
     }
 
-    // E2: chases while its 2 s cooldown runs, fires one shot with the attack trigger.
+    // Chases while its 2 s cooldown runs, fires one shot with the attack trigger.
     [Fact]
     public void AttackTriggerChaserFiresOneShotEvery2sAndKeepsChasing()
     {
@@ -252,7 +252,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(2, Copies("ProjectilPrefab"));
     }
 
-    // E3: walks to a point 1 left of the player, stands 0.5 s to fire once, shows its HP.
+    // Walks to a point 1 left of the player, stands 0.5 s to fire once, shows its HP.
     [Fact]
     public void StopAndShootWalkerStandsToFireAndShowsLevelScaledHp()
     {
@@ -322,7 +322,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(172f, enemy.actualHP);
     }
 
-    // E4: chases, turning its four-direction animation toward the player, and fires twice.
+    // Chases, turning its four-direction animation toward the player, and fires twice.
     [Fact]
     public void FourDirectionChaserFacesItsMoveAndFiresTwice()
     {
@@ -369,7 +369,7 @@ public class EChasersTests : SceneTest
         Assert.True(enemy.transform.position.y < 0f);
     }
 
-    // E5: the old chaser, damage by level band, no bar.
+    // The old chaser, damage by level band, no bar.
     [Fact]
     public void OldChaserChasesFiresAndTakesLevelBandDamage()
     {
@@ -399,7 +399,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(135f, PlayerScript.PlayerExp);
     }
 
-    // E6: the zone chaser: gatling hits only, HP by level band, its zone flag.
+    // The zone chaser: gatling hits only, HP by level band, its zone flag.
     [Fact]
     public void ZoneChaserTakesGatlingHitsAndFlagsThePlayerBetweenItsZonePoints()
     {
@@ -436,7 +436,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(enemy.MaxHP - 6.5f, enemy.actualHP);
     }
 
-    // E7: the melee chaser closes in and fires nothing.
+    // The melee chaser closes in and fires nothing.
     [Fact]
     public void MeleeChaserClosesInWithoutFiring()
     {
@@ -450,7 +450,7 @@ public class EChasersTests : SceneTest
         Assert.Equal(0, Copies("ProjectilPrefab"));
     }
 
-    // E8: one shot from the main muzzle, then one from each side muzzle 0.5 s later.
+    // One shot from the main muzzle, then one from each side muzzle 0.5 s later.
     [Fact]
     public void TwoMuzzleChaserFiresFromBothSideMuzzles()
     {
@@ -469,7 +469,7 @@ public class EChasersTests : SceneTest
         Assert.Contains(-1f, shots);
     }
 
-    // E9: walks left whatever the player does, halts in events, gone after 25 s.
+    // Walks left whatever the player does, halts in events, gone after 25 s.
     [Fact]
     public void RammerWalksLeftUntilItExpires()
     {

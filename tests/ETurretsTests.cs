@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// E-family turrets, spawners, training dummies and their shots (jobs E10 to E19).
+/// E-family turrets, spawners, training dummies and their shots.
 /// </summary>
 public class ETurretsTests : SceneTest
 {
@@ -61,7 +61,7 @@ public class ETurretsTests : SceneTest
 
     static int Spawned(string name) { return Engine.Objects.Count(o => o.name == name && o.activeSelf); }
 
-    // E10: stationary turret with attack trigger.
+    // Stationary turret with attack trigger.
     [Fact]
     public void TurretFiresAtAPlayerInRangeEveryTwoSecondsAndDiesWithItsRewards()
     {
@@ -133,7 +133,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E10: the tutorial turrets report their defeat to Stage0Script.
+    // The tutorial turrets report their defeat to Stage0Script.
     [Fact]
     public void TutorialTurretTakesOnlyGatlingHitsAndSetsItsStage0FlagAtDefeat()
     {
@@ -185,7 +185,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E11: double-shot turret.
+    // Double-shot turret.
     [Fact]
     public void DoubleShotTurretFiresTwoShotsHalfASecondApartEveryThreeSeconds()
     {
@@ -219,7 +219,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E12: fires only at a player on its left.
+    // Fires only at a player on its left.
     [Theory]
     [InlineData(-1.5f, 1)]
     [InlineData(1.5f, 0)]
@@ -250,7 +250,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E13: delayed-shot turret.
+    // Delayed-shot turret.
     [Fact]
     public void DelayedShotTurretHoldsStillHalfASecondAndAttacksEveryThreeSeconds()
     {
@@ -305,7 +305,7 @@ public class ETurretsTests : SceneTest
         Assert.True(turret.CanMove);
     }
 
-    // E14: old turrets without HP bar.
+    // Old turrets without HP bar.
     [Fact]
     public void OldTurretFiresEveryTwoAndAHalfSecondsAndGivesExperienceAtDefeat()
     {
@@ -349,7 +349,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E15: proximity spawner.
+    // Proximity spawner.
     [Fact]
     public void SpawnerInRangeInstantiatesItsEnemyOnceAndRemovesItself()
     {
@@ -373,7 +373,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E16: training dummies.
+    // Training dummies.
     [Fact]
     public void TrainingDummyTakesGatlingHitsOnItsBarAndRewardsItsDefeat()
     {
@@ -424,7 +424,7 @@ public class ETurretsTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // E17: homing shot.
+    // Homing shot.
     static E010ProjectilStandardScript Shot(Vector3 at)
     {
         E010ProjectilStandardScript shot = Make<E010ProjectilStandardScript>("Shot", "EnemyShot");
@@ -468,7 +468,7 @@ public class ETurretsTests : SceneTest
         Assert.True(shot == null);
     }
 
-    // E18: timed effect.
+    // Timed effect.
     [Fact]
     public void TimedEffectIsGoneAfterAFifthOfASecond()
     {
@@ -480,7 +480,7 @@ public class ETurretsTests : SceneTest
         Assert.True(effect == null);
     }
 
-    // E19: splash shot.
+    // Splash shot.
     [Fact]
     public void SplashShotSplashesOnceAtHalfASecondAndIsGone()
     {

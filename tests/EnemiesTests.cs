@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Enemies, bosses and projectiles (jobs N1–N9): each built as a scene holds it, with its body,
+/// Enemies, bosses and projectiles: each built as a scene holds it, with its body,
 /// box, prefabs and player, and stepped by the engine loop.
 /// </summary>
 public class EnemiesTests : SceneTest
@@ -236,7 +236,7 @@ public class EnemiesTests : SceneTest
         Assert.Equal(0f, StageTimeScript.NoEnemiesOnField);
     }
 
-    // N7: BossC family
+    // BossC family
     [Fact]
     public void BossCFiresItsVolleyAndHoldsItsShareOfTheBossCountUntilDefeat()
     {
@@ -270,7 +270,7 @@ public class EnemiesTests : SceneTest
         Assert.Equal(300f, PlayerScript.LevelExp);
     }
 
-    // N7: bonus-stage boss
+    // Bonus-stage boss
     [Fact]
     public void BonusBossChasesShootsAndAtDefeatClearsTheBonusStage()
     {
@@ -299,7 +299,7 @@ public class EnemiesTests : SceneTest
         Assert.Equal(2f, StageBonusScript.StartBattle);
     }
 
-    // N7: slime boss and N8's slime shots
+    // Slime boss and its slime shots
     [Fact]
     public void SlimeBossPatrolsFiresAndAfterItsLevelsWorthOfHitsSetsItsFlags()
     {
@@ -336,7 +336,7 @@ public class EnemiesTests : SceneTest
         Assert.Empty(Engine.Errors);
     }
 
-    // N7: boss A's defeat animation
+    // Boss A's defeat animation
     [Fact]
     public void BossADefeatAnimationSlidesLeftAndIsGoneAfterNineSeconds()
     {
@@ -350,7 +350,7 @@ public class EnemiesTests : SceneTest
         Assert.True(slide == null);
     }
 
-    // N8: the E10 and E13 aimed shots (issue gap: their trigger handler's name)
+    // The E10 and E13 aimed shots
     [Fact]
     public void AimedShotEndsOnThePlayerBeforeItsLifetime()
     {
@@ -365,7 +365,7 @@ public class EnemiesTests : SceneTest
         Assert.True(shot == null);
     }
 
-    // N8: lobbed shot
+    // Lobbed shot
     [Fact]
     public void LobbedShotFliesToItsTargetAndLeavesASplashZone()
     {
@@ -385,7 +385,7 @@ public class EnemiesTests : SceneTest
         Assert.Empty(Live("Zone"));
     }
 
-    // N8: the slime boss's rising and falling shot
+    // The slime boss's rising and falling shot
     [Fact]
     public void SlimeShotRisesTwoSecondsFallsAndSplashesOnTheFloor()
     {

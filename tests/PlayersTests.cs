@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Players A, B and C with their shots, pickups and shared values (jobs P1 to P4).</summary>
+/// <summary>Players A, B and C with their shots, pickups and shared values.</summary>
 public class PlayersTests : SceneTest
 {
     /// <summary>An object with a body, a box, a sound source and T wired to them; left inactive for a prefab.</summary>
