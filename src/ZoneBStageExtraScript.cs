@@ -32,8 +32,8 @@ public class ZoneBStageExtraScript : MonoBehaviour
         // here every physics step.
         if(index == lines.Length - 1 && zoneText.text == lines[index] && !IsInvoking("ClearText"))
         {
-            // Runs every step while the last line stays full, so ClearText may be scheduled more
-            // than once; repeat calls only clear again.
+            // Runs every step while the last line stays full; only one ClearText call is queued at
+            // a time.
             Invoke("ClearText", 0.5f);
         }
     }
