@@ -105,7 +105,7 @@ public class E010V3AScript : MonoBehaviour
         EnemyHPBarr.fillAmount = 1f;
         EnemyHPBarr.fillAmount = actualHP / MaxHP;
 
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
 
     }
 
@@ -406,49 +406,49 @@ public class E010V3AScript : MonoBehaviour
     {
         
             actualHP = actualHP - 26;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPG()
     {
         
             actualHP = actualHP - 28;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPS()
     {
         
             actualHP = actualHP - 25;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPb()
     {
         
             actualHP = actualHP - 34;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPc()
     {
         
             actualHP = actualHP - 45;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPd()
     {
         
             actualHP = actualHP - 52;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void DownHPe()
     {
         
             actualHP = actualHP - 57;
-            RefreshHP((float)actualHP / (float)MaxHP);
+            RefreshHP(actualHP / MaxHP);
         
     }
     public void CheckHP()

@@ -76,7 +76,7 @@ public class E011V3HScript : MonoBehaviour{
 		//Recovery
         actualHP = MaxHP;
         // The fraction is health over max, from 0 to 1. This is the value the bar eases toward.
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
 		rb2D = GetComponent<Rigidbody2D>();
 		transform.position = new Vector2(transform.position.x, transform.position.y);
 		enemyDefeated = false;
@@ -94,9 +94,9 @@ public class E011V3HScript : MonoBehaviour{
 		EnemyHPBarr.fillAmount = 1;
 
 		// The bar starts full at once, with no easing.
-		EnemyHPBarr.fillAmount = (float)actualHP/MaxHP;
+		EnemyHPBarr.fillAmount = actualHP/MaxHP;
 		
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
 
 		
 	}
@@ -308,31 +308,31 @@ public class E011V3HScript : MonoBehaviour{
 	public void DownHP(){
 		// PLDamage is derived in EnemyMaxHP, for example 10.5 at level 5.
 		actualHP -= PLDamage;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPG(){
 		actualHP -= 12;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPS(){
 		actualHP -= 9;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPb(){
 		actualHP -= PLDamage + 3;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPc(){
 		actualHP -= PLDamage + 2;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPd(){
 		actualHP -= PLDamage + 3;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	public void DownHPe(){
 		actualHP -= PLDamage + 6;
-		RefreshHP((float)actualHP / MaxHP);
+		RefreshHP(actualHP / MaxHP);
 	}
 	
 	public void CheckHP(){
@@ -397,7 +397,7 @@ public class E011V3HScript : MonoBehaviour{
 		// Level 5 gives 2*5+1-0.5 = 10.5, and MaxHP = 11*7+50 = 127. Level 10 gives 20.5, and
 		// MaxHP = 21*6+50 = 176. At any level other than 5, 10, 15, 20 or 25, MaxHP keeps its
 		// inspector value.
-		PLDamage = (float)(2 * PLD + 1) - 0.5f;
+		PLDamage = (2 * PLD + 1) - 0.5f;
 
 		if(PlayerScript.PlayerLevel == 5){
 			MaxHP = (PLDamage + 0.5f) * 7 + 50;
