@@ -427,14 +427,11 @@ public class E011AMV2Script : MonoBehaviour
 	/// </summary>
 	private IEnumerator ChangeColorEnemy()
 	{
-		Color color = new Color(1f, 1f, 1f / 1.5f, 1f);
-		spriteRenderer.color = color;
+		spriteRenderer.color = new Color(1f, 1f, 1f / 1.5f, 1f);
 		yield return new WaitForSeconds(0.1f);
-		Color color2 = new Color(1f, 1f, 1f, 0.7058824f);
-		spriteRenderer.color = color2;
+		spriteRenderer.color = new Color(1f, 1f, 1f, 0.7058824f);
 		yield return new WaitForSeconds(0.1f);
-		Color color3 = new Color(1f, 1f, 1f, 1f);
-		spriteRenderer.color = color3;
+		spriteRenderer.color = new Color(1f, 1f, 1f, 1f);
 	}
 	private void OnDrawGizmos()
 	{
