@@ -205,10 +205,10 @@ public class E010V3GScript : MonoBehaviour
 		// Chasing stops during knockback, during an attack, and during a player event.
 		if (playerPos <= rangePersecution && !EnemyOnKnockBack && !Attack && PlayerScript.ToEvent == 0f)
 		{
-			Vector2 vector = new Vector2(player.position.x, player.position.y);
+			Vector2 target = new Vector2(player.position.x, player.position.y);
 			// The step is enemySpeed * Time.deltaTime, for example 3 * 0.02 = 0.06 units per fixed
 			// step.
-			Vector2 newPosition = Vector2.MoveTowards(rb2D.position, vector, enemySpeed * Time.deltaTime);
+			Vector2 newPosition = Vector2.MoveTowards(rb2D.position, target, enemySpeed * Time.deltaTime);
 			rb2D.MovePosition(newPosition);
 		}
 		if (playerPos < rangeClose)
