@@ -392,7 +392,7 @@ public class E012FV3Script : MonoBehaviour
     public void DownHP()
     {
         actualHP -= (PLDamage);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     /// <summary>
@@ -401,12 +401,12 @@ public class E012FV3Script : MonoBehaviour
     public void DownHPG()
     {
         actualHP -= 20;
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPS()
     {
         actualHP -= 12;
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     /// <summary>
@@ -415,25 +415,25 @@ public class E012FV3Script : MonoBehaviour
     public void DownHPb()
     {
         actualHP -= (PLDamage + 1);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPc()
     {
         actualHP -= (PLDamage + 2);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPd()
     {
         actualHP -= (PLDamage + 3);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPe()
     {
         actualHP -= (PLDamage + 5);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void CheckHP()

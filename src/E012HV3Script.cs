@@ -323,37 +323,37 @@ public class E012HV3Script : MonoBehaviour
         // PLDamage grows with player level, e.g. 15.5 per hit at level 5. The B–E variants add 1,
         // 2, 3 and 5 on top; grenade (20) and splash (12) are fixed.
         actualHP = actualHP - (PLDamage);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPG()
     {
         actualHP = actualHP - 20f;
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPS()
     {
         actualHP = actualHP - 12f;
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPb()
     {
         actualHP = actualHP - (PLDamage + 1f);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPc()
     {
         actualHP = actualHP - (PLDamage + 2f);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPd()
     {
         actualHP = actualHP - (PLDamage + 3f);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPe()
     {
         actualHP = actualHP - (PLDamage + 5f);
-        RefreshHP((float)actualHP / MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void CheckHP()
     {

@@ -77,7 +77,7 @@ public class E016DScript : MonoBehaviour
         EnemyHPBarr.fillAmount = 1.0f;
 
         EnemyHPBarr.fillAmount = actualHP / MaxHP;
-        RefreshHP((float)actualHP / (float)MaxHP); 
+        RefreshHP(actualHP / MaxHP); 
 
         // Despawns after 25 seconds even if never defeated.
         Destroy(gameObject, 25);
@@ -213,7 +213,7 @@ public class E016DScript : MonoBehaviour
     {
         // HP may go negative here; EnemyHPController clamps it to 0 on the next tick.
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void CheckHP()

@@ -75,7 +75,7 @@ public class E016EScript : MonoBehaviour
         EnemyHPBarr.fillAmount = 1.0f;
 
         EnemyHPBarr.fillAmount = actualHP / MaxHP;
-        RefreshHP((float)actualHP / (float)MaxHP); 
+        RefreshHP(actualHP / MaxHP); 
 
         // Despawns after 25 seconds even if never defeated.
         Destroy(gameObject, 25);
@@ -197,7 +197,7 @@ public class E016EScript : MonoBehaviour
     {
         // HP may go negative; EnemyHPController clamps it to 0 on the next tick.
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void CheckHP()

@@ -82,8 +82,8 @@ public class E01AEV2Script : MonoBehaviour
         actualState = EnemyHPBarr.fillAmount;
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, (Time.deltaTime) * speed);
         EnemyHPBarr.fillAmount = 1f;
-        EnemyHPBarr.fillAmount = (float)actualHP / (float)MaxHP;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        EnemyHPBarr.fillAmount = actualHP / MaxHP;
+        RefreshHP(actualHP / MaxHP);
     }
 
     void FixedUpdate()
@@ -204,7 +204,7 @@ public class E01AEV2Script : MonoBehaviour
 
     public void DownHP() {
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ public class E027V3Script : MonoBehaviour
         // Layers 9 and 10 stop colliding for the whole physics world, not just this object.
         Physics2D.IgnoreLayerCollision(9, 10);
         actualHP = MaxHP;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
         transform.position = new Vector2(transform.position.x, transform.position.y);
 
@@ -102,8 +102,8 @@ public class E027V3Script : MonoBehaviour
         // assignments below decide the starting fill.
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
         EnemyHPBarr.fillAmount = 1f;
-        EnemyHPBarr.fillAmount = (float)actualHP/MaxHP;
-        RefreshHP((float)actualHP/MaxHP);
+        EnemyHPBarr.fillAmount = actualHP/MaxHP;
+        RefreshHP(actualHP/MaxHP);
     }
     
     
@@ -328,42 +328,42 @@ public class E027V3Script : MonoBehaviour
     {
         // With PLDamage from EnemyMaxHP, level 5 gives 10.5 per bullet.
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
    public void DownHPG()
     {
         actualHP -= 20; //   sets grenades damage
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
     public void DownHPS()
     {
         actualHP -= 15; //   sets Splash damage
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
  
     public void DownHPb()
     {
         actualHP -= PLDamage + 5;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
    
    public void DownHPc()
     {
         actualHP -= PLDamage + 7;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     public void DownHPd()
     {
         actualHP -= PLDamage + 2;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     public void DownHPe()
     {
         actualHP -= PLDamage + 5;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
    
     public void CheckHP()

@@ -108,8 +108,8 @@ public class E02A10Script : MonoBehaviour
         // assignments set the real start value.
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
         EnemyHPBarr.fillAmount = 1f;
-        EnemyHPBarr.fillAmount = (float)actualHP/MaxHP;
-        RefreshHP((float)actualHP/MaxHP);
+        EnemyHPBarr.fillAmount = actualHP/MaxHP;
+        RefreshHP(actualHP/MaxHP);
     }
     
     void FixedUpdate()
@@ -328,44 +328,44 @@ public class E02A10Script : MonoBehaviour
     public void DownHP()
     {
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     public void DownHPG()
     {
         // Grenades deal a flat 25 and splash a flat 15, not scaled by player level.
         actualHP -= 25;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
     public void DownHPS()
     {
         actualHP -= 15;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
  
     public void DownHPb()
     {
         actualHP -= PLDamage + 2;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
 
     public void DownHPc()
     {
         actualHP -= PLDamage + 3;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     public void DownHPd()
     {
         actualHP -= PLDamage + 5;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     public void DownHPe()
     {
         actualHP -= PLDamage + 6;
-        RefreshHP((float)actualHP/MaxHP);
+        RefreshHP(actualHP/MaxHP);
     }
 
     //sets enemy HP acording to level
