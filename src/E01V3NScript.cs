@@ -121,9 +121,9 @@ public class E01V3NScript : MonoBehaviour
         if (this.playerPos <= this.rangePersecution && !this.EnemyOnKnockBack && 
             !this.Attack && PlayerScript.ToEvent == 0f)
         {
-            Vector2 b = new Vector2(this.player.position.x, this.player.position.y);
+            Vector2 target = new Vector2(this.player.position.x, this.player.position.y);
             // enemySpeed * Time.deltaTime is the distance for this step: 2.5 * 0.02 = 0.05 units.
-            Vector2 newPos = Vector2.MoveTowards(this.rb2D.position, b, this.enemySpeed * Time.deltaTime);
+            Vector2 newPos = Vector2.MoveTowards(this.rb2D.position, target, this.enemySpeed * Time.deltaTime);
             this.rb2D.MovePosition(newPos);
         }
         if (this.playerPos <= this.rangeClose) {
