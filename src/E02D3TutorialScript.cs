@@ -164,8 +164,7 @@ public class E02D3TutorialScript : MonoBehaviour
         StartCoroutine(RandomizeDrop());
         // The upper bound of Random.Range is exclusive for ints. The result lies in 0..Length-1,
         // and an empty array yields 0. EnemyDefeat spawns a recovery drop only when it rolls 1.
-        int num = UnityEngine.Random.Range(0, RandomDrop.Length);
-        test = num;
+        test = UnityEngine.Random.Range(0, RandomDrop.Length);
     }
 
     private void Attacking()

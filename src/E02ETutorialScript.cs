@@ -156,8 +156,7 @@ public class E02ETutorialScript : MonoBehaviour
         StartCoroutine(RandomizeDrop());
         // The int upper bound is exclusive, and an empty array yields 0. A recovery drop spawns on
         // defeat only when this rolled 1.
-        int num = UnityEngine.Random.Range(0, RandomDrop.Length);
-        test = num;
+        test = UnityEngine.Random.Range(0, RandomDrop.Length);
     }
 
     private void Attacking()

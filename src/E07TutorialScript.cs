@@ -142,10 +142,7 @@ public class E07TutorialScript : MonoBehaviour
 
         // Picks an index from 0 to RandomDrop.Length minus one, so EnemyDefeat spawns the recovery
         // drop only when index 1 comes up. An empty array always gives 0.
-        int num = Random.Range(0, RandomDrop.Length);
-        float num2 = num;
-
-        test = num2;
+        test = Random.Range(0, RandomDrop.Length);
     }
 
     void Attacking()
