@@ -186,7 +186,7 @@ public class E06B4V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG != 0;
+            bool playerOnHG = PlayerScript.OnHG != 0;
         }
     }
 

@@ -168,7 +168,7 @@ public class E06B5V2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG != 0;
+            bool playerOnHG = PlayerScript.OnHG != 0;
         }
     }
 

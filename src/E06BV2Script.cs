@@ -169,7 +169,7 @@ public class E06BV2Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            bool flag = PlayerScript.OnHG != 0;
+            bool playerOnHG = PlayerScript.OnHG != 0;
         }
     }
 
