@@ -296,43 +296,43 @@ public class E03CV3DScript : MonoBehaviour
     public void DownHP()
     {
         actualHP = actualHP - 20;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPG()
     {
         actualHP = actualHP - 35;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPS()
     {
         actualHP = actualHP - 20;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPb()
     {
         actualHP = actualHP - 20;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPc()
     {
         actualHP = actualHP - 29;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPd()
     {
         actualHP = actualHP - 35;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPe()
     {
         actualHP = actualHP - 42;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void CheckHP()
     {

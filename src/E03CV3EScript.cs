@@ -82,7 +82,7 @@ public class E03CV3EScript : MonoBehaviour
         EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
         EnemyHPBarr.fillAmount = 1f;
         EnemyHPBarr.fillAmount = actualHP / MaxHP;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
         // Called a second time after actualHP has been set, so it has no effect on the starting
         // HP.
         EnemyMaxHP();
@@ -237,43 +237,43 @@ IEnumerator RandomizeDrop()
         // Damage depends on PLDamage, which EnemyMaxHP sets, so it scales with the player's level
         // when this enemy starts.
         actualHP = actualHP - PLDamage;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPG()
     {
         actualHP = actualHP - 35;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPS()
     {
         actualHP = actualHP - 28;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPb()
     {
         actualHP = actualHP - (PLDamage + 15);
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPc()
     {
         actualHP = actualHP - (PLDamage + 12);
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPd()
     {
         actualHP = actualHP - (PLDamage + 7);
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void DownHPe()
     {
         actualHP = actualHP - (PLDamage + 9);
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
     public void CheckHP()
     {

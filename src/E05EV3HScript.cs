@@ -406,23 +406,23 @@ public class E05EV3HScript : MonoBehaviour
         // MaxHP is only set at these five levels; at any other level it keeps its Inspector value.
         if (PlayerScript.PlayerLevel == 5)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 10)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 15)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 20)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 25)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
     }
     IEnumerator OutOfKnockBack()

@@ -385,23 +385,23 @@ public class E05EV3IScript : MonoBehaviour
         // Only levels 5, 10, 15, 20 and 25 set MaxHP; any other level keeps the Inspector value.
         if (PlayerScript.PlayerLevel == 5)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 10)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 15)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 20)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
         if (PlayerScript.PlayerLevel == 25)
         {
-            MaxHP = ((float)PLDamage + 0.5f) * 3 + 35;
+            MaxHP = (PLDamage + 0.5f) * 3 + 35;
         }
     }
     IEnumerator OutOfKnockBack()

@@ -95,7 +95,7 @@ public class E06A12V2Script : MonoBehaviour
         Physics2D.IgnoreLayerCollision(9, 10, true); // mengabaikan collider player dengan enemy
 
         actualHP = MaxHP;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
         rb2D = GetComponent<Rigidbody2D>();
 
         transform.position = new Vector2(transform.position.x, transform.position.y);
@@ -210,7 +210,7 @@ public class E06A12V2Script : MonoBehaviour
     {
         // Damage is derived from the player level, not from the bullet.
         actualHP -= PLDamage;
-        RefreshHP((float)actualHP / (float)MaxHP);
+        RefreshHP(actualHP / MaxHP);
     }
 
     public void CheckHP()

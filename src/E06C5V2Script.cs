@@ -116,7 +116,7 @@ public class E06C5V2Script : MonoBehaviour
         // The int overload of Random.Range excludes the maximum, so test lies in 0..Length-1; with
         // fewer than two entries it is never 1 and the recovery pickup never drops.
         float Random_RandomDrop = Random.Range(0, RandomDrop.Length);
-        test = (float)Random_RandomDrop;
+        test = Random_RandomDrop;
     }
 
     #region Ataque

@@ -113,7 +113,7 @@ public class E06C6V2Script : MonoBehaviour
         // The int overload excludes the maximum; RandomDrop needs at least two entries for test to
         // ever be 1.
         float Random_RandomDrop = Random.Range(0, RandomDrop.Length);
-        test = (float)Random_RandomDrop;
+        test = Random_RandomDrop;
     }
 
     #region Ataque

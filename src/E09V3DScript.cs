@@ -371,37 +371,37 @@ public class E09V3DScript : MonoBehaviour
         // Example: with MaxHP 52, one hit takes HP to 29 and the bar target to 29/52, about 0.56.
         // HP can go negative here; EnemyHPController clamps it to 0 later.
         actualHP = actualHP - 23;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPG()
     {
         actualHP = actualHP - 20;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPS()
     {
         actualHP = actualHP - 18;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPb()
     {
         actualHP = actualHP - 28;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPc()
     {
         actualHP = actualHP - 33;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPd()
     {
         actualHP = actualHP - 39;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     public void DownHPe()
     {
         actualHP = actualHP - 46;
-        RefreshHP((float)(actualHP / MaxHP));
+        RefreshHP(actualHP / MaxHP);
     }
     //CHECK HP
     public void CheckHP()
