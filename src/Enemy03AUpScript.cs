@@ -86,18 +86,15 @@ public class Enemy03AUpScript : MonoBehaviour
 
 	private IEnumerator RandomizeDrop()
 	{
-		bool flag = i == 0;
-		if (flag)
+		if (i == 0)
 		{
 			yield return new WaitForSeconds(1f);
 			i = 1;
-			bool flag2 = i == 1;
-			if (flag2)
+			if (i == 1)
 			{
 				yield return new WaitForSeconds(1f);
 				i = 2;
-				bool flag3 = i == 2;
-				if (flag3)
+				if (i == 2)
 				{
 					yield return new WaitForSeconds(2f);
 					i = 0;
@@ -111,8 +108,7 @@ public class Enemy03AUpScript : MonoBehaviour
 	{
 		// Every bullet branch runs the same steps except the DownHP variant. The immunity check
 		// keeps a hit from landing during the 1 s knockback.
-		bool flag = col.tag == "Bullet" && !EnemyOnKnockBack;
-		if (flag)
+		if (col.tag == "Bullet" && !EnemyOnKnockBack)
 		{
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHP();
@@ -121,8 +117,7 @@ public class Enemy03AUpScript : MonoBehaviour
 			StartCoroutine(OutOfKnockBack());
 			StartCoroutine(ChangeColorEnemy());
 		}
-		bool flag2 = col.tag == "BulletB" && !EnemyOnKnockBack;
-		if (flag2)
+		if (col.tag == "BulletB" && !EnemyOnKnockBack)
 		{
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPb();
@@ -131,8 +126,7 @@ public class Enemy03AUpScript : MonoBehaviour
 			StartCoroutine(OutOfKnockBack());
 			StartCoroutine(ChangeColorEnemy());
 		}
-		bool flag3 = col.tag == "BulletC" && !EnemyOnKnockBack;
-		if (flag3)
+		if (col.tag == "BulletC" && !EnemyOnKnockBack)
 		{
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPc();
@@ -141,8 +135,7 @@ public class Enemy03AUpScript : MonoBehaviour
 			StartCoroutine(OutOfKnockBack());
 			StartCoroutine(ChangeColorEnemy());
 		}
-		bool flag4 = col.tag == "BulletD" && !EnemyOnKnockBack;
-		if (flag4)
+		if (col.tag == "BulletD" && !EnemyOnKnockBack)
 		{
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPd();
@@ -151,8 +144,7 @@ public class Enemy03AUpScript : MonoBehaviour
 			StartCoroutine(OutOfKnockBack());
 			StartCoroutine(ChangeColorEnemy());
 		}
-		bool flag5 = col.tag == "BulletE" && !EnemyOnKnockBack;
-		if (flag5)
+		if (col.tag == "BulletE" && !EnemyOnKnockBack)
 		{
 			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPe();
@@ -162,8 +154,7 @@ public class Enemy03AUpScript : MonoBehaviour
 			StartCoroutine(ChangeColorEnemy());
 		}
 		// Touching the player sets cgType to 4 only while PlayerScript.OnHG is 0.
-		bool flag6 = col.tag == "Player" && PlayerScript.OnHG == 0f;
-		if (flag6)
+		if (col.tag == "Player" && PlayerScript.OnHG == 0f)
 		{
 			PlayerScript.cgType = 4f;
 		}
@@ -175,22 +166,19 @@ public class Enemy03AUpScript : MonoBehaviour
 	/// </summary>
 	public void DownHP()
 	{
-		bool flag = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f;
-		if (flag)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f)
 		{
 			actualHP -= 1f;
 		}
 		else
 		{
-			bool flag2 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-			if (flag2)
+			if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 			{
 				actualHP -= 2f;
 			}
 			else
 			{
-				bool flag3 = PlayerScript.PlayerLevel >= 20f;
-				if (flag3)
+				if (PlayerScript.PlayerLevel >= 20f)
 				{
 					actualHP -= 3f;
 				}
@@ -207,22 +195,19 @@ public class Enemy03AUpScript : MonoBehaviour
 	/// </summary>
 	public void DownHPb()
 	{
-		bool flag = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f;
-		if (flag)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f)
 		{
 			actualHP -= 3f;
 		}
 		else
 		{
-			bool flag2 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-			if (flag2)
+			if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 			{
 				actualHP -= 5f;
 			}
 			else
 			{
-				bool flag3 = PlayerScript.PlayerLevel >= 20f;
-				if (flag3)
+				if (PlayerScript.PlayerLevel >= 20f)
 				{
 					actualHP -= 6f;
 				}
@@ -236,22 +221,19 @@ public class Enemy03AUpScript : MonoBehaviour
 
 	public void DownHPc()
 	{
-		bool flag = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f;
-		if (flag)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f)
 		{
 			actualHP -= 3f;
 		}
 		else
 		{
-			bool flag2 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-			if (flag2)
+			if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 			{
 				actualHP -= 5f;
 			}
 			else
 			{
-				bool flag3 = PlayerScript.PlayerLevel >= 20f;
-				if (flag3)
+				if (PlayerScript.PlayerLevel >= 20f)
 				{
 					actualHP -= 6f;
 				}
@@ -268,22 +250,19 @@ public class Enemy03AUpScript : MonoBehaviour
 	/// </summary>
 	public void DownHPd()
 	{
-		bool flag = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f;
-		if (flag)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f)
 		{
 			actualHP -= 9f;
 		}
 		else
 		{
-			bool flag2 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-			if (flag2)
+			if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 			{
 				actualHP -= 12f;
 			}
 			else
 			{
-				bool flag3 = PlayerScript.PlayerLevel >= 20f;
-				if (flag3)
+				if (PlayerScript.PlayerLevel >= 20f)
 				{
 					actualHP -= 15f;
 				}
@@ -300,22 +279,19 @@ public class Enemy03AUpScript : MonoBehaviour
 	/// </summary>
 	public void DownHPe()
 	{
-		bool flag = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f;
-		if (flag)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 15f)
 		{
 			actualHP -= 7f;
 		}
 		else
 		{
-			bool flag2 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-			if (flag2)
+			if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 			{
 				actualHP -= 9f;
 			}
 			else
 			{
-				bool flag3 = PlayerScript.PlayerLevel >= 20f;
-				if (flag3)
+				if (PlayerScript.PlayerLevel >= 20f)
 				{
 					actualHP -= 12f;
 				}
@@ -330,8 +306,7 @@ public class Enemy03AUpScript : MonoBehaviour
 	public void CheckHP()
 	{
 		enemyDefeated = false;
-		bool flag = actualHP <= 0f;
-		if (flag)
+		if (actualHP <= 0f)
 		{
 			// Death comes 0.1 s later. The immunity set in the same hit blocks further bullet hits
 			// from queuing a second call.
@@ -345,8 +320,7 @@ public class Enemy03AUpScript : MonoBehaviour
 		// child transforms.
 		Destroy(gameObject);
 		Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
-		bool flag = i == 2;
-		if (flag)
+		if (i == 2)
 		{
 			Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
 		}
@@ -357,8 +331,7 @@ public class Enemy03AUpScript : MonoBehaviour
 	{
 		// CheckHP resets enemyDefeated to false just before this, so in practice only the immunity
 		// flag gates it.
-		bool flag = !enemyDefeated && !EnemyOnKnockBack;
-		if (flag)
+		if (!enemyDefeated && !EnemyOnKnockBack)
 		{
 			EnemyOnKnockBack = true;
 		}
@@ -366,8 +339,7 @@ public class Enemy03AUpScript : MonoBehaviour
 
 	private IEnumerator OutOfKnockBack()
 	{
-		bool flag = EnemyOnKnockBack;
-		if (flag)
+		if (EnemyOnKnockBack)
 		{
 			yield return new WaitForSeconds(1f);
 			EnemyOnKnockBack = false;

@@ -105,15 +105,13 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 		// Keeps the bar canvas 1 unit above CanvasPos every physics step.
 		CanvasE.transform.position = new Vector2(CanvasPos.position.x, CanvasPos.position.y + 1f);
 		playerPos = Vector2.Distance(player.position, rb2D.position);
-		bool flag = playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0f;
-		if (flag)
+		if (playerPos <= rangeAttack && !Attack && PlayerScript.ToEvent == 0f)
 		{
 			Attacking();
 		}
 		// When the x positions are equal, the facing is left as it was. The canvas x scale changes
 		// sign along with the body.
-		bool flag2 = player.position.x < transform.position.x;
-		if (flag2)
+		if (player.position.x < transform.position.x)
 		{
 			transform.localScale = new Vector3(1f, 1f, 1f);
 			faceLeft = true;
@@ -121,8 +119,7 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 		}
 		else
 		{
-			bool flag3 = player.position.x > transform.position.x;
-			if (flag3)
+			if (player.position.x > transform.position.x)
 			{
 				transform.localScale = new Vector3(-1f, 1f, 1f);
 				faceLeft = false;
@@ -151,18 +148,15 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 
 	private IEnumerator RandomizeDrop()
 	{
-		bool flag = i == 0;
-		if (flag)
+		if (i == 0)
 		{
 			yield return new WaitForSeconds(1f);
 			i = 1;
-			bool flag2 = i == 1;
-			if (flag2)
+			if (i == 1)
 			{
 				yield return new WaitForSeconds(1f);
 				i = 2;
-				bool flag3 = i == 2;
-				if (flag3)
+				if (i == 2)
 				{
 					yield return new WaitForSeconds(2f);
 					i = 0;
@@ -174,8 +168,7 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D col)
 	{
-		bool flag = col.tag == "BulletGatlingun" && !EnemyOnKnockBack;
-		if (flag)
+		if (col.tag == "BulletGatlingun" && !EnemyOnKnockBack)
 		{
 			colPos = col.transform;
 			Instantiate(HitParticlesPrefab, col.transform.position, col.transform.rotation);
@@ -196,8 +189,7 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 	public void CheckHP()
 	{
 		enemyDefeated = false;
-		bool flag = actualHP <= 0f;
-		if (flag)
+		if (actualHP <= 0f)
 		{
 			Invoke("EnemyDefeat", 0.1f);
 		}
@@ -215,20 +207,17 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 
 	private void EnemyHPController()
 	{
-		bool flag = EnemyHPBarr.fillAmount != actualState;
-		if (flag)
+		if (EnemyHPBarr.fillAmount != actualState)
 		{
 			EnemyHPBarr.fillAmount = Mathf.MoveTowards(EnemyHPBarr.fillAmount, actualState, Time.deltaTime * speed);
 		}
 		// The clamp runs after RefreshHP has taken the raw ratio, so the bar target can be
 		// negative. Image.fillAmount clamps it to 0.
-		bool flag2 = actualHP >= MaxHP;
-		if (flag2)
+		if (actualHP >= MaxHP)
 		{
 			actualHP = MaxHP;
 		}
-		bool flag3 = actualHP < 0f;
-		if (flag3)
+		if (actualHP < 0f)
 		{
 			actualHP = 0f;
 		}
@@ -238,26 +227,22 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 	{
 		Destroy(gameObject);
 		Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
-		bool flag = i == 2;
-		if (flag)
+		if (i == 2)
 		{
 			Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
 		}
 		// The healing item drops only when DropRecovery is exactly 1.
-		bool flag2 = DropRecovery == 1f;
-		if (flag2)
+		if (DropRecovery == 1f)
 		{
 			Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
 		}
 		// Exactly one of these two rewards applies, split at player level 25.
-		bool flag3 = PlayerScript.PlayerLevel >= 25f;
-		if (flag3)
+		if (PlayerScript.PlayerLevel >= 25f)
 		{
 			PlayerScript.LevelExp += 19f;
 			PlayerScript.LevelPoints += 20f;
 		}
-		bool flag4 = PlayerScript.PlayerLevel < 25f;
-		if (flag4)
+		if (PlayerScript.PlayerLevel < 25f)
 		{
 			PlayerScript.LevelExp += 18f;
 			PlayerScript.LevelPoints += 19f;
@@ -270,33 +255,27 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 		// MaxHP = (2L + 1) × k − 1, where k drops with level: 15, 9, 7, 6, 5, then 2. Level 3
 		// gives 104 HP, or 16 hits of 6.5. Level 25 gives 101 HP, or 2 hits of 50.5.
 		PLDamage = (PLD * 2f) + 1f - 0.5f;
-		bool flag = PlayerScript.PlayerLevel < 5f;
-		if (flag)
+		if (PlayerScript.PlayerLevel < 5f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 15f) - 1f;
 		}
-		bool flag2 = PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 10f;
-		if (flag2)
+		if (PlayerScript.PlayerLevel >= 5f && PlayerScript.PlayerLevel < 10f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 9f) - 1f;
 		}
-		bool flag3 = PlayerScript.PlayerLevel >= 10f && PlayerScript.PlayerLevel < 15f;
-		if (flag3)
+		if (PlayerScript.PlayerLevel >= 10f && PlayerScript.PlayerLevel < 15f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 7f) - 1f;
 		}
-		bool flag4 = PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f;
-		if (flag4)
+		if (PlayerScript.PlayerLevel >= 15f && PlayerScript.PlayerLevel < 20f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 6f) - 1f;
 		}
-		bool flag5 = PlayerScript.PlayerLevel >= 20f && PlayerScript.PlayerLevel < 25f;
-		if (flag5)
+		if (PlayerScript.PlayerLevel >= 20f && PlayerScript.PlayerLevel < 25f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 5f) - 1f;
 		}
-		bool flag6 = PlayerScript.PlayerLevel >= 25f;
-		if (flag6)
+		if (PlayerScript.PlayerLevel >= 25f)
 		{
 			MaxHP = ((PLDamage + 0.5f) * 2f) - 1f;
 		}
