@@ -81,7 +81,6 @@ public class Enemy03AUpScript : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2.5f);
 		OnAttack = false;
-		yield break;
 	}
 
 	private IEnumerator RandomizeDrop()
@@ -101,7 +100,6 @@ public class Enemy03AUpScript : MonoBehaviour
 				}
 			}
 		}
-		yield break;
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -344,7 +342,6 @@ public class Enemy03AUpScript : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 			EnemyOnKnockBack = false;
 		}
-		yield break;
 	}
 
 	private IEnumerator ChangeColorEnemy()
@@ -355,7 +352,6 @@ public class Enemy03AUpScript : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		enemy03Color = new Color(1f, 1f, 1f, 1f);
 		spriteRenderer.color = enemy03Color;
-		yield break;
 	}
 
 	private void OnDrawGizmos()

@@ -142,7 +142,6 @@ public class Enemy03AV2Up1Script : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2f);
 		Attack = false;
-		yield break;
 	}
 
 	private IEnumerator RandomizeDrop()
@@ -162,7 +161,6 @@ public class Enemy03AV2Up1Script : MonoBehaviour
 				}
 			}
 		}
-		yield break;
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -291,7 +289,6 @@ public class Enemy03AV2Up1Script : MonoBehaviour
 		EnemyOnKnockBack = false;
 		yield return new WaitForSeconds(0.2f);
 		EnemyKnockBack = false;
-		yield break;
 	}
 
 	private IEnumerator ChangeColorEnemy()
@@ -305,7 +302,6 @@ public class Enemy03AV2Up1Script : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		enemyColor = new Color(1f, 1f, 1f, 1f);
 		spriteRenderer.color = enemyColor;
-		yield break;
 	}
 
 	private void OnDrawGizmos()

@@ -143,7 +143,6 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2f);
 		Attack = false;
-		yield break;
 	}
 
 	private IEnumerator RandomizeDrop()
@@ -163,7 +162,6 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 				}
 			}
 		}
-		yield break;
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -290,7 +288,6 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 		EnemyOnKnockBack = false;
 		yield return new WaitForSeconds(0.2f);
 		EnemyKnockBack = false;
-		yield break;
 	}
 
 	private IEnumerator ChangeColorEnemy()
@@ -304,7 +301,6 @@ public class Enemy03AV2Up2Script : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		enemyColor = new Color(1f, 1f, 1f, 1f);
 		spriteRenderer.color = enemyColor;
-		yield break;
 	}
 
 	private void OnDrawGizmos()

@@ -103,7 +103,6 @@ public class Enemy06CScript : MonoBehaviour
 	{
         yield return new WaitForSeconds(3f);
         this.Attack = false;
-        yield break;
     }
 
 	/// <summary>
@@ -127,7 +126,6 @@ public class Enemy06CScript : MonoBehaviour
                 }
             }
         }
-        yield break;
     }
 
 	/// <summary>
@@ -346,7 +344,6 @@ public class Enemy06CScript : MonoBehaviour
             yield return new WaitForSeconds(1f);
             this.EnemyOnKnockBack = false;
         }
-        yield break;
     }
 
 	/// <summary>
@@ -360,7 +357,6 @@ public class Enemy06CScript : MonoBehaviour
         yield return new WaitForSeconds(2f);
         color = new Color(1f, 1f, 1f, 1f);
         this.spriteRenderer.color = color;
-        yield break;
     }
 
 	/// <summary>

@@ -92,7 +92,6 @@ public class Enemy06Script : MonoBehaviour
         // Two seconds must pass before the next shot.
         yield return new WaitForSeconds(2f);
         this.Attack = false;
-        yield break;
     }
 
 	private void CheckMoving()
@@ -124,7 +123,6 @@ public class Enemy06Script : MonoBehaviour
                 }
             }
         }
-        yield break;
     }
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -338,7 +336,6 @@ public class Enemy06Script : MonoBehaviour
             yield return new WaitForSeconds(1f);
             this.EnemyOnKnockBack = false;
         }
-        yield break;
     }
 
 	/// <summary>
@@ -351,7 +348,6 @@ public class Enemy06Script : MonoBehaviour
         yield return new WaitForSeconds(2f);
         color = new Color(1f, 1f, 1f, 1f);
         this.spriteRenderer.color = color;
-        yield break;
     }
 
 	/// <summary>

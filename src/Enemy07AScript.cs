@@ -88,7 +88,6 @@ public class Enemy07AScript : MonoBehaviour
         // Two-second cooldown before this enemy can shoot again.
         yield return new WaitForSeconds(2f);
         this.Attack = false;
-        yield break;
     }
 
 	private void CheckMoving()
@@ -120,7 +119,6 @@ public class Enemy07AScript : MonoBehaviour
                 }
             }
         }
-        yield break;
     }
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -332,7 +330,6 @@ public class Enemy07AScript : MonoBehaviour
             yield return new WaitForSeconds(1f);
             this.EnemyOnKnockBack = false;
         }
-        yield break;
     }
 
 	/// <summary>
@@ -345,7 +342,6 @@ public class Enemy07AScript : MonoBehaviour
         yield return new WaitForSeconds(2f);
         color = new Color(1f, 1f, 1f, 1f);
         this.spriteRenderer.color = color;
-        yield break;
     }
 
 	private void OnDrawGizmos()
