@@ -98,7 +98,7 @@ public class Enemy06Script : MonoBehaviour
 	{
         if (this.i != 0 && this.i != 1)
         {
-            int num = this.i;
+            int dropStep = this.i;
         }
     }
 

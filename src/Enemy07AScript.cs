@@ -94,7 +94,7 @@ public class Enemy07AScript : MonoBehaviour
 	{
         if (this.i != 0 && this.i != 1)
         {
-            int num = this.i;
+            int dropStep = this.i;
         }
     }
 
