@@ -307,12 +307,12 @@ public class SlimeBossV2Script : MonoBehaviour
 
     private void RandomizeAttack()
     {
-        int num = Random.Range(0, SelectAttack.Length);
+        int attackIndex = Random.Range(0, SelectAttack.Length);
     }
 
     private void RandomizeSpawn()
     {
-        int num = Random.Range(0, SelectSpawn.Length);
+        int spawnIndex = Random.Range(0, SelectSpawn.Length);
     }
 
     private IEnumerator OnAttack()
