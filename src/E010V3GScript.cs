@@ -393,7 +393,6 @@ public class E010V3GScript : MonoBehaviour
 		}
 		if (col.tag == "Player")
 		{
-			_ = PlayerScript.OnHG;
 		}
 	}
 

@@ -328,7 +328,6 @@ public class E012A3V2Script : MonoBehaviour
         
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 

@@ -297,7 +297,6 @@ public class E012A4Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 

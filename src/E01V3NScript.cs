@@ -283,7 +283,6 @@ public class E01V3NScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 

@@ -280,7 +280,6 @@ public class E01V3OScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 

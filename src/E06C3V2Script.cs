@@ -148,7 +148,6 @@ public class E06C3V2Script : MonoBehaviour
         }
         if(col.tag == "Player")
         {  
-            _ = PlayerScript.OnHG;
                        
         }
     }

@@ -135,7 +135,6 @@ public class E06C4V2Script : MonoBehaviour
         }
         if(col.tag == "Player")
         {  
-            _ = PlayerScript.OnHG;
                        
         }
     }

@@ -353,7 +353,6 @@ public class E08V3GScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 

@@ -359,7 +359,6 @@ public class E09V3CScript : MonoBehaviour
         //COLLIDER HIT
         if (col.tag == "Player")
         {
-            _ = PlayerScript.OnHG;
         }
     }
 
