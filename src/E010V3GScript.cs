@@ -393,6 +393,7 @@ public class E010V3GScript : MonoBehaviour
 		}
 		if (col.tag == "Player")
 		{
+			_ = PlayerScript.OnHG;
 		}
 	}
 

@@ -328,6 +328,7 @@ public class E012A3V2Script : MonoBehaviour
         
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 

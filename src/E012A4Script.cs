@@ -297,6 +297,7 @@ public class E012A4Script : MonoBehaviour
 
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 

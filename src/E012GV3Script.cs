@@ -214,6 +214,7 @@ public class E012GV3Script : MonoBehaviour
         // este void era una solucion si con las condiciones de las otras lineas de codigo no era posible romper la velocidad = 0 cuando todavia no dropeaba el fragmento de token roto
         if (i != 0 && i != 1)
         {
+            _ = i;
         }
     }
 

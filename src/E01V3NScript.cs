@@ -283,6 +283,7 @@ public class E01V3NScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 

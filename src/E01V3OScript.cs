@@ -280,6 +280,7 @@ public class E01V3OScript : MonoBehaviour
         }
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 

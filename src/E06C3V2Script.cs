@@ -148,6 +148,7 @@ public class E06C3V2Script : MonoBehaviour
         }
         if(col.tag == "Player")
         {  
+            _ = PlayerScript.OnHG;
                        
         }
     }

@@ -135,6 +135,7 @@ public class E06C4V2Script : MonoBehaviour
         }
         if(col.tag == "Player")
         {  
+            _ = PlayerScript.OnHG;
                        
         }
     }

@@ -353,6 +353,7 @@ public class E08V3GScript : MonoBehaviour
 
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 

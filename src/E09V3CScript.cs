@@ -359,6 +359,7 @@ public class E09V3CScript : MonoBehaviour
         //COLLIDER HIT
         if (col.tag == "Player")
         {
+            _ = PlayerScript.OnHG;
         }
     }
 
