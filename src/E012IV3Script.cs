@@ -234,7 +234,7 @@ void Attacking()
 {
 	Attack = true;
 	animator.SetTrigger("E07ATrigger");
-	Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+	_ = Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
 	
 	StartCoroutine(CanAttack());
 }
@@ -288,7 +288,7 @@ IEnumerator RandomizeDrop()
 		{
 			colPos = col.transform;
 			
-			Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
+			_ = Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
 			DownHP();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -298,7 +298,7 @@ IEnumerator RandomizeDrop()
 		// Daño por bala Default
 		if(col.tag == "Bullet" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHP();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -308,7 +308,7 @@ IEnumerator RandomizeDrop()
 		// Daño por las nuevas pistolas del player
 		if(col.tag == "BulletB" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPb();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -316,7 +316,7 @@ IEnumerator RandomizeDrop()
 		}
 		if(col.tag == "BulletC" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPc();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -324,7 +324,7 @@ IEnumerator RandomizeDrop()
 		}
 		if(col.tag == "BulletD" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPd();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -332,7 +332,7 @@ IEnumerator RandomizeDrop()
 		}
 		if(col.tag == "BulletE" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPe();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -342,7 +342,7 @@ IEnumerator RandomizeDrop()
 		// Granada
 		if(col.tag == "Grenade" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPG();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -352,7 +352,7 @@ IEnumerator RandomizeDrop()
 		// Splash
 		if(col.tag == "Splash" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPS();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -473,16 +473,16 @@ IEnumerator RandomizeDrop()
 	{
 		// Destroy takes effect at the end of the frame, so the spawns and rewards below still run.
 		Destroy(gameObject);
-		Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
+		_ = Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
 
 		if(i == 2)
 		{
-			Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
+			_ = Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
 		
 		}
 		if(DropRecovery == 1)
 		{
-			Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
+			_ = Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
 		}
 
 		// Both tiers are exclusive; a kill at level 25 or above gives 20 experience and 23 score,

@@ -228,7 +228,7 @@ void Attacking()
 {
 	Attack = true;
 	animator.SetTrigger("E07ATrigger");
-	Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
+	_ = Instantiate(ProjectilPrefab, ProjectilSpawn.position, ProjectilSpawn.rotation);
 	
 	StartCoroutine(CanAttack());
 }
@@ -281,7 +281,7 @@ IEnumerator CanAttack()
 		{
 			colPos = col.transform;
 			
-			Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
+			_ = Instantiate(HitParticlesPrefab, colPos.position, colPos.rotation);
 			DownHP();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -291,7 +291,7 @@ IEnumerator CanAttack()
 		// Daño por bala Default
 		if(col.tag == "Bullet" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHP();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -301,7 +301,7 @@ IEnumerator CanAttack()
 		// Daño por las nuevas pistolas del player
 		if(col.tag == "BulletB" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPb();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -309,7 +309,7 @@ IEnumerator CanAttack()
 		}
 		if(col.tag == "BulletC" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPc();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -317,7 +317,7 @@ IEnumerator CanAttack()
 		}
 		if(col.tag == "BulletD" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPd();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -325,7 +325,7 @@ IEnumerator CanAttack()
 		}
 		if(col.tag == "BulletE" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPe();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -335,7 +335,7 @@ IEnumerator CanAttack()
 		// Granada
 		if(col.tag == "Grenade" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPG();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -345,7 +345,7 @@ IEnumerator CanAttack()
 		// Splash
 		if(col.tag == "Splash" && EnemyOnKnockBack == false)
 		{
-			Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
+			_ = Instantiate(HitParticlesPrefab, PointImpact.position, PointImpact.rotation);
 			DownHPS();
 			CheckHP();
 			StartCoroutine(OutOfKnockBack());
@@ -460,16 +460,16 @@ public void EnemyDefeat()
 	{
 		// Destroy is deferred, so the drops and rewards below still happen.
 		Destroy(gameObject);
-		Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
+		_ = Instantiate(EnemyDefeatParticlesPrefab, EnDefPartic.position, EnDefPartic.rotation);
 
 		if(i == 2)
 		{
-			Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
+			_ = Instantiate(OrbePrefab, SpawnOrbe.position, SpawnOrbe.rotation);
 		
 		}
 		if(DropRecovery == 1)
 		{
-			Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
+			_ = Instantiate(DropRecoveryPrefab, SpawnDropRecovery.position, SpawnDropRecovery.rotation);
 		}
 
 		// At level 25 or above the reward is 20 experience and 23 score, otherwise 16 and 19.
