@@ -281,8 +281,8 @@ public class Enemy10Script : MonoBehaviour
     {
 
         Attack = true;
-        // A projectile spawns only while the player is to the left.
-        if (player.position.x < transform.position.x)
+        // A projectile spawns while the player is to either side.
+        if (player.position.x != transform.position.x)
         {
             Instantiate(ProjectilPrefab, SpawnProjectil.position, SpawnProjectil.rotation);
         }
