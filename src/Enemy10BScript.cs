@@ -225,12 +225,12 @@ public class Enemy10BScript : MonoBehaviour
     }
     /// <summary>
     /// Attack is set before the shot so the cooldown applies even when nothing is instantiated; a
-    /// projectile is only created when the player is to the left.
+    /// projectile is created when the player is to either side.
     /// </summary>
     void Attacking()
     {
         Attack = true;
-        if (player.position.x < transform.position.x)
+        if (player.position.x != transform.position.x)
         {
             Instantiate(ProjectilPrefab, SpawnProjectil.position, SpawnProjectil.rotation); //Dispara
         }
