@@ -180,6 +180,14 @@ public class EnemiesTests : SceneTest
         float hp = enemy.actualHP;
         Hit(enemy, "BulletB");
         Assert.Equal(hp - 3f, enemy.actualHP);
+
+        // Enemy10's aimed shot fires at a player on its right as on its left.
+        Engine.Reset();
+        Player(0.5f);
+        var aimed = Enemy<Enemy10Script>(0f);
+        aimed.ProjectilPrefab = Prefab("Shot10");
+        Run(0.1f);
+        Assert.Single(Live("Shot10"));
     }
 
     // N5 and N8's constant-velocity bullet
