@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Chasing enemy that fires projectiles in attack range and loses health to weapon hits. The static
-/// flags below are shared by every instance of this class, not held per enemy.
+/// Chasing enemy that fires projectiles in attack range and loses health to weapon hits. Only the
+/// faceLeft and enemyDefeated flags below are static and shared; the others are held per enemy.
 /// </summary>
 public class E012HV3Script : MonoBehaviour
 {

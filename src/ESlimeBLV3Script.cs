@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Chasing enemy that moves toward the player, fires a two-shot burst in range and takes damage
 /// from several bullet tags. Health and damage scale with PlayerScript.PlayerLevel. The state flags
-/// are per instance, so no other instance of this class shares them.
+/// are per instance, except faceLeft and enemyDefeated, which are static and shared.
 /// </summary>
 public class ESlimeBLV3Script : MonoBehaviour
 {   
